@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Xml;
+using MultiLanguge.GlobalizedPropertyGrid;
+using SystemTool;
+using System.Drawing;
+
+namespace DataHelper
+{
+    public class FontHelper : GlobalizedObject
+    {
+        public static readonly FontHelper Instance = new FontHelper();
+
+        private XmlDocument caldoc = new XmlDocument();
+
+        private string path = AppRunInfo.BaseDirectory + "font.xml";
+
+        private readonly string familyName = "familyName";
+        private readonly string emSize = "emSize";
+
+        private FontHelper()
+        {
+            LoadFont();
+        }
+
+        public Font TextFont
+        {
+            set
+            {
+                SetFont(value);
+            }
+            get
+            {
+                return GetFont();
+            }
+        }
+
+        private void SetFont(Font font)
+        {
+            XmlNodeList nodes = caldoc.SelectSingleNode("font").ChildNodes;
+            // Positions are fixed: node 0 must be the family name and node 1 the size, as LoadFont
+            // ensures.
+            XmlElement ele = (XmlElement)nodes[0];
+            if (ele.GetAttribute("Name") == familyName)
+            {
+                ele.SetAttribute("Value", font.FontFamily.Name);
+            }
+
+            ele = (XmlElement)nodes[1];
+            if (ele.GetAttribute("Name") == emSize)
+            {
+                ele.SetAttribute("Value",font.Size.ToString());
+            }
+        }
+
+        private Font GetFont()
+        {
+            XmlNodeList nodes = caldoc.SelectSingleNode("font").ChildNodes;
+                        
+            Font newFont =
+                new Font(
+                    ((XmlElement)nodes[0]).GetAttribute("Value"),
+                    (float)Convert.ToDouble(((XmlElement)nodes[1]).GetAttribute("Value")));
+            // A constructor never returns null, so this check always passes and the fallback below
+            // is not reached.
+            if (newFont != null)
+            {
+                return newFont;
+            }
+            return new Font("宋体", 12);
+
+        }
+
+        private void LoadFont()
+        {
+            if (!File.Exists(path))
+            {
+                CreateFontXml();
+            }
+            caldoc.Load(path);
+
+            XmlNodeList nodes = caldoc.SelectSingleNode("font").ChildNodes;
+            // Only a file with exactly two nodes named familyName then emSize is accepted;
+            // anything else is rebuilt with defaults.
+            if (nodes == null || nodes.Count != 2 || ((XmlElement)nodes[0]).GetAttribute("Name") != familyName
+                || ((XmlElement)nodes[1]).GetAttribute("Name") != emSize)
+            {
+                // The file is deleted before it is rebuilt, so any stored font setting is lost.
+                File.Delete(path);
+                // CreateFontXml appends a second font root to the already loaded document before
+                // saving, and saving a document that already has a root throws.
+                CreateFontXml();
+                caldoc.Load(path);
+
+                nodes = caldoc.SelectSingleNode("font").ChildNodes;
+            }
+        }
+
+
+        private void CreateFontXml()
+        {
+            // Builds the default file: the 宋体 family at size 12.
+            XmlElement ele = caldoc.CreateElement("font");
+            caldoc.AppendChild(ele);
+
+            Add(familyName, "宋体");
+            Add(emSize, "12");
+
+            caldoc.Save(path);
+        }
+
+        private void Add(string nameC,string value)
+        {
+            XmlElement root = (XmlElement)caldoc.SelectSingleNode("font");
+            XmlElement ele = caldoc.CreateElement(nameC);
+
+            XmlAttribute elel = caldoc.CreateAttribute("Name");
+            elel.Value = nameC;
+            ele.Attributes.Append(elel);
+
+            elel = caldoc.CreateAttribute("Value");
+            elel.Value = value;
+            ele.Attributes.Append(elel);
+
+            root.AppendChild(ele);
+        }
+        /// <summary>
+        /// Changes to TextFont reach the file only when this finalizer saves them.
+        /// </summary>
+        ~FontHelper()
+        {
+            caldoc.Save(path);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace XCommand
+{
+    class AutoCommandToolManager:ICommandToolManager
+    {
+        /// <summary>
+        /// Starts empty and nothing here fills it. Commands returns this same live list.
+        /// </summary>
+        private List<ICommandTool> commands = new List<ICommandTool>();
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public AutoCommandToolManager()
+        {
+        }
+
+        /// <summary>
+        /// 得到命令队列
+        /// </summary>
+        public List<ICommandTool> Commands
+        {
+            get { return commands; }
+        }
+    }
+}

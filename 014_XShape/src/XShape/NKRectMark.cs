@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Text;
+using XResult;
+using MultiLanguge;
+using XCalibration;
+
+namespace XShape
+{
+    /// <summary>
+    /// Rectangle mark shape; it has a description but no measured values.
+    /// </summary>
+    public class NKRectMark : XRectMark, IResult
+    {
+        private ICalibration caliUnit = UnitCalibration.UnitCalibrationU;
+        #region IResult 成员
+
+        public string getDescription()
+        {
+            return  StringManager.Instance.GetString("strRectMarkTool");
+        }
+
+        public List<IResultData> getData()
+        {
+            // Returns null, not an empty list, so callers must check before iterating.
+            return null;
+        }
+
+        #endregion
+    }
+}
