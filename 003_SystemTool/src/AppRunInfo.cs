@@ -23,10 +23,12 @@ namespace SystemTool
         /// </summary>
         public static string GetExecuteDir()
         {
-            FileInfo m_setupFile = new FileInfo(Process.GetCurrentProcess().MainModule.FileName);
+            // Under Mono the process's main module is the runtime itself (mono-sgen), so the
+            // program's folder is taken from the application domain.
+            DirectoryInfo m_setupDir = new DirectoryInfo(System.AppDomain.CurrentDomain.BaseDirectory);
             // The trailing backslash lets callers append a file name directly, as in BaseDirectory
             // + "config.xml".
-            return m_setupFile.DirectoryName + "\\";
+            return m_setupDir.FullName.TrimEnd('/', '\\') + "\\";
         }
     }
 }

@@ -32,7 +32,7 @@ namespace XShape
 
             // Requires PointList to hold at least three points; the first call finds the centre,
             // which the second call needs.
-            Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], out centerPt, out Radius);
+            Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], ref centerPt, ref Radius);
             Geometry.GetPieRadiusAreaGirth(centerPt, PointList[0], PointList[1], PointList[2], out Radius, out Angle, out Area, out Girth);
 
             // Radius is doubled here, so the value shown as radius is the diameter: a radius of 5
@@ -54,7 +54,7 @@ namespace XShape
             double Radius = 0;
             double Angle, Girth, Area;
             PointF centerPt = new PointF();
-            Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], out centerPt, out Radius);
+            Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], ref centerPt, ref Radius);
             Geometry.GetPieRadiusAreaGirth(centerPt, PointList[0], PointList[1], PointList[2], out Radius, out Angle, out Area, out Girth);
 
             

@@ -1,0 +1,65 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using DataHelper;
+using SystemTool;
+using Xunit;
+
+namespace Tests
+{
+    public class DataHelperTests
+    {
+        // A fresh settings object reads its file anew; its finalizer is what writes the file.
+        static T Fresh<T>() { return (T)Activator.CreateInstance(typeof(T), true); }
+        static void Save(object helper)
+        {
+            helper.GetType().GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(helper, null);
+        }
+
+        [Fact]
+        public void ColorsAreSavedAndLoaded()
+        {
+            var colors = Fresh<ColorH>();
+            colors.ResultColor = Color.FromArgb(255, 10, 20, 30);
+            Save(colors);
+            Assert.Equal(Color.FromArgb(255, 10, 20, 30).ToArgb(), Fresh<ColorH>().ResultColor.ToArgb());
+            Assert.Contains("result", File.ReadAllText(AppRunInfo.BaseDirectory.TrimEnd('\\') + "/color.xml"));
+        }
+
+        [Fact]
+        public void FontIsSavedAndLoaded()
+        {
+            var fonts = Fresh<FontHelper>();
+            fonts.TextFont = new Font(FontFamily.GenericSansSerif, 17f);
+            Save(fonts);
+            Assert.Equal(17f, Fresh<FontHelper>().TextFont.Size);
+        }
+
+        [Fact]
+        public void ColorTableInsertGetUpdateDelete()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(AppRunInfo.BaseDirectory.TrimEnd('\\'), "Color.sqlite"), Path.Combine(folder, "Color.sqlite"));
+            string before = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                Assert.Null(ColorHelper.GetColors());
+                Assert.True(ColorHelper.InsertColor("1", "2", "3", "4"));
+                Assert.Equal(new[] { "1", "2", "3", "4" }, ColorHelper.GetColors());
+                Assert.True(ColorHelper.Update_ResultColor("30"));
+                Assert.True(ColorHelper.UpDate_CommColor("10"));
+                Assert.Equal(new[] { "10", "2", "30", "4" }, ColorHelper.GetColors());
+                Assert.True(new ColorHelper().DeleteToEmpty());
+                Assert.Null(ColorHelper.GetColors());
+            }
+            finally
+            {
+                ColorHelper.CloseConnctor();
+                Environment.CurrentDirectory = before;
+            }
+        }
+    }
+}

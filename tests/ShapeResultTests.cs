@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using XCalibration;
+using XResult;
+using XShape;
+using Xunit;
+
+namespace Tests
+{
+    public class ShapeResultTests
+    {
+        // Half a millimetre per pixel.
+        static readonly ICalibration HalfMm = new XCalibrationBase("t", CalibrationUint.mm, 0.5f, 0.5f);
+
+        static string[] Texts(IResult result, ICalibration unit)
+        {
+            ((ICalibrated)result).SetUnit(unit);
+            return result.getData().Select(d => d.Discription + ":" + d.DataDiscription).ToArray();
+        }
+
+        [Fact]
+        public void LineLengthInCalibratedUnit()
+        {
+            var line = new NKDistanceResult();
+            line.StartPoint = new PointF(0, 0);
+            line.EndPoint = new PointF(30, 40);
+            Assert.Equal("距离", line.getDescription());
+            Assert.Equal(new[] { "长度:25.00mm" }, Texts(line, HalfMm));
+            var micro = new XCalibrationBase("u", CalibrationUint.mm, 0.5f, 0.5f) { CurUnit = CalibrationUint.μm };
+            Assert.Equal(new[] { "长度:25000.00μm" }, Texts(line, micro));
+        }
+
+        [Fact]
+        public void CircleAndEllipseData()
+        {
+            var circle = new NKCircle { Rectangle = new RectangleF(0, 0, 20, 20) };
+            Assert.Equal(new[] { "直径:10.00mm", "面积:78.54mm²", "周长:31.42mm" }, Texts(circle, HalfMm));
+            var ellipse = new NKEllipse { Rectangle = new RectangleF(0, 0, 40, 20) };
+            string[] data = Texts(ellipse, HalfMm);
+            Assert.Equal("长径:20.00mm", data[0]);
+            Assert.Equal("短径:10.00mm", data[1]);
+            Assert.Equal("面积:157.08mm²", data[2]);
+        }
+
+        [Fact]
+        public void RectanglePolygonAndPolylineData()
+        {
+            var rect = new NKRectangleResult { Rectangle = new RectangleF(5, 5, 40, 20) };
+            Assert.Equal(new[] { "宽度:20.00mm", "高度:10.00mm", "周长:60.00mm", "面积:200.00mm²" }, Texts(rect, HalfMm));
+            var polygon = new NKPolygon();
+            polygon.Points.AddRange(new[] { new PointF(0, 0), new PointF(40, 0), new PointF(40, 30) });
+            Assert.Equal(new[] { "周长:60.00mm", "面积:150.00mm²" }, Texts(polygon, HalfMm));
+            var polyline = new NKFoldLine();
+            polyline.Points.AddRange(new[] { new PointF(0, 0), new PointF(40, 0), new PointF(40, 30) });
+            Assert.Equal(new[] { "周长:35.00mm" }, Texts(polyline, HalfMm));
+        }
+
+        [Fact]
+        public void ArcAndAngleData()
+        {
+            var arc = new NKArcResult();
+            arc.PointList[0] = new PointF(20, 0);
+            arc.PointList[1] = new PointF(0, 20);
+            arc.PointList[2] = new PointF(-20, 0);
+            string[] data = Texts(arc, HalfMm);
+            Assert.Equal("直径:20.00mm", data[0]);
+            Assert.Equal("角度:270.00°", data[1]);
+            var angle = new NKAngle(new PointF(10, 0), new PointF(0, 10), new PointF(0, 0));
+            Assert.Equal(new[] { "角度:90.00°" }, Texts(angle, HalfMm));
+        }
+
+        [Fact]
+        public void AnnulusAndGrainCountData()
+        {
+            var annulus = new GWAnnus(4, 10, 6, new Point(1, 1));
+            Assert.Equal(new[] { "圆心距:2.00mm", "最大值:5.00mm", "最小值:3.00mm" }, Texts(annulus, HalfMm));
+            var grains = new GGrainCountResult(50, new List<Rectangle> { new Rectangle(1, 1, 2, 2) }, new Point(1, 1));
+            grains.Rectangle = new RectangleF(0, 0, 20, 10);
+            Assert.Equal(new[] { "颗粒数:50", "颗粒密度:1.00/mm²" }, Texts(grains, HalfMm));
+        }
+
+        [Fact]
+        public void ShapeDrawsOntoBitmap()
+        {
+            using (var bmp = new Bitmap(50, 50))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                var rect = new NKRectangleResult { Rectangle = new RectangleF(10, 10, 20, 20), PenColor = Color.Red };
+                rect.Draw(g);
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 20).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(20, 20).ToArgb());
+            }
+        }
+    }
+}
