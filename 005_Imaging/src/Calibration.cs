@@ -10,7 +10,7 @@ namespace Imaging
     /// Finds the dominant straight seam in a binarised frame, rotates the frame to align it, and
     /// measures the pitch and positions of the periodic weld points along it.
     /// </summary>
-    public class Calibration
+    public class Calibration : IAutoCalibration
     {
         private double angle;
         private double result;

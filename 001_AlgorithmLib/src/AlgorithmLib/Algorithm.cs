@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Imaging;
-using Insp.Defines;
 using AlgorithmLib;
 using AlgorithmLib.Function;
 using AlgorithmLib.Process;

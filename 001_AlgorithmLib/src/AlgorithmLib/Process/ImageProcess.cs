@@ -76,7 +76,7 @@ namespace AlgorithmLib.Process
         public unsafe Bitmap MedianFilter(Bitmap image, MedianType medianType)
         {
             // Three-sample median filter applied per channel. The neighbour pair is left/right for
-            // SuddentWidth and up/down for any other type.
+            // MedianHorizontal and up/down for any other type.
             byte big, median, local, temp;
 
             //获取图像图像长宽、每行数据的实际大小
@@ -118,7 +118,7 @@ namespace AlgorithmLib.Process
                     #region R通道处理
                     local = image_ptr[index];
 
-                    if (medianType == MedianType.SuddentWidth)
+                    if (medianType == MedianType.MedianHorizontal)
                     {
                         big = image_ptr[j * width * padding + (k - 1) * padding];
                         temp = image_ptr[j * width * padding + (k + 1) * padding];
@@ -167,7 +167,7 @@ namespace AlgorithmLib.Process
                     index = j * width * padding + k * padding + 1;
                     local = image_ptr[index];
 
-                    if (medianType == MedianType.SuddentWidth)
+                    if (medianType == MedianType.MedianHorizontal)
                     {
                         big = image_ptr[j * width * padding + (k - 1) * padding + 1];
                         temp = image_ptr[j * width * padding + (k + 1) * padding + 1];
@@ -216,7 +216,7 @@ namespace AlgorithmLib.Process
                     index = j * width * padding + k * padding + 2;
                     local = image_ptr[index];
 
-                    if (medianType == MedianType.SuddentWidth)
+                    if (medianType == MedianType.MedianHorizontal)
                     {
                         big = image_ptr[j * width * padding + (k - 1) * padding + 2];
                         temp = image_ptr[j * width * padding + (k + 1) * padding + 2];

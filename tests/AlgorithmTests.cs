@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using AlgorithmLib;
+using AlgorithmLib.Finder;
+using Imaging;
+using Xunit;
+using static Tests.Images;
+
+namespace Tests
+{
+    public class AlgorithmTests
+    {
+        [Fact]
+        public void FindLineFollowsStraightEdgeInBand()
+        {
+            var image = Make(200, 100, g => g.FillRectangle(Brushes.Black, 0, 50, 200, 50));
+            AFLine line = Algorithm.FindLine(image, new PointF(20, 50), new PointF(180, 50), 10);
+            Assert.InRange(line.sp.Y, 48, 51);
+            Assert.InRange(line.ep.Y, 48, 51);
+            Assert.True(Math.Abs(line.ep.X - line.sp.X) > 100);
+        }
+
+        [Fact]
+        public void FindCircleInRing()
+        {
+            var image = Make(200, 200, g => g.FillEllipse(Brushes.Black, 60, 60, 80, 80));
+            AFCircle circle = Algorithm.FindCircle(image, new Point(100, 100), 30, 50);
+            Assert.InRange(circle.cp.X, 98, 101);
+            Assert.InRange(circle.cp.Y, 98, 101);
+            Assert.InRange(circle.rad, 39, 41);
+        }
+
+        [Fact]
+        public void FindEdgeOutlinesDarkRegionAndCountsItsPixels()
+        {
+            var image = Make(200, 100, g => g.FillRectangle(Brushes.Black, 50, 20, 100, 60));
+            int area = 0;
+            List<Point> edge = Algorithm.FindEdge(image, new Rectangle(10, 10, 180, 80), ref area);
+            Assert.Contains(new Point(49, 50), edge);
+            Assert.Contains(new Point(150, 50), edge);
+            Assert.DoesNotContain(new Point(100, 50), edge);
+            Assert.InRange(area, 6000, 6600);
+            Assert.Equal(edge, Algorithm.FindEdge(image, new Rectangle(10, 10, 180, 80)));
+        }
+
+        [Fact]
+        public void GrainCounterCountsBlobsAboveMinimumArea()
+        {
+            Action<Graphics, Brush> grains = (g, b) =>
+            {
+                for (int i = 0; i < 4; i++)
+                    for (int j = 0; j < 3; j++)
+                        g.FillEllipse(b, 20 + i * 40, 20 + j * 50, 16, 16);
+                g.FillRectangle(b, 180, 180, 3, 3);
+            };
+            int count = 0;
+            List<Rectangle> rects = Algorithm.GrainCounter(Make(200, 200, g => grains(g, Brushes.Black)), new Rectangle(0, 0, 200, 200), ref count, 60, false);
+            Assert.Equal(12, count);
+            Assert.Equal(12, rects.Count);
+            int light = 0;
+            Algorithm.GrainCounter(Make(200, 200, g => { g.Clear(Color.Black); grains(g, Brushes.White); }), new Rectangle(0, 0, 200, 200), ref light, 60, true);
+            Assert.Equal(12, light);
+        }
+
+        [Fact]
+        public void TorusFindsInnerAndOuterRing()
+        {
+            var image = Make(300, 300, g => { g.FillEllipse(Brushes.Black, 50, 50, 200, 200); g.FillEllipse(Brushes.White, 100, 100, 100, 100); });
+            var rings = TorusFind.FindTorus(image, new Point(150, 150), new Point(150, 150), 50, 10, 100);
+            Assert.InRange(rings[0].rad, 49, 51);
+            Assert.InRange(rings[1].rad, 99, 101);
+            Assert.InRange(rings[1].cp.X, 148, 151);
+        }
+
+        [Fact]
+        public void RelievoMarksEdgesOnMidGray()
+        {
+            var image = Make(200, 100, g => g.FillRectangle(Brushes.Black, 0, 50, 200, 50));
+            Bitmap relief = Algorithm.Relievo(image);
+            Assert.Equal(128, Gray(relief, 100, 20));
+            Assert.Equal(255, Gray(relief, 100, 49));
+        }
+
+        [Fact]
+        public void PixelOperations()
+        {
+            var square = Make(100, 100, g => g.FillRectangle(Brushes.Black, 25, 25, 50, 50));
+            Bitmap crop = Algorithm.Crop(square, new Point(20, 20), new Point(60, 50));
+            Assert.Equal(new Size(40, 30), crop.Size);
+            Assert.Equal(255, Gray(crop, 2, 2));
+            Assert.Equal(0, Gray(crop, 10, 10));
+
+            var gray = Make(10, 10, g => g.Clear(Color.FromArgb(100, 100, 100)));
+            Assert.Equal(150, Gray(Algorithm.Brightness(gray, 50), 5, 5));
+            Assert.True(Gray(Algorithm.Contrast(gray, 2), 5, 5) < 100);
+
+            var bar = Make(100, 50, g => g.FillRectangle(Brushes.Black, 0, 0, 10, 50));
+            Bitmap turned = Algorithm.Rotate(bar, 90, false);
+            Assert.Equal(new Size(50, 100), turned.Size);
+            Assert.Equal(0, Gray(turned, 25, 95));
+            Assert.Equal(255, Gray(turned, 25, 5));
+        }
+
+        [Fact]
+        public void MedianAndTemplateFilters()
+        {
+            var dot = Make(20, 20, g => { });
+            dot.SetPixel(10, 10, Color.Black);
+            Assert.Equal(255, Gray(Algorithm.MedianFilter(dot, AlgorithmLib.MedianType.MedianHorizontal), 10, 10));
+            var line = Make(20, 20, g => g.FillRectangle(Brushes.Black, 0, 10, 20, 1));
+            Assert.Equal(0, Gray(Algorithm.MedianFilter(line, AlgorithmLib.MedianType.MedianHorizontal), 10, 10));
+            Assert.Equal(255, Gray(Algorithm.MedianFilter(line, AlgorithmLib.MedianType.MedianVertical), 10, 10));
+            Assert.InRange(Gray(Algorithm.TemplateProcess(dot, AlgorithmLib.TemplateType.TemplateSmoothBox), 10, 10), 200, 254);
+            var square = Make(100, 100, g => g.FillRectangle(Brushes.Black, 25, 25, 50, 50));
+            Assert.Equal(0, Gray(Algorithm.TemplateProcess(square, AlgorithmLib.TemplateType.TemplateSharpenLaplacian), 50, 50));
+        }
+
+        [Fact]
+        public void BinarizationAndCombiningTwoImages()
+        {
+            var halves = Make(100, 10, g => { g.FillRectangle(new SolidBrush(Color.FromArgb(40, 40, 40)), 0, 0, 50, 10); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 50, 10); });
+            Bitmap binary = Algorithm.Binarization(halves);
+            Assert.Equal(PixelFormat.Format8bppIndexed, binary.PixelFormat);
+            Assert.Equal(0, Gray(binary, 10, 5));
+            Assert.Equal(255, Gray(binary, 90, 5));
+
+            var a = Make(10, 10, g => g.Clear(Color.FromArgb(100, 100, 100)));
+            var b = Make(10, 10, g => g.Clear(Color.FromArgb(50, 50, 50)));
+            var expected = new Dictionary<AlgorithmLib.ComboImageProcessType, int>
+            {
+                { AlgorithmLib.ComboImageProcessType.Add, 150 }, { AlgorithmLib.ComboImageProcessType.Sub, 50 },
+                { AlgorithmLib.ComboImageProcessType.And, 100 & 50 }, { AlgorithmLib.ComboImageProcessType.Or, 100 | 50 },
+                { AlgorithmLib.ComboImageProcessType.Max, 100 }, { AlgorithmLib.ComboImageProcessType.Min, 50 },
+                { AlgorithmLib.ComboImageProcessType.Average, 75 },
+            };
+            foreach (var pair in expected)
+            {
+                Assert.Equal(pair.Value, Gray(Algorithm.ComboImageProcess(a, b, pair.Key), 5, 5));
+            }
+        }
+
+        [Fact]
+        public void ThresholdKinds()
+        {
+            var halves = Make(100, 10, g => { g.FillRectangle(new SolidBrush(Color.FromArgb(40, 40, 40)), 0, 0, 50, 10); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 50, 10); });
+            foreach (var kind in new[] { Imaging.BinaryzationType.Custom, Imaging.BinaryzationType.Iterative })
+            {
+                var threshold = new Threshold();
+                Bitmap result = threshold.GetThreshold(RGB2Gray.Grayscale(halves), kind);
+                Assert.InRange(threshold.Thresh, 40, 199);
+                Assert.Equal(0, Gray(result, 10, 5));
+                Assert.Equal(255, Gray(result, 90, 5));
+            }
+            // A colour image is handed back untouched.
+            Assert.Same(halves, new Threshold().GetThreshold(halves, Imaging.BinaryzationType.Custom));
+        }
+
+        [Fact]
+        public void EdgesOfSquare()
+        {
+            var square = Make(100, 100, g => g.FillRectangle(Brushes.Black, 25, 25, 50, 50));
+            Bitmap canny = Edge.CannyEdge(RGB2Gray.Grayscale(square));
+            Assert.Equal(255, Gray(canny, 25, 50));
+            Assert.Equal(0, Gray(canny, 50, 50));
+            Assert.Null(Edge.CannyEdge(square));
+            Bitmap grayEdge = Edge.GetgrayEdge(RGB2Gray.Grayscale(square));
+            Assert.Equal(0, grayEdge.GetPixel(50, 50).G);
+            Assert.Equal(255, grayEdge.GetPixel(25, 50).G);
+        }
+
+        [Fact]
+        public void CalibrationMeasuresStripePitch()
+        {
+            var random = new Random(1);
+            var film = new Bitmap(300, 300, PixelFormat.Format24bppRgb);
+            for (int y = 0; y < 300; y++)
+                for (int x = 0; x < 300; x++)
+                {
+                    bool dark = Math.Abs(y - 150) <= 2 || (Math.Abs(y - 150) <= 40 && x % 20 < 10);
+                    int v = dark ? 30 + random.Next(20) : 200 + random.Next(40);
+                    film.SetPixel(x, y, Color.FromArgb(v, v, v));
+                }
+            IAutoCalibration calibration = new Imaging.Calibration();
+            Assert.True(calibration.Proccese(RGB2Gray.Grayscale(film)));
+            Assert.Equal(1 / 20.0, calibration.Result, 6);
+            Assert.True(calibration.Nodes.Count >= 3);
+            Assert.Equal(20, calibration.Nodes[1].X - calibration.Nodes[0].X);
+            Assert.False(calibration.Proccese(film));
+        }
+
+        [Fact]
+        public void DefinitionScoresSharpAboveBlurred()
+        {
+            var sharp = Make(100, 100, g => { for (int x = 0; x < 100; x += 4) g.FillRectangle(Brushes.Black, x, 0, 2, 100); });
+            var blurred = Algorithm.TemplateProcess(Algorithm.TemplateProcess(sharp, AlgorithmLib.TemplateType.TemplateSmoothBox), AlgorithmLib.TemplateType.TemplateSmoothBox);
+            var definition = new Definition();
+            Assert.True(definition.Getdefinition(RGB2Gray.Grayscale(sharp)) > definition.Getdefinition(RGB2Gray.Grayscale(blurred)));
+            Assert.True(definition.GetSMD(RGB2Gray.Grayscale(sharp)) > definition.GetSMD(RGB2Gray.Grayscale(blurred)));
+            Assert.True(definition.GetLAP(RGB2Gray.Grayscale(sharp)) > definition.GetLAP(RGB2Gray.Grayscale(blurred)));
+        }
+
+        [Fact]
+        public void BlobAnalyzeAndHoughLine()
+        {
+            var blobs = new BlobAnalyze(Make(100, 100, g => { g.FillRectangle(Brushes.Black, 10, 10, 20, 20); g.FillRectangle(Brushes.Black, 60, 60, 10, 30); }));
+            blobs.process();
+            Assert.Equal(2, blobs.BlobNum);
+            Assert.Contains(400, blobs.Area);
+            Assert.Contains(300, blobs.Area);
+
+            var hough = new HoughLine();
+            hough.GetLine(RGB2Gray.Grayscale(Make(100, 100, g => g.FillRectangle(Brushes.Black, 0, 40, 100, 20))));
+            Assert.NotEmpty(hough.line1);
+            Assert.All(hough.line1, p => Assert.InRange(p.Y, 35, 65));
+        }
+    }
+}
