@@ -5,7 +5,7 @@ namespace XCommand
     class AutoCommandToolManager:ICommandToolManager
     {
         /// <summary>
-        /// Starts empty and nothing here fills it. Commands returns this same live list.
+        /// The automatic tools, filled by the constructor. Commands returns this same live list.
         /// </summary>
         private List<ICommandTool> commands = new List<ICommandTool>();
 
@@ -14,6 +14,11 @@ namespace XCommand
         /// </summary>
         public AutoCommandToolManager()
         {
+            commands.Add(new XAutoDistanceCommand());
+            commands.Add(new XAutoCircleCommand());
+            commands.Add(new XEdgeCommand());
+            commands.Add(new XAnnulusCommand());
+            commands.Add(new XGrainCountCommand());
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Text;
 using XCalibration;
 using XShape;
-using DataHelper.ColorH;
+using static DataHelper.ColorH;
 
 namespace XCommand
 {

@@ -375,7 +375,7 @@ namespace XCommand
                     crossPoints[1].Point = (PointF)pt;
                     // The segment through the two points is extended to a full straight line for
                     // display.
-                    Geometry.ChangeSegmentToStraight(crossPoints[0].Point, (PointF)pt, out pt1, out pt2);
+                    Geometry.ChangeSegmentToStraight(crossPoints[0].Point, (PointF)pt, ref pt1, ref pt2);
                     lines[0].StartPoint = pt1;
                     lines[0].EndPoint = pt2;
                     
@@ -384,7 +384,7 @@ namespace XCommand
                 {
                     crossPoints[2].Point = (PointF)pt;
                     // Draws the line through the pointer parallel to the first line.
-                    Geometry.GetParallelLine(crossPoints[0].Point, crossPoints[1].Point, (PointF)pt, out pt1, out pt2);
+                    Geometry.GetParallelLine(crossPoints[0].Point, crossPoints[1].Point, (PointF)pt, ref pt1, ref pt2);
                     lines[1].StartPoint = pt1;
                     lines[1].EndPoint = pt2;
                 }

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Imaging;
-using AForge.Imaging;
 using AForge.Imaging.Filters;
 using MultiLanguge;
 using XCommand.Process;
