@@ -25,6 +25,7 @@ namespace TorraRix
             devInfoCollecs.Add(new HQDevInfoCollection());
             devInfoCollecs.Add(new DHCGCardInfoCollection());
             devInfoCollecs.Add(new FCAMDevInfoCollection());
+            devInfoCollecs.Add(new JAIDevInfoCollection());
         }
 
         public virtual VideoDevInfo[] GetVideoDevsInfo()

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+
+namespace TorraRix.Forms
+{
+    /// <summary>
+    /// 设备属性对话框：属性表显示设备的设置
+    /// </summary>
+    public partial class DevicePropertyForm : Form
+    {
+        public DevicePropertyForm()
+        {
+            InitializeComponent();
+            this.Text = MultiLanguge.StringManager.Instance.GetString("strVideoProperty");
+        }
+
+        protected DevicePropertyForm(object settings)
+            : this()
+        {
+            propertyGrid.SelectedObject = settings;
+        }
+    }
+}
