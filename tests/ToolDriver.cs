@@ -72,12 +72,12 @@ namespace Tests
         }
 
         /// <summary>Answers the next dialog of type T shown while a tool waits on it.</summary>
-        public static void Answer<T>(Action<T> answer) where T : Form
+        public static void Answer<T>(Action<T> answer, Func<T, bool> which = null) where T : Form
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && f.Modal && (which == null || which(f)));
                 if (dialog == null) return;
                 timer.Stop();
                 timer.Dispose();

@@ -142,7 +142,7 @@ namespace NKViewDoc
 
 				// File name comes from the current time to the second, for example
 				// 2024-0315-142530.jpg, so two saves within one second use the same name.
-				path = VariabelHelper.StaVariabelHelper.Instance.DefaultFolderPath + @"\" + DateTime.Now.ToString( "yyyy-MMdd-HHmmss" ) + ".jpg";
+				path = System.IO.Path.Combine( VariabelHelper.StaVariabelHelper.Instance.DefaultFolderPath, DateTime.Now.ToString( "yyyy-MMdd-HHmmss" ) + ".jpg" );
 				try
 				{
 					image.Save( path, System.Drawing.Imaging.ImageFormat.Jpeg );

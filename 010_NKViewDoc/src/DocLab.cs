@@ -286,8 +286,11 @@ namespace NKViewDoc
             {
                 b.Click += new EventHandler(toolCommandStripButton_Click);
             }
-            // Merging moves the items into this document's tool strip.
-            ToolStripManager.Merge(t, ToolBar);
+            // The items move into this document's tool strip. (ToolStripManager.Merge would do the
+            // same, but Mono merges only one tool strip into a target, and every manager adds one.)
+            ToolStripItem[] items = new ToolStripItem[t.Items.Count];
+            t.Items.CopyTo(items, 0);
+            ToolBar.Items.AddRange(items);
         }
 
         protected List<ICommandToolManager> commandToolManagers = new List<ICommandToolManager>();

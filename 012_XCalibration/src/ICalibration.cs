@@ -27,6 +27,11 @@ namespace XCalibration
 		/// casts or stores the enum, so existing numbers should not change.
 		/// </summary>
 		mil=4,
+
+		/// <summary>
+		/// 相机像素（未标定的长度）
+		/// </summary>
+		CAMERA=5,
 	}
 
     /// <summary>

@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Forms;
+
+namespace FileBrowse
+{
+    /// <summary>
+    /// 选择要打开的图片文件
+    /// </summary>
+    public partial class FileForm : Form
+    {
+        /// <summary>
+        /// 选中的图片路径
+        /// </summary>
+        public string imagePath;
+
+        public FileForm()
+        {
+            InitializeComponent();
+        }
+
+        private void browseButton_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "图像文件|*.bmp;*.jpg;*.jpeg;*.png;*.gif;*.tif;*.tiff|所有文件|*.*";
+            if (dialog.ShowDialog() == DialogResult.OK)
+            {
+                pathBox.Text = dialog.FileName;
+            }
+        }
+
+        private void okButton_Click(object sender, EventArgs e)
+        {
+            imagePath = pathBox.Text;
+            this.DialogResult = DialogResult.OK;
+        }
+    }
+}
