@@ -26,12 +26,71 @@ namespace MainDockPanel
             settingMenuItem.Text = StringManager.Instance.GetString("strColorFontSetting");
         }
 
+        private readonly System.Collections.Generic.List<DockContent> panels = new System.Collections.Generic.List<DockContent>();
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            // The side panels, the first at the right and each next one below it, all shown the
+            // active document.
+            foreach (DockContent panel in MainViewFactory.Create())
+            {
+                if (panels.Count == 0)
+                {
+                    panel.Show(dockPanel, DockState.DockRight);
+                }
+                else
+                {
+                    panel.Show(panels[0].Pane, DockAlignment.Bottom, 0.5);
+                }
+                panels.Add(panel);
+            }
+            dockPanel.ActiveDocumentChanged += (sender, args) => ShowActiveDocument();
+            dockPanel.ContentRemoved += (sender, args) => ShowActiveDocument();
+        }
+
+        private DocFrame shownDocument;
+
+        /// <summary>
+        /// 把活动文档交给各个面板
+        /// </summary>
+        private void ShowActiveDocument()
+        {
+            DocFrame active = ActiveDocument;
+            if (active != shownDocument)
+            {
+                shownDocument = active;
+                foreach (IDockPanel panel in panels)
+                {
+                    panel.SetDocument(active);
+                }
+            }
+        }
+
         /// <summary>
         /// 活动文档
         /// </summary>
         public DocFrame ActiveDocument
         {
-            get { return dockPanel.ActiveDocument as DocFrame; }
+            // The document in front in the document pane. (Under Mono the panel's own
+            // ActiveDocument follows keyboard focus only, which documents shown or chosen by their
+            // tab don't take.)
+            get
+            {
+                DockPane pane = dockPanel.ActiveDocumentPane;
+                if (pane == null || pane.IsDisposed || pane.ActiveContent == null)
+                {
+                    pane = null;
+                    foreach (DockPane p in dockPanel.Panes)
+                    {
+                        if (p.DockState == DockState.Document && p.ActiveContent != null)
+                        {
+                            pane = p;
+                        }
+                    }
+                }
+                return pane == null ? null : pane.ActiveContent as DocFrame;
+            }
         }
 
         /// <summary>
@@ -47,6 +106,10 @@ namespace MainDockPanel
                 document.ToolBar.Visible = true;
                 document.ResetLanguge();
                 document.Show(dockPanel, DockState.Document);
+                // Under Mono showing a further document doesn't bring it to the front by itself.
+                document.Activate();
+                document.VisibleChanged += (sender, args) => ShowActiveDocument();
+                ShowActiveDocument();
             }
             return document;
         }
