@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using NKViewDoc;
-using WeifenLuo.WinFormsUI.Docking;
 using XCommand;
 
 namespace MainDockPanel
@@ -9,10 +8,8 @@ namespace MainDockPanel
     /// <summary>
     /// 标定面板：活动文档的文档信息（选用的标定、当前单位），以及它的校正标定，可保存为命名标定或删除
     /// </summary>
-    public partial class CalibrationDetailForm : DockContent, IDockPanel
+    public partial class CalibrationDetailForm : DocumentPanel
     {
-        private DocFrame document;
-
         public CalibrationDetailForm()
         {
             InitializeComponent();
@@ -20,42 +17,23 @@ namespace MainDockPanel
             CalibrationDataSet.CalibrationData.Updated += (s, e) => ShowDocument();
         }
 
-        public void SetDocument(DocFrame document)
+        protected override void ShowDocument()
         {
-            if (this.document != null)
-            {
-                this.document.DocumentUpdated -= document_DocumentUpdated;
-            }
-            this.document = document;
-            if (document != null)
-            {
-                document.DocumentUpdated += document_DocumentUpdated;
-            }
-            ShowDocument();
-        }
-
-        private void document_DocumentUpdated(object sender, EventArgs e)
-        {
-            ShowDocument();
-        }
-
-        private void ShowDocument()
-        {
-            docInfoGrid.SelectedObject = document == null ? null : document.DocInfo;
-            calibratorGrid.SelectedObject = document == null ? null : document.Calibrator;
-            saveButton.Enabled = deleteButton.Enabled = document != null;
+            docInfoGrid.SelectedObject = Document == null ? null : Document.DocInfo;
+            calibratorGrid.SelectedObject = Document == null ? null : Document.Calibrator;
+            saveButton.Enabled = deleteButton.Enabled = Document != null;
         }
 
         private void saveButton_Click(object sender, EventArgs e)
         {
-            CalibrationDataSet.CalibrationData.Add(document.Calibrator);
+            CalibrationDataSet.CalibrationData.Add(Document.Calibrator);
         }
 
         private void deleteButton_Click(object sender, EventArgs e)
         {
             try
             {
-                CalibrationDataSet.CalibrationData.Delete(document.Calibrator);
+                CalibrationDataSet.CalibrationData.Delete(Document.Calibrator);
             }
             catch (Exception exc)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using NKViewDoc;
-using WeifenLuo.WinFormsUI.Docking;
 using XResult;
 
 namespace MainDockPanel
@@ -9,10 +8,8 @@ namespace MainDockPanel
     /// <summary>
     /// 测量结果面板：活动文档的每个结果一行（序号、内容、测量数据）
     /// </summary>
-    public partial class ResultDisplayForm : DockContent, IDockPanel
+    public partial class ResultDisplayForm : DocumentPanel
     {
-        private DocFrame document;
-
         public ResultDisplayForm()
         {
             InitializeComponent();
@@ -22,33 +19,14 @@ namespace MainDockPanel
             dataColumn.Text = MultiLanguge.StringManager.Instance.GetString("strMeaData");
         }
 
-        public void SetDocument(DocFrame document)
-        {
-            if (this.document != null)
-            {
-                this.document.DocumentUpdated -= document_DocumentUpdated;
-            }
-            this.document = document;
-            if (document != null)
-            {
-                document.DocumentUpdated += document_DocumentUpdated;
-            }
-            ShowResults();
-        }
-
-        private void document_DocumentUpdated(object sender, EventArgs e)
-        {
-            ShowResults();
-        }
-
-        private void ShowResults()
+        protected override void ShowDocument()
         {
             resultList.BeginUpdate();
             resultList.Items.Clear();
-            if (document != null)
+            if (Document != null)
             {
                 int number = 0;
-                foreach (object shape in document.ShapeResults)
+                foreach (object shape in Document.ShapeResults)
                 {
                     IResult result = shape as IResult;
                     if (result == null)
