@@ -56,8 +56,9 @@ namespace DockTheme
                 return Font.Height + Padding;
             }
 
-            protected override void OnLayout(LayoutEventArgs levent)
+            protected override void OnPaint(PaintEventArgs e)
             {
+                // Each tab as wide as its text; the bounds are kept for HitTest.
                 int x = 0;
                 foreach (Tab tab in Tabs)
                 {
@@ -65,12 +66,6 @@ namespace DockTheme
                     tab.Rectangle = new Rectangle(x, 0, width, Height);
                     x += width;
                 }
-                base.OnLayout(levent);
-            }
-
-            protected override void OnPaint(PaintEventArgs e)
-            {
-                PerformLayout();
                 foreach (Tab tab in Tabs)
                 {
                     Rectangle bounds = GetTabBounds(tab);
