@@ -72,27 +72,32 @@ int FCAM_ReleaseDevice(void *h)
     return FCAM_SUCCESS;
 }
 
+/* Where the setting of this kind (and, for a feature, of the feature the caller names) is kept. */
+static void *stored(int type, void *param, size_t *size)
+{
+    if (type == GSP_TRANS) { *size = sizeof cam.trans; return &cam.trans; }
+    if (type != GSP_FEATURE) return 0;
+    int feature = ((FCAM_GSP_FEATURE *)param)->FeatureType;
+    if (feature < 0 || feature >= FEATURES) return 0;
+    *size = sizeof(FCAM_GSP_FEATURE);
+    return &cam.features[feature];
+}
+
 int FCAM_GetParameter(void *h, int type, void *param)
 {
-    if (h != HANDLE || !cam.open) return FCAM_ERROR;
-    if (type == GSP_TRANS) memcpy(param, &cam.trans, sizeof cam.trans);
-    else if (type == GSP_FEATURE) {
-        int feature = ((FCAM_GSP_FEATURE *)param)->FeatureType;
-        if (feature < 0 || feature >= FEATURES) return FCAM_ERROR;
-        memcpy(param, &cam.features[feature], sizeof(FCAM_GSP_FEATURE));
-    } else return FCAM_ERROR;
+    size_t size;
+    void *setting = h == HANDLE && cam.open ? stored(type, param, &size) : 0;
+    if (!setting) return FCAM_ERROR;
+    memcpy(param, setting, size);
     return FCAM_SUCCESS;
 }
 
 int FCAM_SetParameter(void *h, int type, void *param)
 {
-    if (h != HANDLE || !cam.open) return FCAM_ERROR;
-    if (type == GSP_TRANS) memcpy(&cam.trans, param, sizeof cam.trans);
-    else if (type == GSP_FEATURE) {
-        int feature = ((FCAM_GSP_FEATURE *)param)->FeatureType;
-        if (feature < 0 || feature >= FEATURES) return FCAM_ERROR;
-        memcpy(&cam.features[feature], param, sizeof(FCAM_GSP_FEATURE));
-    } else return FCAM_ERROR;
+    size_t size;
+    void *setting = h == HANDLE && cam.open ? stored(type, param, &size) : 0;
+    if (!setting) return FCAM_ERROR;
+    memcpy(setting, param, size);
     return FCAM_SUCCESS;
 }
 
