@@ -14,7 +14,10 @@ namespace MainDockPanel
         {
             InitializeComponent();
             this.Text = MultiLanguge.StringManager.Instance.GetString("Calibration");
-            CalibrationDataSet.CalibrationData.Updated += (s, e) => ShowDocument();
+            // The data set lives for the whole process: the panel stops listening when it goes.
+            EventHandler dataUpdated = (s, e) => ShowDocument();
+            CalibrationDataSet.CalibrationData.Updated += dataUpdated;
+            Disposed += (s, e) => CalibrationDataSet.CalibrationData.Updated -= dataUpdated;
         }
 
         protected override void ShowDocument()
