@@ -111,24 +111,32 @@ namespace Tests
                 ((ToolStripButton)MainWindow.Button(picture, "直线工具")).PerformClick();
                 MainWindow.Drag(picture, 100, 100, 160, 180);
 
+                // The program leaves its export dialogs undisposed. Under Mono an owned form that is
+                // finalized fails on the finalizer thread, which can stall the test domain's
+                // unload, so the test disposes them itself.
+                Form shown = null;
                 string word = Path.GetTempFileName();
                 ToolDriver.Answer<WordEditForm>(f =>
                 {
+                    shown = f;
                     f.WordPath = word;
                     ((Button)f.Controls.Find("okbutton", true)[0]).PerformClick();
                 });
                 MainWindow.Button(picture, "导出Word").PerformClick();
+                shown.Dispose();
                 Assert.Contains("1\t距离\t长度:0.10mm, ", File.ReadAllLines(word));
 
                 string excel = Path.GetTempFileName();
                 ToolDriver.Answer<ExcelEditForm>(f =>
                 {
+                    shown = f;
                     f.ExcelPath = excel;
                     // Opening the file afterwards fails here: its message is answered, then the form closed.
                     ToolDriver.Answer<Form>(m => { m.Close(); f.Close(); }, m => m.GetType().Name.Contains("MessageBox"));
                     ((Button)f.Controls.Find("okbutton", true)[0]).PerformClick();
                 });
                 MainWindow.Button(picture, "导出Excel").PerformClick();
+                shown.Dispose();
                 Assert.Contains("1\t距离\t长度:0.10mm, ", File.ReadAllLines(excel));
 
                 string png = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
