@@ -103,6 +103,77 @@ namespace Tests
         }
 
         [Fact]
+        public void MissingPicturePathKeepsTheOpenDialog()
+        {
+            using (var window = new MainWindow())
+            {
+                bool stayed = false;
+                ToolDriver.Answer<FileBrowse.FileForm>(f =>
+                {
+                    f.Controls.Find("pathBox", true)[0].Text = Path.Combine(Path.GetTempPath(), "missing-" + Path.GetRandomFileName() + ".png");
+                    ((Button)f.Controls.Find("okButton", true)[0]).PerformClick();
+                    stayed = f.DialogResult == DialogResult.None;
+                    f.Close();
+                });
+                window.Menu("图片").PerformClick();
+                Assert.True(stayed);
+                Assert.Null(window.Form.ActiveDocument);
+            }
+        }
+
+        [Fact]
+        public void FrameAfterCameraDocumentClosedReachesNoView()
+        {
+            using (var window = new MainWindow())
+            {
+                DocFrame camera = window.OpenCamera("USB Video Device");
+                var device = (TorraRix.IVideoDev)TypeDescriptor.GetProperties(camera.DocInfo)["VideoDevice"].GetValue(camera.DocInfo);
+                NKViewDoc.View view = MainWindow.View(camera);
+                camera.Close();
+                Application.DoEvents();
+                Image shown = view.DImage;
+
+                // The device delivers frames again; none of them reaches the closed document.
+                var delivered = new ManualResetEventSlim();
+                device.Frame += (s, e) => delivered.Set();
+                Assert.True(device.Open());
+                device.StartSnap();
+                Assert.True(delivered.Wait(5000));
+                device.Close();
+                Assert.Same(shown, view.DImage);
+                // A frame already on its way when the view went is dropped on the capture thread.
+                Exception raised = null;
+                var thread = new Thread(() => { try { view.DImage = new Bitmap(4, 4); } catch (Exception e) { raised = e; } });
+                thread.Start();
+                thread.Join();
+                Assert.Null(raised);
+            }
+        }
+
+        [Fact]
+        public void CloseMarkOnTheTabClosesTheDocument()
+        {
+            using (var window = new MainWindow())
+            {
+                DocFrame camera = window.OpenCamera("USB Video Device");
+                var device = (TorraRix.IVideoDev)TypeDescriptor.GetProperties(camera.DocInfo)["VideoDevice"].GetValue(camera.DocInfo);
+                var strip = camera.Pane.Controls.OfType<WeifenLuo.WinFormsUI.Docking.DockPaneStripBase>().Single();
+                object tabs = typeof(WeifenLuo.WinFormsUI.Docking.DockPaneStripBase)
+                    .GetProperty("Tabs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(strip);
+                object first = tabs.GetType().GetProperty("Item").GetValue(tabs, new object[] { 0 });
+                // Clicking the tab's text only activates it.
+                MainWindow.Mouse(strip, "OnMouseDown", MouseButtons.Left, 10, strip.Height / 2);
+                Assert.False(camera.IsDisposed);
+                // The close mark is at the tab's right end.
+                var tab = (Rectangle)first.GetType().GetProperty("Rectangle").GetValue(first);
+                MainWindow.Mouse(strip, "OnMouseDown", MouseButtons.Left, tab.Right - 12, strip.Height / 2);
+                Application.DoEvents();
+                Assert.True(camera.IsDisposed);
+                Assert.False(device.IsOpen());
+            }
+        }
+
+        [Fact]
         public void DocumentWithResultsIsExported()
         {
             using (var window = new MainWindow())
@@ -111,9 +182,8 @@ namespace Tests
                 ((ToolStripButton)MainWindow.Button(picture, "直线工具")).PerformClick();
                 MainWindow.Drag(picture, 100, 100, 160, 180);
 
-                // The program leaves its export dialogs undisposed. Under Mono an owned form that is
-                // finalized fails on the finalizer thread, which can stall the test domain's
-                // unload, so the test disposes them itself.
+                // Under Mono an owned form that is finalized fails on the finalizer thread, so each
+                // export dialog is disposed once answered.
                 Form shown = null;
                 string word = Path.GetTempFileName();
                 ToolDriver.Answer<WordEditForm>(f =>
@@ -123,7 +193,7 @@ namespace Tests
                     ((Button)f.Controls.Find("okbutton", true)[0]).PerformClick();
                 });
                 MainWindow.Button(picture, "导出Word").PerformClick();
-                shown.Dispose();
+                Assert.True(shown.IsDisposed);
                 Assert.Contains("1\t距离\t长度:0.10mm, ", File.ReadAllLines(word));
 
                 string excel = Path.GetTempFileName();
@@ -136,7 +206,7 @@ namespace Tests
                     ((Button)f.Controls.Find("okbutton", true)[0]).PerformClick();
                 });
                 MainWindow.Button(picture, "导出Excel").PerformClick();
-                shown.Dispose();
+                Assert.True(shown.IsDisposed);
                 Assert.Contains("1\t距离\t长度:0.10mm, ", File.ReadAllLines(excel));
 
                 string png = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");

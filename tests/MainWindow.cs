@@ -80,7 +80,7 @@ namespace Tests
             return document.Controls.OfType<NKViewDoc.View>().Single();
         }
 
-        static void Mouse(Control control, string handler, MouseButtons button, int x, int y)
+        public static void Mouse(Control control, string handler, MouseButtons button, int x, int y)
         {
             typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });

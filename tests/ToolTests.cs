@@ -41,6 +41,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ArcThroughThreePointsOnALineDrawsNothing()
+        {
+            ToolDriver arc = ToolDriver.Manual(typeof(XArcCommand)).Clicks(100, 300, 300, 300, 200, 300);
+            using (var canvas = new Bitmap(400, 400))
+            using (var g = Graphics.FromImage(canvas))
+                arc.Results.Single().Result.Draw(g);
+        }
+
+        [Fact]
         public void PolygonAndPolylineEndOnRightClick()
         {
             var polygon = ToolDriver.Manual(typeof(XPolygonCommand)).Clicks(100, 100, 180, 100, 180, 160);

@@ -194,7 +194,9 @@ namespace NKViewDoc
 
         private void DeviceDocFrame_FormClosing( object sender, FormClosingEventArgs e )
         {
-            // The device is closed when the document closes so the camera is released.
+            // The device is closed when the document closes so the camera is released; a frame
+            // already on its way then reaches no view.
+            _vd.Frame -= new FrameEventHandler( _vd_Frame );
             _vd.Close();
         }
 

@@ -514,9 +514,11 @@ namespace NKViewDoc
                 view1.BKShape.Draw(g);
             }
 
-            WordEditForm wef = new WordEditForm();
-            wef.WordExport = wordExport;
-            wef.ShowDialog(this);
+            using (WordEditForm wef = new WordEditForm())
+            {
+                wef.WordExport = wordExport;
+                wef.ShowDialog(this);
+            }
             // The image is disposed after the modal dialog closes.
             wordExport.Image.Dispose();
         }
@@ -544,9 +546,11 @@ namespace NKViewDoc
             resultList.AddRange(ShapeResults);
             wordExport.Results = resultList;
 
-            ExcelEditForm ref1 = new ExcelEditForm();
-            ref1.ExcelExport = wordExport;
-            ref1.ShowDialog(this);
+            using (ExcelEditForm ref1 = new ExcelEditForm())
+            {
+                ref1.ExcelExport = wordExport;
+                ref1.ShowDialog(this);
+            }
         }
 
         private void view1_Load(object sender, EventArgs e)

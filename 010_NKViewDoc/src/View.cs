@@ -46,8 +46,10 @@ namespace NKViewDoc
                 if (InvokeRequired)
                 {
                     // Asynchronous, so a frame thread holding its document's lock never waits on
-                    // the paint, which takes the same lock.
-                    BeginInvoke((MethodInvoker)delegate { UpdateScrollSize(); Invalidate(); });
+                    // the paint, which takes the same lock. A frame that arrives after the view
+                    // is gone has nothing to paint.
+                    if (!IsDisposed && IsHandleCreated)
+                        BeginInvoke((MethodInvoker)delegate { UpdateScrollSize(); Invalidate(); });
                 }
                 else
                 {

@@ -2,7 +2,8 @@
 // DockPanelSuite 3.1.1 refuses to show content while DockPanel.Theme is its internal default
 // theme; this plain theme takes over the factories of that default theme, so content shows as
 // the default theme would draw it, with two of its own: a tab strip that draws each pane's tabs
-// (the default one draws none, so there would be no way to switch documents), and an auto-hide
+// (the default one draws none, so there would be no way to switch documents), each document tab
+// with a close mark as the default strips of DockPanelSuite's themes have, and an auto-hide
 // strip that stays hidden (the default one lies over the whole panel and shows its tabs through
 // a window region, which Mono's X11 windows don't clip to, so it hid the docked panels; nothing
 // here is auto-hidden).
@@ -41,10 +42,14 @@ namespace DockTheme
             }
         }
 
-        /// <summary>A row of tabs, one per content, the active one raised; a click activates a tab.</summary>
+        /// <summary>
+        /// A row of tabs, one per content, the active one raised; a click activates a tab, and a
+        /// document tab's close mark closes its document.
+        /// </summary>
         class TabStrip : DockPaneStripBase
         {
             const int Padding = 8;
+            const int Mark = 8;
 
             public TabStrip(DockPane pane) : base(pane)
             {
@@ -56,28 +61,59 @@ namespace DockTheme
                 return Font.Height + Padding;
             }
 
-            protected override void OnPaint(PaintEventArgs e)
+            /// <summary>The pane calls this when tabs come and go or the active content changes.</summary>
+            protected override void OnRefreshChanges()
             {
-                // Each tab as wide as its text; the bounds are kept for HitTest.
+                Invalidate();
+            }
+
+            bool HasCloseMark
+            {
+                get { return DockPane.Appearance == DockPane.AppearanceStyle.Document; }
+            }
+
+            /// <summary>Each tab as wide as its text and close mark; the bounds are kept for HitTest.</summary>
+            void ArrangeTabs()
+            {
                 int x = 0;
                 foreach (Tab tab in Tabs)
                 {
-                    int width = TextRenderer.MeasureText(tab.Content.DockHandler.TabText ?? "", Font).Width + 2 * Padding;
+                    int width = TextRenderer.MeasureText(tab.Content.DockHandler.TabText ?? "", Font).Width + 2 * Padding + (HasCloseMark ? Mark + Padding : 0);
                     tab.Rectangle = new Rectangle(x, 0, width, Height);
                     x += width;
                 }
+            }
+
+            Rectangle GetCloseMarkBounds(Tab tab)
+            {
+                Rectangle bounds = GetTabBounds(tab);
+                return new Rectangle(bounds.Right - Padding - Mark, bounds.Y + (bounds.Height - Mark) / 2, Mark, Mark);
+            }
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                ArrangeTabs();
                 foreach (Tab tab in Tabs)
                 {
                     Rectangle bounds = GetTabBounds(tab);
                     bool active = tab.Content == DockPane.ActiveContent;
                     e.Graphics.FillRectangle(active ? SystemBrushes.Window : SystemBrushes.Control, bounds);
                     e.Graphics.DrawRectangle(SystemPens.ControlDark, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
-                    TextRenderer.DrawText(e.Graphics, tab.Content.DockHandler.TabText, Font, bounds, SystemColors.ControlText);
+                    Rectangle text = bounds;
+                    if (HasCloseMark)
+                    {
+                        Rectangle mark = GetCloseMarkBounds(tab);
+                        e.Graphics.DrawLine(SystemPens.ControlText, mark.Left, mark.Top, mark.Right, mark.Bottom);
+                        e.Graphics.DrawLine(SystemPens.ControlText, mark.Left, mark.Bottom, mark.Right, mark.Top);
+                        text.Width -= Mark + Padding;
+                    }
+                    TextRenderer.DrawText(e.Graphics, tab.Content.DockHandler.TabText, Font, text, SystemColors.ControlText);
                 }
             }
 
             protected override int HitTest(Point point)
             {
+                ArrangeTabs();
                 for (int i = 0; i < Tabs.Count; i++)
                 {
                     if (GetTabBounds(Tabs[i]).Contains(point)) return i;
@@ -89,11 +125,12 @@ namespace DockTheme
             {
                 base.OnMouseDown(e);
                 int index = HitTest(e.Location);
-                if (index >= 0)
-                {
+                if (index < 0)
+                    return;
+                if (e.Button == MouseButtons.Left && HasCloseMark && GetCloseMarkBounds(Tabs[index]).Contains(e.Location))
+                    TryCloseTab(index);
+                else
                     Tabs[index].Content.DockHandler.Activate();
-                    Invalidate();
-                }
             }
 
             protected override Rectangle GetTabBounds(Tab tab)

@@ -28,8 +28,13 @@ namespace FileBrowse
             }
         }
 
+        /// <summary>
+        /// Like a file dialog, accepts only a file that exists; otherwise the dialog stays open.
+        /// </summary>
         private void okButton_Click(object sender, EventArgs e)
         {
+            if (!System.IO.File.Exists(pathBox.Text))
+                return;
             imagePath = pathBox.Text;
             this.DialogResult = DialogResult.OK;
         }

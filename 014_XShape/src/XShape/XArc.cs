@@ -47,8 +47,11 @@ namespace XShape
 
         protected override void DrawShape(Graphics g)
         {
-            Pen pen = new Pen(PenColor);
             Rectangle pieRect = getRange();
+            // Three points on one line have no circle through them, so there is no arc to draw.
+            if (pieRect.IsEmpty)
+                return;
+            Pen pen = new Pen(PenColor);
             float startAngle = 0.0f, rotateAngle = 0.0f;
             getPieParams (ref startAngle ,ref rotateAngle);
             g.DrawPie(pen, pieRect, startAngle, rotateAngle);
@@ -57,11 +60,12 @@ namespace XShape
 
         /// <summary>
         /// This recomputes centerPt and radius as a side effect; getPieParams reads them, so it has
-        /// to run after this.
+        /// to run after this. It is empty when the three points have no circle through them.
         /// </summary>
         Rectangle getRange()
         {
-            GeometryLib.Geometry.GetCircleCenterPointFrom3Points(pointList[0], pointList[1], pointList[2], ref centerPt, ref radius);
+            if (!GeometryLib.Geometry.GetCircleCenterPointFrom3Points(pointList[0], pointList[1], pointList[2], ref centerPt, ref radius))
+                return Rectangle.Empty;
            // Centre and radius are truncated to whole pixels. For example, centre (10.7,5.2) with
            // radius 3.9 gives the rectangle (7,2,6,6).
            return new Rectangle((int)centerPt.X - (int)radius,(int)centerPt.Y - (int)radius,(int)radius * 2,(int)radius * 2);
