@@ -497,8 +497,10 @@ namespace TorraRix
             // read during this call.
             FCAM_COMMU_INFO CommInfo = (FCAM_COMMU_INFO)Marshal.PtrToStructure(param, typeof(FCAM_COMMU_INFO));
 
-            // When nobody listens, the frame is dropped without any conversion work.
-            if (frameHandler != null)
+            // When nobody listens, the frame is dropped without any conversion work. The listeners
+            // are read once, as a document may stop listening while the frame is converted.
+            FrameEventHandler handler = frameHandler;
+            if (handler != null)
             {
                 // A new 24-bit RGB bitmap is made for every frame at the size the camera reports,
                 // so its size follows any change in camera resolution without extra bookkeeping.
@@ -518,7 +520,7 @@ namespace TorraRix
 
                 // Listeners run on whatever thread the native library uses for the callback; each
                 // one gets a fresh bitmap that this class never disposes.
-                frameHandler(this, new SnapImageArgs(bmp));
+                handler(this, new SnapImageArgs(bmp));
             }
 
             // The callback always reports 0 to the library, whatever happened to the frame.

@@ -195,15 +195,18 @@ namespace Jai_FactoryDotNET
             }
         }
 
+        /// <summary>Returns once the frame being delivered, if any, is done.</summary>
         public Jai_FactoryWrapper.EFactoryError StopImageAcquisitionEx()
         {
             acquiring = false;
+            if (acquisition != null && acquisition != Thread.CurrentThread)
+                acquisition.Join();
             return Jai_FactoryWrapper.EFactoryError.Success;
         }
 
         public Jai_FactoryWrapper.EFactoryError Close()
         {
-            acquiring = false;
+            StopImageAcquisitionEx();
             IsOpen = false;
             return Jai_FactoryWrapper.EFactoryError.Success;
         }
