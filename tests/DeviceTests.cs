@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -57,6 +58,33 @@ namespace Tests
         static void SetProperty(object device, string name, object value)
         {
             TypeDescriptor.GetProperties(device)[name].SetValue(device, value);
+        }
+
+        static IEnumerable<GridItem> Items(GridItem item)
+        {
+            return new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
+        }
+
+        /// <summary>
+        /// Opens the device's settings dialog and returns the values it shows, by property name;
+        /// then sets the named setting, if any, as the dialog's grid does.
+        /// </summary>
+        static Dictionary<string, object> Settings(IVideoDev device, string set = null, object value = null)
+        {
+            var shown = new Dictionary<string, object>();
+            ToolDriver.Answer<DevicePropertyForm>(f =>
+            {
+                var grid = (PropertyGrid)f.Controls[0];
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                foreach (GridItem item in Items(root).Where(i => i.PropertyDescriptor != null))
+                    shown[item.PropertyDescriptor.Name] = item.Value;
+                if (set != null)
+                    SetProperty(grid.SelectedObject, set, value);
+                f.Close();
+            });
+            device.DisplayPropertyPage(IntPtr.Zero);
+            return shown;
         }
 
         [Fact]
@@ -134,6 +162,69 @@ namespace Tests
             SetProperty(hv, "Exposure", 4000L);
             Assert.True(Brightness(NextFrame(hv)) > before);
             hv.Close();
+        }
+
+        [Fact]
+        public void HqFrameInTheViewIsNotBlack()
+        {
+            using (var window = new MainWindow())
+            {
+                NKViewDoc.DocFrame camera = window.OpenCamera("_HQ0");
+                for (int i = 0; i < 100 && camera.CurImage == null; i++) { Thread.Sleep(20); Application.DoEvents(); }
+                Assert.True(Brightness((Bitmap)MainWindow.View(camera).DImage) > 0);
+                camera.Close();
+            }
+        }
+
+        [Fact]
+        public void HqDialogShowsTheCurrentSize()
+        {
+            var hq = (HQDlaPro)Device("_HQ0");
+            Assert.True(hq.Open());
+            // The selected setting, the size, is shown in the grid's edit box.
+            string shown = null;
+            ToolDriver.Answer<DevicePropertyForm>(f =>
+            {
+                Func<Control, IEnumerable<Control>> all = null;
+                all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+                shown = all(f).OfType<TextBox>().Single().Text;
+                f.Close();
+            });
+            hq.DisplayPropertyPage(IntPtr.Zero);
+            Assert.Equal("640, 480", shown);
+            hq.Close();
+        }
+
+        [Fact]
+        public void CgBrightnessSetInItsDialogReadsBackAndBrightensFrames()
+        {
+            IVideoDev card = Device("_DH_CG0");
+            Assert.True(card.Open());
+            int before = Brightness(NextFrame(card));
+            Assert.Equal((byte)128, Settings(card, "Brightness", (byte)200)["Brightness"]);
+            Assert.Equal((byte)200, Settings(card)["Brightness"]);
+            Assert.True(Brightness(NextFrame(card)) > before);
+            card.Close();
+        }
+
+        [Fact]
+        public void FcamBrightnessReadsBackInANewDialog()
+        {
+            IVideoDev fcam = Device("_FCAM_Camera_1");
+            Assert.True(fcam.Open());
+            Settings(fcam, "Brightness", 200);
+            Assert.Equal(200, Settings(fcam)["Brightness"]);
+            fcam.Close();
+        }
+
+        [Fact]
+        public void JaiWidthSetWhileStoppedSizesTheNextFrames()
+        {
+            IVideoDev jai = Device("_JAI_Camera_0");
+            Assert.True(jai.Open());
+            Assert.Equal(1024, Settings(jai, "Width", 640)["Width"]);
+            Assert.Equal(new Size(640, 768), NextFrame(jai).Size);
+            jai.Close();
         }
 
         [Fact]

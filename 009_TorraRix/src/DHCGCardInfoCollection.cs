@@ -49,6 +49,7 @@ namespace TorraRix
         private int hcg;
         private bool bOpen, bSnap;
         private readonly DHCardImport.SNAP_PROC snapProc; //采图回调保持活动不被回收
+        private byte brightness = 128, contrast = 128; //卡的中间值，图像不变
 
         public DHCGCardDevice(int index)
         {
@@ -69,7 +70,9 @@ namespace TorraRix
                 return false;
             }
             bOpen = DHCardImport.CG_SUCCESS(DHCardImport.CGSetVideoFormat(hcg, DHCardImport.VIDEO_FORMAT.RGB888))
-                && DHCardImport.CG_SUCCESS(DHCardImport.CGSetOutputWindow(hcg, 0, 0, WIDTH, HEIGHT));
+                && DHCardImport.CG_SUCCESS(DHCardImport.CGSetOutputWindow(hcg, 0, 0, WIDTH, HEIGHT))
+                && DHCardImport.CG_SUCCESS(DHCardImport.CGAdjustVideo(hcg, DHCardImport.VIDEO_ADJUST_PARAM.Brightness, brightness))
+                && DHCardImport.CG_SUCCESS(DHCardImport.CGAdjustVideo(hcg, DHCardImport.VIDEO_ADJUST_PARAM.Contrast, contrast));
             if (!bOpen)
             {
                 DHCardImport.EndCGCard(hcg);
@@ -127,6 +130,32 @@ namespace TorraRix
 
         public void DisplayPropertyPage(IntPtr parent)
         {
+            using (Forms.DHCGProperties dialog = new Forms.DHCGProperties(this))
+            {
+                dialog.ShowDialog(System.Windows.Forms.Control.FromHandle(parent));
+            }
+        }
+
+        [System.ComponentModel.DisplayName("亮度")]
+        public byte Brightness
+        {
+            get { return brightness; }
+            set
+            {
+                if (bOpen && DHCardImport.CG_SUCCESS(DHCardImport.CGAdjustVideo(hcg, DHCardImport.VIDEO_ADJUST_PARAM.Brightness, value)))
+                    brightness = value;
+            }
+        }
+
+        [System.ComponentModel.DisplayName("对比度")]
+        public byte Contrast
+        {
+            get { return contrast; }
+            set
+            {
+                if (bOpen && DHCardImport.CG_SUCCESS(DHCardImport.CGAdjustVideo(hcg, DHCardImport.VIDEO_ADJUST_PARAM.Contrast, value)))
+                    contrast = value;
+            }
         }
 
         private int OnSnap(ref DHCardImport.SNAP_INFO info)

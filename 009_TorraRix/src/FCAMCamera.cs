@@ -396,6 +396,39 @@ namespace TorraRix
             form.ShowDialog(Control.FromHandle(parent));
         }
 
+        /// <summary>
+        /// The current brightness and exposure, read from the feature block as ResetBrightness and
+        /// ResetExposure read it before they set it.
+        /// </summary>
+        internal int Brightness
+        {
+            get { return GetFeature(FCAM_FEATURE_TYPE.BRIGHTNESS); }
+        }
+
+        internal int Exposure
+        {
+            get { return GetFeature(FCAM_FEATURE_TYPE.SHUTTER); }
+        }
+
+        int GetFeature(FCAM_FEATURE_TYPE type)
+        {
+            FCAM_GSP_FEATURE gspfeature = new FCAM_GSP_FEATURE();
+            gspfeature.FeatureType = type;
+            IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(gspfeature));
+            try
+            {
+                Marshal.StructureToPtr(gspfeature, ptr, false);
+                if (FCAM_GetParameter(hCamera, FCAM_GSP_PARAME_TYPE.GSP_FEATURE, ptr) != FCAM_SUCCESS)
+                    return 0;
+                gspfeature = (FCAM_GSP_FEATURE)Marshal.PtrToStructure(ptr, typeof(FCAM_GSP_FEATURE));
+                return gspfeature.LValue.lValue[0];
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
+        }
+
         public void ResetBrightness(int value)
         {
             FCAM_GSP_FEATURE gspfeature = new FCAM_GSP_FEATURE();

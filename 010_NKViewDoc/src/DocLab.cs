@@ -156,14 +156,16 @@ namespace NKViewDoc
                 {
                     if (value != null)
                     {
-                        // Dispose the old image before replacing it. Nothing else releases it, and
-                        // the view is pointed at the new copy on the next line.
-                        ClearCurImage();
-                        // Clone the caller's bitmap so the document owns its copy. The previous
-                        // image was disposed just before, so a caller may dispose or reuse the
-                        // bitmap it passed in.
+                        // Clone the caller's bitmap so the document owns its copy, so a caller may
+                        // dispose or reuse the bitmap it passed in. The old image is disposed only
+                        // once the view shows the new one (nothing else releases it): a capture
+                        // thread aborted in between (HQDlaPro.StopSnap) must not leave the view
+                        // painting a disposed image.
+                        System.Drawing.Image old = _curImage;
                         _curImage = AForge.Imaging.Image.Clone((Bitmap)(Bitmap)value);
                         view1.DImage = _curImage;
+                        if (old != null)
+                            old.Dispose();
 
                         if (CurImage != null)
                         {

@@ -162,9 +162,9 @@ namespace AForge.Imaging
             {
                 return Pixels.Read(source).ToGray(0.2125, 0.7154, 0.0721).ToBitmap();
             }
-            Bitmap result = new Bitmap(source.Width, source.Height, format);
             if (source.PixelFormat == PixelFormat.Format8bppIndexed)
             {
+                Bitmap result = new Bitmap(source.Width, source.Height, format);
                 Pixels gray = Pixels.Read(source);
                 Pixels rgb = new Pixels(gray.Width, gray.Height, 3);
                 for (int i = 0; i < gray.Data.Length; i++)
@@ -174,11 +174,17 @@ namespace AForge.Imaging
                 rgb.WriteInto(result);
                 return result;
             }
-            using (Graphics g = Graphics.FromImage(result))
+            // Through the source's own bits: drawn with Graphics, a bitmap made over a caller's
+            // buffer (the Scan0 constructor) came out black.
+            BitmapData data = source.LockBits(new Rectangle(0, 0, source.Width, source.Height), ImageLockMode.ReadOnly, format);
+            try
             {
-                g.DrawImage(source, new Rectangle(0, 0, source.Width, source.Height));
+                return Clone(data);
             }
-            return result;
+            finally
+            {
+                source.UnlockBits(data);
+            }
         }
 
         /// <summary>A copy of locked image data; 8bpp data gets a gray palette.</summary>

@@ -1,6 +1,6 @@
 /* Stand-in for the Daheng CG frame-grabber card library CGVideo.dll (no card or SDK can be had
  * here): it lists one card which snaps a moving test pattern, 24-bit B,G,R at the output window
- * it was given, into its static memory. Its static memory lies below 2 GB because the card's
+ * it was given and with the brightness and contrast it was given, into its static memory. Its static memory lies below 2 GB because the card's
  * API hands addresses over as 32-bit integers. */
 #include <pthread.h>
 #include <stddef.h>
@@ -15,6 +15,7 @@ struct card card = { .width = 768, .height = 576, .bits = 24, .lock = PTHREAD_MU
 enum { CG_OK = 0, CG_PARAMETER_INVALID = -4, CG_CARD_HANDLE_INVALID = -7, CG_NO_CARD_FOUND = -8,
        CG_NOT_ENOUGH_SYSTEM_MEMORY = -10, CG_VIDEO_FORMAT_INVALID = -24 };
 enum { RGB888 = 1, RGB8888 = 4 };
+enum { BRIGHTNESS = 1, CONTRAST = 2 };
 #define MEMORY (16 << 20)
 
 int CGGetCardTotal(int *count) { *count = 1; return CG_OK; }
@@ -32,6 +33,7 @@ int BeginCGCard(int device, int *hcg)
         card.memory = memory;
     }
     card.open = 1;
+    card.brightness = card.contrast = 128;
     *hcg = CARD;
     return CG_OK;
 }
@@ -62,6 +64,17 @@ int CGSetOutputWindow(int hcg, int x, int y, int width, int height)
     return CG_OK;
 }
 
+/* 128 leaves the picture as it is; brightness shifts each level, contrast scales it about 128. */
+int CGAdjustVideo(int hcg, int param, uint8_t value)
+{
+    if (hcg != CARD || !card.open) return CG_CARD_HANDLE_INVALID;
+    if (param != BRIGHTNESS && param != CONTRAST) return CG_PARAMETER_INVALID;
+    pthread_mutex_lock(&card.lock);
+    if (param == BRIGHTNESS) card.brightness = value; else card.contrast = value;
+    pthread_mutex_unlock(&card.lock);
+    return CG_OK;
+}
+
 /* One frame into static memory at the offset: horizontal bands moving down. */
 void cg_frame(int offset)
 {
@@ -69,7 +82,8 @@ void cg_frame(int offset)
     uint8_t *out = card.memory + offset;
     for (int y = 0; y < card.height; y++)
         for (int x = 0; x < card.width; x++) {
-            uint8_t v = (uint8_t)(((y + card.frame * 4) & 127) + 64);
+            int level = (((y + card.frame * 4) & 127) + 64 - 128) * card.contrast / 128 + card.brightness;
+            uint8_t v = (uint8_t)(level < 0 ? 0 : level > 255 ? 255 : level);
             uint8_t *p = out + ((size_t)y * card.width + x) * bytes;
             p[0] = p[1] = p[2] = v;
             if (bytes == 4) p[3] = 255;

@@ -9,7 +9,7 @@ typedef struct __attribute__((packed)) { int hcg; int nDevice; int nNumber; void
 typedef int (*SNAP_PROC)(SNAP_INFO *info);
 
 struct card {
-    int open, width, height, bits, frame, generation, offset;
+    int open, width, height, bits, frame, generation, offset, brightness, contrast;
     uint8_t *memory;
     SNAP_PROC callback;
     void *param;

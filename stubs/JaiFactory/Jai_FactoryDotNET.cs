@@ -103,9 +103,11 @@ namespace Jai_FactoryDotNET
         }
     }
 
-    /// <summary>A GenICam feature of the camera.</summary>
+    /// <summary>A GenICam feature of the camera; it refuses a value outside Min..Max.</summary>
     public class CNode
     {
+        private object value;
+
         public CNode(string name, long min, long max, long value)
         {
             Name = name;
@@ -117,7 +119,17 @@ namespace Jai_FactoryDotNET
         public string Name { get; }
         public long Min { get; }
         public long Max { get; }
-        public object Value { get; set; }
+        public object Value
+        {
+            get { return value; }
+            set
+            {
+                long number = Convert.ToInt64(value);
+                if (number < Min || number > Max)
+                    throw new ArgumentOutOfRangeException(Name, value, Min + ".." + Max);
+                this.value = value;
+            }
+        }
 
         internal int IntValue { get { return Convert.ToInt32(Value); } }
     }

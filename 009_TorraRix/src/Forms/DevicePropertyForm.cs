@@ -18,5 +18,16 @@ namespace TorraRix.Forms
         {
             propertyGrid.SelectedObject = settings;
         }
+
+        /// <summary>
+        /// The settings are read again each time the dialog is shown, so it shows the device's
+        /// current values and not those of when it was made.
+        /// </summary>
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+                propertyGrid.Refresh();
+        }
     }
 }

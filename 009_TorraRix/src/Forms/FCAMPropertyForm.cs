@@ -13,7 +13,6 @@ namespace TorraRix
         class FCAMSettings
         {
             private readonly FCAMCamera camera;
-            private int brightness = 100, exposure = 100;
 
             public FCAMSettings(FCAMCamera camera)
             {
@@ -23,15 +22,15 @@ namespace TorraRix
             [System.ComponentModel.DisplayName("亮度")]
             public int Brightness
             {
-                get { return brightness; }
-                set { brightness = value; camera.ResetBrightness(value); }
+                get { return camera.Brightness; }
+                set { camera.ResetBrightness(value); }
             }
 
             [System.ComponentModel.DisplayName("曝光")]
             public int Exposure
             {
-                get { return exposure; }
-                set { exposure = value; camera.ResetExposure(value); }
+                get { return camera.Exposure; }
+                set { camera.ResetExposure(value); }
             }
         }
     }
