@@ -41,7 +41,8 @@ namespace Tests
             Assert.Contains(new Point(49, 50), edge);
             Assert.Contains(new Point(150, 50), edge);
             Assert.DoesNotContain(new Point(100, 50), edge);
-            Assert.InRange(area, 6000, 6600);
+            // The search frame around the object is not part of its area.
+            Assert.Equal(6000, area);
             Assert.Equal(edge, Algorithm.FindEdge(image, new Rectangle(10, 10, 180, 80)));
         }
 
@@ -118,6 +119,24 @@ namespace Tests
         }
 
         [Fact]
+        public void FiltersAndCombiningAtAnOddWidth()
+        {
+            // 21 pixels of 24 bits fill 63 bytes of a 64-byte row.
+            var red = Make(21, 5, g => g.Clear(Color.Red));
+            Assert.Equal(Color.Red.ToArgb(), Algorithm.MedianFilter(red, AlgorithmLib.MedianType.MedianVertical).GetPixel(10, 2).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), Algorithm.TemplateProcess(red, AlgorithmLib.TemplateType.TemplateSmoothBox).GetPixel(10, 2).ToArgb());
+
+            var line = Make(11, 10, g => g.FillRectangle(Brushes.Black, 5, 0, 1, 10));
+            Bitmap combined = Algorithm.ComboImageProcess(line, Make(11, 10, g => { }), AlgorithmLib.ComboImageProcessType.Min);
+            for (int y = 0; y < 10; y++)
+            {
+                Assert.Equal(0, Gray(combined, 5, y));
+                Assert.Equal(255, Gray(combined, 4, y));
+                Assert.Equal(255, Gray(combined, 6, y));
+            }
+        }
+
+        [Fact]
         public void BinarizationAndCombiningTwoImages()
         {
             var halves = Make(100, 10, g => { g.FillRectangle(new SolidBrush(Color.FromArgb(40, 40, 40)), 0, 0, 50, 10); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 50, 10); });
@@ -144,14 +163,18 @@ namespace Tests
         [Fact]
         public void ThresholdKinds()
         {
-            var halves = Make(100, 10, g => { g.FillRectangle(new SolidBrush(Color.FromArgb(40, 40, 40)), 0, 0, 50, 10); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 50, 10); });
-            foreach (var kind in new[] { Imaging.BinaryzationType.Custom, Imaging.BinaryzationType.Iterative })
+            // Dark columns of 30 to 50 on the left, light ones of 190 to 210 on the right.
+            var halves = Make(100, 10, g => { for (int x = 0; x < 100; x++) { int v = x < 50 ? 30 + x % 5 * 5 : 190 + x % 5 * 5; g.FillRectangle(new SolidBrush(Color.FromArgb(v, v, v)), x, 0, 1, 10); } });
+            foreach (var kind in new[] { Imaging.BinaryzationType.Custom, Imaging.BinaryzationType.Iterative, Imaging.BinaryzationType.Ostu, Imaging.BinaryzationType.OneDEntropy })
             {
                 var threshold = new Threshold();
                 Bitmap result = threshold.GetThreshold(RGB2Gray.Grayscale(halves), kind);
-                Assert.InRange(threshold.Thresh, 40, 199);
-                Assert.Equal(0, Gray(result, 10, 5));
-                Assert.Equal(255, Gray(result, 90, 5));
+                Assert.InRange(threshold.Thresh, 30, 190);
+                for (int x = 0; x < 5; x++)
+                {
+                    Assert.Equal(0, Gray(result, x, 5));
+                    Assert.Equal(255, Gray(result, 50 + x, 5));
+                }
             }
             // A colour image is handed back untouched.
             Assert.Same(halves, new Threshold().GetThreshold(halves, Imaging.BinaryzationType.Custom));
@@ -168,6 +191,8 @@ namespace Tests
             Bitmap grayEdge = Edge.GetgrayEdge(RGB2Gray.Grayscale(square));
             Assert.Equal(0, grayEdge.GetPixel(50, 50).G);
             Assert.Equal(255, grayEdge.GetPixel(25, 50).G);
+            // Flat white has no edge.
+            Assert.Equal(0, grayEdge.GetPixel(10, 10).G);
         }
 
         [Fact]
@@ -202,14 +227,58 @@ namespace Tests
         }
 
         [Fact]
-        public void BlobAnalyzeAndHoughLine()
+        public void DefinitionOfAnOddWidthPicture()
         {
-            var blobs = new BlobAnalyze(Make(100, 100, g => { g.FillRectangle(Brushes.Black, 10, 10, 20, 20); g.FillRectangle(Brushes.Black, 60, 60, 10, 30); }));
-            blobs.process();
-            Assert.Equal(2, blobs.BlobNum);
-            Assert.Contains(400, blobs.Area);
-            Assert.Contains(300, blobs.Area);
+            var definition = new Definition();
+            Assert.Equal(0, definition.Getdefinition(RGB2Gray.Grayscale(Make(101, 10, g => g.Clear(Color.FromArgb(100, 100, 100))))));
+            // A light column on a flat picture: 600 on it and 300 beside it on each side.
+            var column = Make(101, 10, g => { g.Clear(Color.FromArgb(100, 100, 100)); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 1, 10); });
+            Assert.Equal(400, definition.GetLAP(RGB2Gray.Grayscale(column)), 6);
+        }
 
+        [Fact]
+        public void RotatedRampKeepsItsValues()
+        {
+            // Four grey levels a pixel from left to right.
+            var ramp = new Bitmap(64, 64, PixelFormat.Format8bppIndexed);
+            BitmapData data = ramp.LockBits(new Rectangle(0, 0, 64, 64), ImageLockMode.WriteOnly, ramp.PixelFormat);
+            var row = new byte[data.Stride];
+            for (int x = 0; x < 64; x++) row[x] = (byte)(4 * x);
+            for (int y = 0; y < 64; y++) System.Runtime.InteropServices.Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
+            ramp.UnlockBits(data);
+
+            double angle = 0.05;
+            Bitmap turned = BaseFun.RotatIm(ramp, angle, true);
+            data = turned.LockBits(new Rectangle(0, 0, turned.Width, turned.Height), ImageLockMode.ReadOnly, turned.PixelFormat);
+            var pixels = new byte[data.Stride * turned.Height];
+            System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+            turned.UnlockBits(data);
+            // The ramp turned back: each picture point keeps the value of where it came from.
+            for (int j = 20; j < 48; j++)
+                for (int i = 20; i < 48; i++)
+                {
+                    double x = (i - turned.Width / 2) * Math.Cos(angle) + (j - turned.Height / 2) * Math.Sin(angle) + 32;
+                    Assert.InRange(pixels[j * data.Stride + i], 4 * x - 1, 4 * x + 1);
+                }
+        }
+
+        [Fact]
+        public void BlobsOfThreeSquares()
+        {
+            var dark = new SolidBrush(Color.FromArgb(40, 40, 40));
+            var blobs = new BlobAnalyze(Make(100, 100, g => { g.FillRectangle(dark, 10, 10, 20, 20); g.FillRectangle(dark, 60, 10, 20, 15); g.FillRectangle(dark, 10, 60, 15, 15); }));
+            blobs.process();
+            Assert.Equal(3, blobs.BlobNum);
+            // The labelled counts, then the same areas summed from each blob's runs.
+            Assert.Equal(new[] { 400, 300, 225, 400, 300, 225 }, blobs.Area);
+            Assert.Equal(new[] { new Point(20, 20), new Point(70, 17), new Point(17, 67) }, blobs.Position);
+            Assert.Equal(3, blobs.Perimeter.Count);
+            Assert.True(blobs.Perimeter[0] > blobs.Perimeter[1] && blobs.Perimeter[1] > blobs.Perimeter[2]);
+        }
+
+        [Fact]
+        public void HoughLine()
+        {
             var hough = new HoughLine();
             hough.GetLine(RGB2Gray.Grayscale(Make(100, 100, g => g.FillRectangle(Brushes.Black, 0, 40, 100, 20))));
             Assert.NotEmpty(hough.line1);

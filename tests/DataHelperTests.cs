@@ -36,8 +36,8 @@ namespace Tests
             Assert.Equal(17f, Fresh<FontHelper>().TextFont.Size);
         }
 
-        [Fact]
-        public void ColorTableInsertGetUpdateDelete()
+        /// <summary>Runs the steps on a fresh copy of the colour database.</summary>
+        static void WithColorDatabase(Action steps)
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
@@ -45,6 +45,20 @@ namespace Tests
             string before = Environment.CurrentDirectory;
             Environment.CurrentDirectory = folder;
             try
+            {
+                steps();
+            }
+            finally
+            {
+                ColorHelper.CloseConnctor();
+                Environment.CurrentDirectory = before;
+            }
+        }
+
+        [Fact]
+        public void ColorTableInsertGetUpdateDelete()
+        {
+            WithColorDatabase(() =>
             {
                 Assert.Null(ColorHelper.GetColors());
                 Assert.True(ColorHelper.InsertColor("1", "2", "3", "4"));
@@ -54,12 +68,21 @@ namespace Tests
                 Assert.Equal(new[] { "10", "2", "30", "4" }, ColorHelper.GetColors());
                 Assert.True(new ColorHelper().DeleteToEmpty());
                 Assert.Null(ColorHelper.GetColors());
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void ColorIsWrittenAfterTheConnectionIsClosed()
+        {
+            WithColorDatabase(() =>
             {
+                Assert.True(new ColorHelper().DeleteToEmpty());
+                Assert.True(ColorHelper.InsertColor("1", "2", "3", "4"));
+                Assert.NotNull(ColorHelper.GetColors());
                 ColorHelper.CloseConnctor();
-                Environment.CurrentDirectory = before;
-            }
+                Assert.True(ColorHelper.Update_ResultColor("30"));
+                Assert.Equal("30", ColorHelper.GetColors()[2]);
+            });
         }
     }
 }

@@ -103,6 +103,25 @@ namespace Tests
         }
 
         [Fact]
+        public void GrainCountUsesTheTypedMinimumArea()
+        {
+            // Twelve small grains, counted under 300 pixels, and four large ones.
+            var grains = Make(300, 300, g =>
+            {
+                for (int i = 0; i < 4; i++) for (int j = 0; j < 3; j++) g.FillEllipse(Brushes.Black, 20 + i * 40, 20 + j * 50, 16, 16);
+                for (int i = 0; i < 4; i++) g.FillRectangle(Brushes.Black, 10 + i * 70, 200, 40, 40);
+            });
+            ToolDriver.Answer<GrainCountForm>(f =>
+            {
+                // Typed into the box's text field, as a user types.
+                f.Controls.Find("minAreaNumeric", true)[0].Controls.OfType<TextBox>().Single().Text = "500";
+                ((Button)f.Controls.Find("okButton", true)[0]).PerformClick();
+            });
+            var count = new ToolDriver(XCommandCreator.CreateAutoCommandToolManager().Commands.OfType<XGrainCountCommand>().Single(), grains).Drag(0, 0, 299, 299);
+            Assert.Equal("颗粒数:4", count.Data()[0]);
+        }
+
+        [Fact]
         public void AnnulusToolMeasuresRingGaps()
         {
             var ring = Make(300, 300, g => { g.FillEllipse(Brushes.Black, 50, 50, 200, 200); g.FillEllipse(Brushes.White, 100, 100, 100, 100); });

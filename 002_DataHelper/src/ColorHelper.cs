@@ -32,8 +32,8 @@ namespace DataHelper
             try
             {
                 using (SQLiteCommand cmd = new SQLiteCommand(SQL_Select, Connecter.GetConnect()))
+                using (SQLiteDataReader result = cmd.ExecuteReader())
                 {
-                    SQLiteDataReader result = cmd.ExecuteReader();
                     // Only the first row is read; the table is treated as holding a single
                     // settings row.
                     if (result.Read())
@@ -69,9 +69,8 @@ namespace DataHelper
             {
                 using (SQLiteCommand cmd = new SQLiteCommand(SQL_Delete, Connecter.GetConnect()))
                 {
-                    // A delete issued through ExecuteReader still runs; the reader is not kept,
-                    // and true means no exception was thrown, not that rows were removed.
-                    cmd.ExecuteReader();
+                    // True means no exception was thrown, not that rows were removed.
+                    cmd.ExecuteNonQuery();
                     return true;
                 }
             }

@@ -160,8 +160,8 @@ namespace Imaging
                             {
                                 // The four weights always total 1.
                                 double intensity = (1 - u) * (1 - v) * (double)pixel00
-                                                    + (1 - u) * v * (double)pixel10
-                                                    + u * (1 - v) * (double)pixel01
+                                                    + u * (1 - v) * (double)pixel10
+                                                    + (1 - u) * v * (double)pixel01
                                                     + u * v * (double)pixel11;
                                 // The value is capped at 255 before the byte cast.
                                 ptrDest[j * destBmpData.Stride + i] = (Byte)((double)(intensity > 255 ? 255 : intensity));

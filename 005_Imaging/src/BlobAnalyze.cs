@@ -80,6 +80,7 @@ namespace Imaging
             for (int i = 0; i < this.number; i++)
             {
                 getDot(i);
+                getEdge(i);
             }
             int sum = pointslist.Count;
 
@@ -447,7 +448,7 @@ namespace Imaging
             }
             int sum = 0;
             // Each start/end pair adds the run length, end - start + 1.
-            for (int i = 0; i < dot.Count - 2; i += 2)//计算长度
+            for (int i = 0; i < dot.Count - 1; i += 2)//计算长度
             {
                 sum = sum + dot[i + 1].X - dot[i].X + 1;
             }

@@ -46,7 +46,7 @@ namespace Imaging
             {
                 for (int j = 0; j < width; j++)
                 {
-                    bins[(int)ptr[i * width + j]]++;
+                    bins[(int)ptr[i * bmpData.Stride + j]]++;
                 }
             }
 
@@ -162,9 +162,9 @@ namespace Imaging
             {
                 for (int j = 1; j < width - 1; j++)
                 {
-                    G_lap = (int)(ptr[(i - 1) * width + j - 1] + ptr[(i - 1) * width + j] + ptr[(i - 1) * width + j + 1] +
-                        ptr[(i) * width + j - 1] + ptr[(i) * width + j + 1] +
-                        ptr[(i + 1) * width + j - 1] + ptr[(i + 1) * width + j] + ptr[(i + 1) * width + j + 1] - 8 * ptr[i * width + j]);
+                    G_lap = (int)(ptr[(i - 1) * bmpData.Stride + j - 1] + ptr[(i - 1) * bmpData.Stride + j] + ptr[(i - 1) * bmpData.Stride + j + 1] +
+                        ptr[(i) * bmpData.Stride + j - 1] + ptr[(i) * bmpData.Stride + j + 1] +
+                        ptr[(i + 1) * bmpData.Stride + j - 1] + ptr[(i + 1) * bmpData.Stride + j] + ptr[(i + 1) * bmpData.Stride + j + 1] - 8 * ptr[i * bmpData.Stride + j]);
                     G_lap = Math.Abs(G_lap);
 
                     // With S_lap at 0, only nonzero responses are averaged, so flat areas do not

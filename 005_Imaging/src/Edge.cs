@@ -181,9 +181,9 @@ namespace Imaging
                             temp += (int)(ptrsrc[(i + k) * sourceData.Stride + j + n] * laplaceArray[2 + k, 2 + n]);
                         }
                     }
-                    // The byte cast keeps only the low 8 bits, so values outside 0..255 after the
-                    // divide wrap rather than clamp.
-                    ptrres[i * resultData.Stride + j] = (byte)(temp / 8);
+                    // Values outside 0..255 after the divide are clamped, so a flat area (a small
+                    // negative sum from the truncated products) comes out 0.
+                    ptrres[i * resultData.Stride + j] = (byte)Math.Max(0, Math.Min(255, temp / 8));
                 }
             }
 

@@ -127,12 +127,12 @@ namespace Imaging
                     // mG 100, P 0.5, m0 60 gives 140.
                     meanFg = (meanGlobal - PrFg_Sar * PrBg_Sar) / (1.0 - PrFg_Sar);
                     // Between-class variance is P(1-P)(m0-m1)^2; the level with the largest value
-                    // becomes thresh.
+                    // is the top of the dark class, so thresh is the level above it.
                     Theta = PrFg_Sar * (1.0 - PrFg_Sar) * (PrBg_Sar - meanFg) * (PrBg_Sar - meanFg);
                     if (Theta > max_value)
                     {
                         max_value = Theta;
-                        thresh = i;
+                        thresh = i + 1;
                     }
                 }
             }
@@ -516,7 +516,7 @@ namespace Imaging
                             if (vtn > vtn_max)
                             {
                                 vtn_max = vtn;
-                                thresh = i;
+                                thresh = i + 1;
                             }
                         }
                     }
@@ -552,7 +552,7 @@ namespace Imaging
                             if (tempValue > maxTempValue)
                             {
                                 maxTempValue = tempValue;
-                                thresh = Convert.ToInt32(i);//阈值结果
+                                thresh = Convert.ToInt32(i) + 1;//阈值结果
                             }
                         }
                     }

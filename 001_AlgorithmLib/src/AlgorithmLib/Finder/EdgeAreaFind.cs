@@ -81,23 +81,25 @@ namespace AlgorithmLib.Finder
                     nLightEdg++;
             }
             m_nRegionPisNum = 0;
-            // The area uses the filtered mask, where the one-pixel frame is always 0, so that
-            // frame counts toward the area in the dark-object case.
+            // The area uses the filtered mask, where the one-pixel frame is always 0, so only the
+            // pixels inside that frame are counted.
             if (nDarkEdg > nLightEdg)
             {
-                for (int i = 0; i < m_nRectHeight * m_nRectWidth; i++)
-                {
-                    if (pRectTargetData[i] != 0)
-                        m_nRegionPisNum++;
-                }
+                for (int i = 1; i < m_nRectHeight - 1; i++)
+                    for (int j = 1; j < m_nRectWidth - 1; j++)
+                    {
+                        if (pRectTargetData[i * m_nRectWidth + j] != 0)
+                            m_nRegionPisNum++;
+                    }
             }
             else
             {
-                for (int i = 0; i < m_nRectHeight * m_nRectWidth; i++)
-                {
-                    if (pRectTargetData[i] == 0)
-                        m_nRegionPisNum++;
-                }
+                for (int i = 1; i < m_nRectHeight - 1; i++)
+                    for (int j = 1; j < m_nRectWidth - 1; j++)
+                    {
+                        if (pRectTargetData[i * m_nRectWidth + j] == 0)
+                            m_nRegionPisNum++;
+                    }
             }
 
             // Area is counted before contour extraction, which clears interior pixels.

@@ -17,11 +17,11 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            // Output rows are addressed as width*3 bytes, which assumes three bytes per output
-            // pixel with no extra row padding.
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            // Output rows are addressed by the stride: three bytes per output pixel, then any
+            // padding that ends the row.
+            int byte_width = bmpData1.Stride;
             // Centring offset, e.g. canvas 100 and image 60 gives (100-60)/2 = 20. Integer
             // division puts an odd leftover on the right or bottom.
             int location_width1 = (width - image1.Width) / 2;
@@ -77,9 +77,9 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            int byte_width = bmpData1.Stride;
             int location_width1 = (width - image1.Width) / 2;
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
@@ -126,9 +126,9 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            int byte_width = bmpData1.Stride;
             int location_width1 = (width - image1.Width) / 2;
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
@@ -174,9 +174,9 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            int byte_width = bmpData1.Stride;
             int location_width1 = (width - image1.Width) / 2;
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
@@ -222,9 +222,9 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            int byte_width = bmpData1.Stride;
             int location_width1 = (width - image1.Width) / 2;
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
@@ -271,9 +271,9 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            int byte_width = bmpData1.Stride;
             int location_width1 = (width - image1.Width) / 2;
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
@@ -319,9 +319,9 @@ namespace AlgorithmLib.Function
         {
             int width = Math.Max(image1.Width, image2.Width);
             int height = Math.Max(image1.Height, image2.Height);
-            int byte_width = width * 3;
             Bitmap image_out = new24Bitmap(width, height);
             BitmapData bmpData1 = image_out.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, image_out.PixelFormat);
+            int byte_width = bmpData1.Stride;
             int location_width1 = (width - image1.Width) / 2;
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);

@@ -85,7 +85,7 @@ namespace AlgorithmLib.Process
             BitmapData imageData = image.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, image.PixelFormat);
 
             // padding is taken as bytes per pixel, e.g. a stride of 3000 for a width of 1000 gives
-            // 3. Rows below are addressed as width*padding bytes.
+            // 3. Rows below are addressed by the stride, which may hold padding after the pixels.
             int padding = imageData.Stride / width;
             // Formats with fewer than 3 bytes per pixel are refused because three channel bytes
             // are read per pixel.
@@ -106,7 +106,7 @@ namespace AlgorithmLib.Process
             {
                 for (int k = 0; k < width; k++)
                 {
-                    int index = j * width * padding + k * padding;
+                    int index = j * imageData.Stride + k * padding;
                     //边界数据保持不变
                     if (j == 0 || k == 0 || j == height - 1 || k == width - 1)
                     {
@@ -120,13 +120,13 @@ namespace AlgorithmLib.Process
 
                     if (medianType == MedianType.MedianHorizontal)
                     {
-                        big = image_ptr[j * width * padding + (k - 1) * padding];
-                        temp = image_ptr[j * width * padding + (k + 1) * padding];
+                        big = image_ptr[j * imageData.Stride + (k - 1) * padding];
+                        temp = image_ptr[j * imageData.Stride + (k + 1) * padding];
                     }
                     else
                     {
-                        big = image_ptr[(j + 1) * width * padding + k * padding];
-                        temp = image_ptr[(j - 1) * width * padding + k * padding];
+                        big = image_ptr[(j + 1) * imageData.Stride + k * padding];
+                        temp = image_ptr[(j - 1) * imageData.Stride + k * padding];
                     }
                     
                     //以下if...else分支求三者的中值
@@ -164,18 +164,18 @@ namespace AlgorithmLib.Process
                     #endregion
 
                     #region G通道处理
-                    index = j * width * padding + k * padding + 1;
+                    index = j * imageData.Stride + k * padding + 1;
                     local = image_ptr[index];
 
                     if (medianType == MedianType.MedianHorizontal)
                     {
-                        big = image_ptr[j * width * padding + (k - 1) * padding + 1];
-                        temp = image_ptr[j * width * padding + (k + 1) * padding + 1];
+                        big = image_ptr[j * imageData.Stride + (k - 1) * padding + 1];
+                        temp = image_ptr[j * imageData.Stride + (k + 1) * padding + 1];
                     }
                     else
                     {
-                        big = image_ptr[(j + 1) * width * padding + k * padding + 1];
-                        temp = image_ptr[(j - 1) * width * padding + k * padding + 1];
+                        big = image_ptr[(j + 1) * imageData.Stride + k * padding + 1];
+                        temp = image_ptr[(j - 1) * imageData.Stride + k * padding + 1];
                     }
                     
                     //以下if...else分支求三者的中值
@@ -213,18 +213,18 @@ namespace AlgorithmLib.Process
                     #endregion
 
                     #region B通道处理
-                    index = j * width * padding + k * padding + 2;
+                    index = j * imageData.Stride + k * padding + 2;
                     local = image_ptr[index];
 
                     if (medianType == MedianType.MedianHorizontal)
                     {
-                        big = image_ptr[j * width * padding + (k - 1) * padding + 2];
-                        temp = image_ptr[j * width * padding + (k + 1) * padding + 2];
+                        big = image_ptr[j * imageData.Stride + (k - 1) * padding + 2];
+                        temp = image_ptr[j * imageData.Stride + (k + 1) * padding + 2];
                     }
                     else
                     {
-                        big = image_ptr[(j + 1) * width * padding + k * padding + 2];
-                        temp = image_ptr[(j - 1) * width * padding + k * padding + 2];
+                        big = image_ptr[(j + 1) * imageData.Stride + k * padding + 2];
+                        temp = image_ptr[(j - 1) * imageData.Stride + k * padding + 2];
                     }
 
                     //以下if...else分支求三者的中值
@@ -339,7 +339,7 @@ namespace AlgorithmLib.Process
             {
                 for (int k = 0; k < width; k++)
                 {
-                    int index = j * width * padding + k * padding;
+                    int index = j * imageData.Stride + k * padding;
                     //边界数据保持不变
                     if (j == 0 || k == 0 || j == height - 1 || k == width - 1)
                     {
@@ -352,15 +352,15 @@ namespace AlgorithmLib.Process
                     {//逐个像素更新
                         // M[0..2] weigh row j+1, M[3..5] row j and M[6..8] row j-1. All three
                         // kernels are symmetric, so the row order does not change the result.
-                        resetValue = ((image_ptr[(j + 1) * width * padding + (k - 1) * padding]) * M[0]);
-                        resetValue += ((image_ptr[(j + 1) * width * padding + k * padding]) * M[1]);
-                        resetValue += ((image_ptr[(j + 1) * width * padding + (k + 1) * padding]) * M[2]);
-                        resetValue += ((image_ptr[(j) * width * padding + (k - 1) * padding]) * M[3]);
-                        resetValue += ((image_ptr[(j) * width * padding + k * padding]) * M[4]);
-                        resetValue += ((image_ptr[(j) * width * padding + (k + 1) * padding]) * M[5]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + (k - 1) * padding]) * M[6]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + k * padding]) * M[7]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + (k + 1) * padding]) * M[8]);
+                        resetValue = ((image_ptr[(j + 1) * imageData.Stride + (k - 1) * padding]) * M[0]);
+                        resetValue += ((image_ptr[(j + 1) * imageData.Stride + k * padding]) * M[1]);
+                        resetValue += ((image_ptr[(j + 1) * imageData.Stride + (k + 1) * padding]) * M[2]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + (k - 1) * padding]) * M[3]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + k * padding]) * M[4]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + (k + 1) * padding]) * M[5]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + (k - 1) * padding]) * M[6]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + k * padding]) * M[7]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + (k + 1) * padding]) * M[8]);
 
                         // Example, Gauss over a flat area of 100: 1600 * 1/16 = 100.
                         resetValue *= M_one;
@@ -380,15 +380,15 @@ namespace AlgorithmLib.Process
                             image2_ptr[index] = (byte)(resetValue + 0.5);
                         }
 
-                        resetValue = ((image_ptr[(j + 1) * width * padding + (k - 1) * padding + 1]) * M[0]);
-                        resetValue += ((image_ptr[(j + 1) * width * padding + k * padding + 1]) * M[1]);
-                        resetValue += ((image_ptr[(j + 1) * width * padding + (k + 1) * padding + 1]) * M[2]);
-                        resetValue += ((image_ptr[(j) * width * padding + (k - 1) * padding + 1]) * M[3]);
-                        resetValue += ((image_ptr[j * width * padding + k * padding + 1]) * M[4]);
-                        resetValue += ((image_ptr[(j) * width * padding + (k + 1) * padding + 1]) * M[5]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + (k - 1) * padding + 1]) * M[6]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + k * padding + 1]) * M[7]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + (k + 1) * padding + 1]) * M[8]);
+                        resetValue = ((image_ptr[(j + 1) * imageData.Stride + (k - 1) * padding + 1]) * M[0]);
+                        resetValue += ((image_ptr[(j + 1) * imageData.Stride + k * padding + 1]) * M[1]);
+                        resetValue += ((image_ptr[(j + 1) * imageData.Stride + (k + 1) * padding + 1]) * M[2]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + (k - 1) * padding + 1]) * M[3]);
+                        resetValue += ((image_ptr[j * imageData.Stride + k * padding + 1]) * M[4]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + (k + 1) * padding + 1]) * M[5]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + (k - 1) * padding + 1]) * M[6]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + k * padding + 1]) * M[7]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + (k + 1) * padding + 1]) * M[8]);
 
                         resetValue *= M_one;
 
@@ -405,15 +405,15 @@ namespace AlgorithmLib.Process
                             image2_ptr[index + 1] = (byte)(resetValue + 0.5);
                         }
 
-                        resetValue = ((image_ptr[(j + 1) * width * padding + (k - 1) * padding + 2]) * M[0]);
-                        resetValue += ((image_ptr[(j + 1) * width * padding + k * padding + 2]) * M[1]);
-                        resetValue += ((image_ptr[(j + 1) * width * padding + (k + 1) * padding + 2]) * M[2]);
-                        resetValue += ((image_ptr[(j) * width * padding + (k - 1) * padding + 2]) * M[3]);
-                        resetValue += ((image_ptr[(j) * width * padding + k * padding + 2]) * M[4]);
-                        resetValue += ((image_ptr[j * width * padding + (k + 1) * padding + 2]) * M[5]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + (k - 1) * padding + 2]) * M[6]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + k * padding + 2]) * M[7]);
-                        resetValue += ((image_ptr[(j - 1) * width * padding + (k + 1) * padding + 2]) * M[8]);
+                        resetValue = ((image_ptr[(j + 1) * imageData.Stride + (k - 1) * padding + 2]) * M[0]);
+                        resetValue += ((image_ptr[(j + 1) * imageData.Stride + k * padding + 2]) * M[1]);
+                        resetValue += ((image_ptr[(j + 1) * imageData.Stride + (k + 1) * padding + 2]) * M[2]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + (k - 1) * padding + 2]) * M[3]);
+                        resetValue += ((image_ptr[(j) * imageData.Stride + k * padding + 2]) * M[4]);
+                        resetValue += ((image_ptr[j * imageData.Stride + (k + 1) * padding + 2]) * M[5]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + (k - 1) * padding + 2]) * M[6]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + k * padding + 2]) * M[7]);
+                        resetValue += ((image_ptr[(j - 1) * imageData.Stride + (k + 1) * padding + 2]) * M[8]);
 
                         resetValue *= M_one;
 
