@@ -1,7 +1,7 @@
 /* Stand-in for the Daheng CG frame-grabber card library CGVideo.dll (no card or SDK can be had
  * here): it lists one card which snaps a moving test pattern, 24-bit B,G,R at the output window
- * it was given and with the brightness and contrast it was given, into its static memory. Its static memory lies below 2 GB because the card's
- * API hands addresses over as 32-bit integers. */
+ * and with the brightness and contrast it was given, into its static memory. Its static memory
+ * lies below 2 GB because the card's API hands addresses over as 32-bit integers. */
 #include <pthread.h>
 #include <stddef.h>
 #include <stdint.h>
