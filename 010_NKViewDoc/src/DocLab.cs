@@ -344,15 +344,6 @@ namespace NKViewDoc
 
         #endregion
 
-        private void ClearCurImage()
-        {
-            if (_curImage != null)
-            {
-                _curImage.Dispose();
-                _curImage = null;
-            }
-        }
-
         #region 接受UI发出的命令，为CommandManager.Commands填好funcs
 
         protected void toolCommandStripButton_Click(object sender, EventArgs e)
