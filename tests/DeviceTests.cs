@@ -165,13 +165,28 @@ namespace Tests
         }
 
         [Fact]
-        public void HqFrameInTheViewIsNotBlack()
+        public void HqFrameAt1280x1024IsShownInTheView()
         {
             using (var window = new MainWindow())
             {
                 NKViewDoc.DocFrame camera = window.OpenCamera("_HQ0");
-                for (int i = 0; i < 100 && camera.CurImage == null; i++) { Thread.Sleep(20); Application.DoEvents(); }
-                Assert.True(Brightness((Bitmap)MainWindow.View(camera).DImage) > 0);
+                ToolDriver.Answer<DevicePropertyForm>(f =>
+                {
+                    SetProperty(((PropertyGrid)f.Controls[0]).SelectedObject, "DesiredFrameSize", new Size(1280, 1024));
+                    f.Close();
+                });
+                MainWindow.Button(camera, "视频属性").PerformClick();
+                for (int i = 0; i < 200 && (camera.CurImage == null || camera.CurImage.Width != 1280); i++) { Thread.Sleep(20); Application.DoEvents(); }
+                Thread.Sleep(100);
+                Application.DoEvents();
+                NKViewDoc.View view = MainWindow.View(camera);
+                using (var shot = new Bitmap(view.Width, view.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(shot))
+                        g.CopyFromScreen(view.PointToScreen(Point.Empty), Point.Empty, view.Size);
+                    Assert.NotEqual(view.BackColor.ToArgb(), shot.GetPixel(50, 50).ToArgb());
+                    Assert.True(Brightness(shot) > 0);
+                }
                 camera.Close();
             }
         }

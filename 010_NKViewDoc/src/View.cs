@@ -107,6 +107,10 @@ namespace NKViewDoc
                 {
                     CurCommand.Draw(g);
                 }
+                // Under Mono the double buffer is an X pixmap that is copied to the window without
+                // flushing its cairo surface; an opaque picture covering the whole buffer is drawn into
+                // shared memory and reaches the pixmap only on a flush.
+                g.Flush();
             }
         }
 
