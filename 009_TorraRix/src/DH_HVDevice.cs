@@ -240,19 +240,19 @@ namespace TorraRix
 				btBuffer = new byte[WIDTH * HEIGHT * BITS];
 
 
-				//当前分辨率的采集缓存
-				if (pRawBuffer != IntPtr.Zero)
-				{
-					Marshal.FreeHGlobal(pRawBuffer);
-				}
-				pRawBuffer = Marshal.AllocHGlobal(WIDTH * HEIGHT);
-
 				//线程关闭
 				if (bRunning && bStart)
 				{
 					DHHVImport.HVStopSnap(pHandle);
 					bStart = false;
 				}
+
+				//当前分辨率的采集缓存
+				if (pRawBuffer != IntPtr.Zero)
+				{
+					Marshal.FreeHGlobal(pRawBuffer);
+				}
+				pRawBuffer = Marshal.AllocHGlobal(WIDTH * HEIGHT);
 
 				//固化当前设置
 				DHHVImport.HVSetResolution(pHandle, resolution);
