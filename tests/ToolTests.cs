@@ -41,12 +41,16 @@ namespace Tests
         }
 
         [Fact]
-        public void ArcThroughThreePointsOnALineDrawsNothing()
+        public void ArcThroughThreePointsOnALineDrawsAndGivesNothing()
         {
             ToolDriver arc = ToolDriver.Manual(typeof(XArcCommand)).Clicks(100, 300, 300, 300, 200, 300);
             using (var canvas = new Bitmap(400, 400))
-            using (var g = Graphics.FromImage(canvas))
-                arc.Results.Single().Result.Draw(g);
+            {
+                using (var g = Graphics.FromImage(canvas))
+                    arc.Results.Single().Result.Draw(g);
+                Assert.DoesNotContain(Enumerable.Range(0, 400 * 400), i => canvas.GetPixel(i % 400, i / 400).A != 0);
+            }
+            Assert.Empty(arc.Data());
         }
 
         [Fact]

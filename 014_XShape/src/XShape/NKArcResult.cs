@@ -31,8 +31,11 @@ namespace XShape
             PointF centerPt = new PointF();
 
             // Requires PointList to hold at least three points; the first call finds the centre,
-            // which the second call needs.
-            Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], ref centerPt, ref Radius);
+            // which the second call needs. Three points on one line have no circle and no values.
+            if (!Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], ref centerPt, ref Radius))
+            {
+                return dataList;
+            }
             Geometry.GetPieRadiusAreaGirth(centerPt, PointList[0], PointList[1], PointList[2], out Radius, out Angle, out Area, out Girth);
 
             // Radius is doubled here, so the value shown as radius is the diameter: a radius of 5
@@ -49,12 +52,15 @@ namespace XShape
         protected override void DrawShape(Graphics g)
         {
             base.DrawShape(g);
-            Font font = TextFont;
-            Brush brush = new SolidBrush(BrushColor);
             double Radius = 0;
             double Angle, Girth, Area;
             PointF centerPt = new PointF();
-            Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], ref centerPt, ref Radius);
+            if (!Geometry.GetCircleCenterPointFrom3Points(PointList[0], PointList[1], PointList[2], ref centerPt, ref Radius))
+            {
+                return;
+            }
+            Font font = TextFont;
+            Brush brush = new SolidBrush(BrushColor);
             Geometry.GetPieRadiusAreaGirth(centerPt, PointList[0], PointList[1], PointList[2], out Radius, out Angle, out Area, out Girth);
 
             
