@@ -178,6 +178,11 @@ namespace Tests
             }
             // A colour image is handed back untouched.
             Assert.Same(halves, new Threshold().GetThreshold(halves, Imaging.BinaryzationType.Custom));
+            // binary() splits flat halves of 40 and 200.
+            var flat = Make(100, 10, g => { g.FillRectangle(new SolidBrush(Color.FromArgb(40, 40, 40)), 0, 0, 50, 10); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 50, 10); });
+            Bitmap split = new Threshold().binary(RGB2Gray.Grayscale(flat));
+            Assert.Equal(0, Gray(split, 10, 5));
+            Assert.Equal(255, Gray(split, 90, 5));
         }
 
         [Fact]

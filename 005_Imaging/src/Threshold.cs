@@ -254,7 +254,7 @@ namespace Imaging
                         if (vtn > vtn_max)
                         {
                             vtn_max = vtn;
-                            thresh = i;
+                            thresh = i + 1;
                         }
                     }
                     
