@@ -37,9 +37,6 @@ namespace XCommand.Forms
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            // A typed minimum area reaches Value only once it is validated; 确定 (also pressed
-            // with Enter) does not always take the focus first.
-            ValidateChildren();
             this.DialogResult = DialogResult.OK;
         }
 
