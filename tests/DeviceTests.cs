@@ -169,6 +169,8 @@ namespace Tests
         {
             using (var window = new MainWindow())
             {
+                // The view is read from the screen, so the window starts where the screen does.
+                window.Form.Location = Point.Empty;
                 NKViewDoc.DocFrame camera = window.OpenCamera("_HQ0");
                 ToolDriver.Answer<DevicePropertyForm>(f =>
                 {
@@ -180,10 +182,10 @@ namespace Tests
                 Thread.Sleep(100);
                 Application.DoEvents();
                 NKViewDoc.View view = MainWindow.View(camera);
-                using (var shot = new Bitmap(view.Width, view.Height))
+                using (var shot = new Bitmap(128, 128))
                 {
                     using (Graphics g = Graphics.FromImage(shot))
-                        g.CopyFromScreen(view.PointToScreen(Point.Empty), Point.Empty, view.Size);
+                        g.CopyFromScreen(view.PointToScreen(Point.Empty), Point.Empty, shot.Size);
                     Assert.NotEqual(view.BackColor.ToArgb(), shot.GetPixel(50, 50).ToArgb());
                     Assert.True(Brightness(shot) > 0);
                 }
