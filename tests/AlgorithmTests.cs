@@ -144,6 +144,10 @@ namespace Tests
             Assert.Equal(PixelFormat.Format8bppIndexed, binary.PixelFormat);
             Assert.Equal(0, Gray(binary, 10, 5));
             Assert.Equal(255, Gray(binary, 90, 5));
+            // Threshold.binary() splits the same halves.
+            Bitmap split = new Threshold().binary(RGB2Gray.Grayscale(halves));
+            Assert.Equal(0, Gray(split, 10, 5));
+            Assert.Equal(255, Gray(split, 90, 5));
 
             var a = Make(10, 10, g => g.Clear(Color.FromArgb(100, 100, 100)));
             var b = Make(10, 10, g => g.Clear(Color.FromArgb(50, 50, 50)));
@@ -178,11 +182,6 @@ namespace Tests
             }
             // A colour image is handed back untouched.
             Assert.Same(halves, new Threshold().GetThreshold(halves, Imaging.BinaryzationType.Custom));
-            // binary() splits flat halves of 40 and 200.
-            var flat = Make(100, 10, g => { g.FillRectangle(new SolidBrush(Color.FromArgb(40, 40, 40)), 0, 0, 50, 10); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 50, 10); });
-            Bitmap split = new Threshold().binary(RGB2Gray.Grayscale(flat));
-            Assert.Equal(0, Gray(split, 10, 5));
-            Assert.Equal(255, Gray(split, 90, 5));
         }
 
         [Fact]
