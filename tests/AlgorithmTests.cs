@@ -63,6 +63,10 @@ namespace Tests
             int light = 0;
             Algorithm.GrainCounter(Make(200, 200, g => { g.Clear(Color.Black); grains(g, Brushes.White); }), new Rectangle(0, 0, 200, 200), ref light, 60, true);
             Assert.Equal(12, light);
+            // Grains of 80 on 120 stand a third above the local mean once inverted, past its 10 %.
+            int faint = 0;
+            Algorithm.GrainCounter(Make(200, 200, g => { g.Clear(Color.FromArgb(120, 120, 120)); grains(g, new SolidBrush(Color.FromArgb(80, 80, 80))); }), new Rectangle(0, 0, 200, 200), ref faint, 60, false);
+            Assert.Equal(12, faint);
         }
 
         [Fact]
@@ -116,6 +120,11 @@ namespace Tests
             Assert.InRange(Gray(Algorithm.TemplateProcess(dot, AlgorithmLib.TemplateType.TemplateSmoothBox), 10, 10), 200, 254);
             var square = Make(100, 100, g => g.FillRectangle(Brushes.Black, 25, 25, 50, 50));
             Assert.Equal(0, Gray(Algorithm.TemplateProcess(square, AlgorithmLib.TemplateType.TemplateSharpenLaplacian), 50, 50));
+            // An 8-bit picture is refused and is left unlocked.
+            var indexed = new Bitmap(20, 20, PixelFormat.Format8bppIndexed);
+            Assert.Null(Algorithm.MedianFilter(indexed, AlgorithmLib.MedianType.MedianHorizontal));
+            Assert.Null(Algorithm.TemplateProcess(indexed, AlgorithmLib.TemplateType.TemplateSmoothBox));
+            indexed.UnlockBits(indexed.LockBits(new Rectangle(0, 0, 20, 20), ImageLockMode.ReadOnly, indexed.PixelFormat));
         }
 
         [Fact]
@@ -125,6 +134,11 @@ namespace Tests
             var red = Make(21, 5, g => g.Clear(Color.Red));
             Assert.Equal(Color.Red.ToArgb(), Algorithm.MedianFilter(red, AlgorithmLib.MedianType.MedianVertical).GetPixel(10, 2).ToArgb());
             Assert.Equal(Color.Red.ToArgb(), Algorithm.TemplateProcess(red, AlgorithmLib.TemplateType.TemplateSmoothBox).GetPixel(10, 2).ToArgb());
+
+            // Three pixels of 24 bits fill 9 bytes of a 12-byte row.
+            var narrow = Make(3, 3, g => g.Clear(Color.Red));
+            Assert.Equal(Color.Red.ToArgb(), Algorithm.MedianFilter(narrow, AlgorithmLib.MedianType.MedianVertical).GetPixel(1, 1).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), Algorithm.ComboImageProcess(narrow, Make(3, 3, g => g.Clear(Color.Black)), AlgorithmLib.ComboImageProcessType.Add).GetPixel(2, 1).ToArgb());
 
             var line = Make(11, 10, g => g.FillRectangle(Brushes.Black, 5, 0, 1, 10));
             Bitmap combined = Algorithm.ComboImageProcess(line, Make(11, 10, g => { }), AlgorithmLib.ComboImageProcessType.Min);

@@ -109,7 +109,7 @@ namespace Tests
         [Fact]
         public void GrainCountUsesTheTypedMinimumArea()
         {
-            // Twelve small grains, counted under 300 pixels, and four large ones.
+            // Twelve small dark grains, counted under 300 pixels, and four large ones, on white.
             var grains = Make(300, 300, g =>
             {
                 for (int i = 0; i < 4; i++) for (int j = 0; j < 3; j++) g.FillEllipse(Brushes.Black, 20 + i * 40, 20 + j * 50, 16, 16);
@@ -119,6 +119,7 @@ namespace Tests
             {
                 // Typed into the box's text field, as a user types.
                 f.Controls.Find("minAreaNumeric", true)[0].Controls.OfType<TextBox>().Single().Text = "500";
+                ((RadioButton)f.Controls.Find("darkGrainRadio", true)[0]).Checked = true;
                 ((Button)f.Controls.Find("okButton", true)[0]).PerformClick();
             });
             var count = new ToolDriver(XCommandCreator.CreateAutoCommandToolManager().Commands.OfType<XGrainCountCommand>().Single(), grains).Drag(0, 0, 299, 299);

@@ -32,10 +32,11 @@ namespace AlgorithmLib
  
             // Cloning to 24bpp first guarantees ToIntensity accepts the crop whatever the source
             // format; rect must lie inside the source image.
-            Bitmap bmp = source.Clone(rect, PixelFormat.Format24bppRgb);
+            Bitmap clone = source.Clone(rect, PixelFormat.Format24bppRgb);
             // Gray level is the plain mean of the three channels, e.g. (30 + 60 + 90) / 3 = 60,
             // not a weighted luminance.
-            bmp=ToIntensity(bmp);
+            Bitmap bmp=ToIntensity(clone);
+            clone.Dispose();
 
             if (bmp!=null)
             {
@@ -43,7 +44,10 @@ namespace AlgorithmLib
             }
             // If ToIntensity returned null, the null bitmap is passed on to the blob counter
             // unchanged.
-            return GetBlobNum(bmp);
+            using (bmp)
+            {
+                return GetBlobNum(bmp);
+            }
         }
 
         /// <summary>
@@ -151,9 +155,8 @@ namespace AlgorithmLib
                         row1 = Math.Min(image.Height - 1, i + L / 2);
                         col0 = Math.Max(0, j - L / 2);
                         col1 = Math.Min(image.Width - 1, j + L / 2);
-                        // count uses the index differences, so it is one less per side than the
-                        // pixels summed in s; the comparison relies on this same window area.
-                        int count = (col1 - col0) * (row1 - row0);
+                        // count is the number of pixels summed in s: the window is inclusive.
+                        int count = (col1 - col0 + 1) * (row1 - row0 + 1);
                         double s = 0;
                         // The four branches handle windows touching the top edge, the left edge,
                         // both, or neither, so no index below row or column 0 is read.
@@ -197,7 +200,7 @@ namespace AlgorithmLib
                         row1 = Math.Min(image.Height - 1, i + L / 2);
                         col0 = Math.Max(0, j - L / 2);
                         col1 = Math.Min(image.Width - 1, j + L / 2);
-                        int count = (col1 - col0) * (row1 - row0);
+                        int count = (col1 - col0 + 1) * (row1 - row0 + 1);
                         double s = 0;
                         if (row0 == 0 && col0 > 0)
                         {

@@ -103,6 +103,8 @@ namespace GraphicsDetect
                     cc.pt.Y = tempParam.pt.Y + Top;
                     cc.rr = tempParam.rr;
                     tempImage2.UnlockBits(bmpData);
+                    tempImage1.Dispose();
+                    tempImage2.Dispose();
                     return cc;
                 }
                 else
@@ -300,7 +302,7 @@ namespace GraphicsDetect
         /// <summary>
         /// For each tied Hough candidate, this measures the sample standard deviation of the
         /// distances from all edge points to that centre. It then returns row, column and radius
-        /// from the candidate at index fortemp.
+        /// from the first candidate whose spread matches the smallest one.
         /// </summary>
         unsafe private void Peakch(int[]pPointX,int []pPointY,int nCountPoint,int[]prow,int[]pcol,int[]pr,int flagarr,out int peak_row,out int peak_col,out int peak_r)
         {
@@ -324,12 +326,12 @@ namespace GraphicsDetect
             ydim = Min(vValue, flagarr);
             int[] loctemp = new int[flagarr];
             int fortemp = 0;
-            // Values within half of (max-min)/20 of the smallest spread count as equal. fortemp is
-            // passed by value, so it still holds 0 after this call.
+            // Values within half of (max-min)/20 of the smallest spread count as equal, and
+            // loctemp lists them from its start.
             Findarr(vValue, flagarr, ydim, loctemp, fortemp,20);
-            peak_row = prow[fortemp];
-            peak_col = pcol[fortemp];
-            peak_r = pr[fortemp];
+            peak_row = prow[loctemp[fortemp]];
+            peak_col = pcol[loctemp[fortemp]];
+            peak_r = pr[loctemp[fortemp]];
             loctemp = null;
             vTempX = null;
             vValue = null;

@@ -86,13 +86,19 @@ namespace AlgorithmLib.FindLineTEST
 
                 // Blur before Canny to suppress noise edges. The Canny output is one byte per
                 // pixel, as indexed below.
+                Bitmap previous = dist;
                 dist = Imaging.RGB2Gray.Grayscale(dist);  //读入图像rgb 两色转灰度色
+                previous.Dispose();
                 GaussianBlur filter_gauss = new GaussianBlur();
+                previous = dist;
                 dist = filter_gauss.Apply(dist);
+                previous.Dispose();
 
                 CannyEdgeDetector cannyEdgeDetect = new CannyEdgeDetector();//边缘检测
                 
+                previous = dist;
                 dist = cannyEdgeDetect.Apply(dist);
+                previous.Dispose();
 
                 BitmapData data = dist.LockBits(new Rectangle(0, 0, dist.Width, dist.Height), ImageLockMode.ReadWrite, dist.PixelFormat);//寻找整个图像  
                 m_nWidth = data.Width;
@@ -135,6 +141,8 @@ namespace AlgorithmLib.FindLineTEST
                         }
                     }
                 }
+                dist.UnlockBits(data);
+                dist.Dispose();
 
                 List<SListPoint> line = new List<SListPoint>();
                 for (int j = 0; j < m_nHeight; j++)

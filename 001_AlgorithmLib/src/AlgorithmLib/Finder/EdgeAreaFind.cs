@@ -34,6 +34,7 @@ namespace AlgorithmLib.Finder
             {
                 return null;
             }
+            m_vPoints = new List<Point>();
             m_nRectHeight = rect.Height;
             int wRect = (rect.Width);
             // Rounded down to a multiple of 4 so gray rows have no padding; 103 becomes 100.
@@ -118,6 +119,8 @@ namespace AlgorithmLib.Finder
                     }
                 }
             Image.UnlockBits(bmpData);
+            bitmap.Dispose();
+            Image.Dispose();
             return m_vPoints;
         }
 

@@ -72,6 +72,8 @@ namespace AlgorithmLib.Finder
                     }
                 }
             Image.UnlockBits(bmpData);
+            bitmap.Dispose();
+            Image.Dispose();
             return ConerPoints;
         }
 

@@ -28,14 +28,14 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            // Bytes per pixel is inferred from the stride, e.g. stride 32 for a 10-pixel-wide
-            // 24-bit row gives 3. Only the first three bytes of each pixel are ever read.
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            // Bytes per pixel come from the pixel format, e.g. 3 for 24-bit. Only the first three
+            // bytes of each pixel are ever read.
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte*)(void *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte *)bmpData3.Scan0;
@@ -84,12 +84,12 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte *)bmpData3.Scan0;
@@ -133,12 +133,12 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte *)bmpData3.Scan0;
@@ -181,12 +181,12 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte *)bmpData3.Scan0;
@@ -229,12 +229,12 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte *)bmpData3.Scan0;
@@ -278,12 +278,12 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte *)bmpData3.Scan0;
@@ -326,12 +326,12 @@ namespace AlgorithmLib.Function
             int location_height1 = (height - image1.Height) / 2;
             BitmapData bmpData2 = image1.LockBits(new Rectangle(0, 0, image1.Width, image1.Height), ImageLockMode.ReadOnly, image1.PixelFormat);
             int byte_per_line1 = bmpData2.Stride;
-            int byte_per_pixel1 = byte_per_line1 / image1.Width;
+            int byte_per_pixel1 = Image.GetPixelFormatSize(image1.PixelFormat) / 8;
             int location_width2 = (width - image2.Width) / 2;
             int location_height2 = (height - image2.Height) / 2;
             BitmapData bmpData3 = image2.LockBits(new Rectangle(0, 0, image2.Width, image2.Height), ImageLockMode.ReadOnly, image2.PixelFormat);
             int byte_per_line2 = bmpData3.Stride;
-            int byte_per_pixel2 = byte_per_line2 / image2.Width;
+            int byte_per_pixel2 = Image.GetPixelFormatSize(image2.PixelFormat) / 8;
             byte* outPtr = (byte *)bmpData1.Scan0;
             byte* inPtr1 = (byte *)bmpData2.Scan0;
             byte* inPtr2 = (byte*)bmpData3.Scan0;

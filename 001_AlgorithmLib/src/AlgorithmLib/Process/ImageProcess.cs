@@ -84,13 +84,14 @@ namespace AlgorithmLib.Process
             int height = image.Height;
             BitmapData imageData = image.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, image.PixelFormat);
 
-            // padding is taken as bytes per pixel, e.g. a stride of 3000 for a width of 1000 gives
-            // 3. Rows below are addressed by the stride, which may hold padding after the pixels.
-            int padding = imageData.Stride / width;
+            // padding is taken as bytes per pixel, e.g. 3 for 24-bit. Rows below are addressed by
+            // the stride, which may hold padding after the pixels.
+            int padding = System.Drawing.Image.GetPixelFormatSize(image.PixelFormat) / 8;
             // Formats with fewer than 3 bytes per pixel are refused because three channel bytes
             // are read per pixel.
             if (padding < 3)//当每像素不足3字节时返回空。
             {
+                image.UnlockBits(imageData);
                 return null;
             }
             //--------------克隆一张图像可以对克隆图像写入，图像进行滤波处理后存储在克隆图像中
@@ -321,9 +322,10 @@ namespace AlgorithmLib.Process
 
             // Same bytes-per-pixel rule as the median filter: fewer than 3 bytes per pixel returns
             // null.
-            int padding = imageData.Stride / width;
+            int padding = System.Drawing.Image.GetPixelFormatSize(image.PixelFormat) / 8;
             if (padding < 3)
             {
+                image.UnlockBits(imageData);
                 return null;
             }
             // Output goes to a clone so the kernel always reads original values.

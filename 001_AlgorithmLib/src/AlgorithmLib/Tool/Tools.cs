@@ -27,8 +27,10 @@ namespace AlgorithmLib.Tool{
                 thre_shold = otsu.ThresholdValue; 
             }
             {
+                // Locked as 32bpp ARGB, so each pixel is one int and rows hold no padding,
+                // whatever the bitmap's own format.
                 BitmapData data = bmp.LockBits(new Rectangle(0, 0,
-                    bmp_width, bmp_height), ImageLockMode.ReadWrite, bmp.PixelFormat);
+                    bmp_width, bmp_height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
                 {
                     int* bmp_ptr = (int*)data.Scan0;
 
@@ -36,13 +38,14 @@ namespace AlgorithmLib.Tool{
                     {
                         for (int widthindex = 0; widthindex < bmp_width; widthindex++)
                         {
-                            if (*(bmp_ptr + heightindex * bmp_width + widthindex) < thre_shold)//小于阈值
+                            Color pixel = Color.FromArgb(*(bmp_ptr + heightindex * bmp_width + widthindex));
+                            if ((int)(0.2125 * pixel.R + 0.7154 * pixel.G + 0.0721 * pixel.B) < thre_shold)//小于阈值
                             {
-                                *(bmp_ptr + heightindex * bmp_width + widthindex) = 0;
+                                *(bmp_ptr + heightindex * bmp_width + widthindex) = Color.Black.ToArgb();
                             }
                             else
                             {
-                                *(bmp_ptr + heightindex * bmp_width + widthindex) = 1;
+                                *(bmp_ptr + heightindex * bmp_width + widthindex) = Color.White.ToArgb();
                             }
                         }
                     }
@@ -59,10 +62,11 @@ namespace AlgorithmLib.Tool{
         /// <summary>
         /// //通过grey 得到图像的阈值
         /// </summary>
+        /// <param name="grey"></param>
         /// <param name="wid"></param>
         /// <param name="hei"></param>
         /// <returns></returns>
-        static int GetThresh(int wid, int hei)
+        static int GetThresh(byte[] grey, int wid, int hei)
         {
             //grey数组为图像的bmp图的灰度强度
             int[] my_pion = new int[256];
@@ -70,7 +74,7 @@ namespace AlgorithmLib.Tool{
             {
                 for (int j = 0; j < wid; j++)
                 {
-                    my_pion[i * wid + j]++;
+                    my_pion[grey[i * wid + j]]++;
                 }
             }
             double[] my_rate = new double[256];
