@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using DataHelper;
 using SystemTool;
 using Xunit;
@@ -10,19 +9,14 @@ namespace Tests
 {
     public class DataHelperTests
     {
-        // A fresh settings object reads its file anew; its finalizer is what writes the file.
+        // A fresh settings object reads its file anew.
         static T Fresh<T>() { return (T)Activator.CreateInstance(typeof(T), true); }
-        static void Save(object helper)
-        {
-            helper.GetType().GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(helper, null);
-        }
 
         [Fact]
         public void ColorsAreSavedAndLoaded()
         {
             var colors = Fresh<ColorH>();
             colors.ResultColor = Color.FromArgb(255, 10, 20, 30);
-            Save(colors);
             Assert.Equal(Color.FromArgb(255, 10, 20, 30).ToArgb(), Fresh<ColorH>().ResultColor.ToArgb());
             Assert.Contains("result", File.ReadAllText(AppRunInfo.BaseDirectory.TrimEnd('\\') + "/color.xml"));
         }
@@ -32,8 +26,10 @@ namespace Tests
         {
             var fonts = Fresh<FontHelper>();
             fonts.TextFont = new Font(FontFamily.GenericSansSerif, 17f);
-            Save(fonts);
             Assert.Equal(17f, Fresh<FontHelper>().TextFont.Size);
+            // A file of another layout is rebuilt with the default font.
+            File.WriteAllText(AppRunInfo.BaseDirectory.TrimEnd('\\') + "/font.xml", "<font><emSize Name=\"emSize\" Value=\"9\" /></font>");
+            Assert.Equal(12f, Fresh<FontHelper>().TextFont.Size);
         }
 
         /// <summary>Runs the steps on a fresh copy of the colour database.</summary>

@@ -54,8 +54,7 @@ namespace DataHelper
         }
 
         /// <summary>
-        /// Changes are kept only in memory and written when the finalizer runs; nothing saves the
-        /// file sooner.
+        /// Saves the file once more; each colour is already saved when it is set.
         /// </summary>
         ~ColorH()
         {
@@ -164,10 +163,12 @@ namespace DataHelper
                 if (ele.GetAttribute("Name") == name)
                 {
                     ele.SetAttribute("Value", color.ToArgb().ToString());
+                    caldoc.Save(path);
                     return;
                 }
             }
             Add(name, color);
+            caldoc.Save(path);
         }
         #endregion
     }

@@ -51,6 +51,7 @@ namespace DataHelper
             {
                 ele.SetAttribute("Value",font.Size.ToString());
             }
+            caldoc.Save(path);
         }
 
         private Font GetFont()
@@ -87,8 +88,8 @@ namespace DataHelper
             {
                 // The file is deleted before it is rebuilt, so any stored font setting is lost.
                 File.Delete(path);
-                // CreateFontXml appends a second font root to the already loaded document before
-                // saving, and saving a document that already has a root throws.
+                // The loaded document is emptied first, so CreateFontXml adds the only font root.
+                caldoc.RemoveAll();
                 CreateFontXml();
                 caldoc.Load(path);
 
@@ -125,7 +126,7 @@ namespace DataHelper
             root.AppendChild(ele);
         }
         /// <summary>
-        /// Changes to TextFont reach the file only when this finalizer saves them.
+        /// Saves the file once more; each change to TextFont is already saved when it is set.
         /// </summary>
         ~FontHelper()
         {
