@@ -194,6 +194,11 @@ namespace Tests
                     Assert.Equal(255, Gray(result, 50 + x, 5));
                 }
             }
+            // All pixels below 127: the empty side takes the threshold as its mean.
+            var dark = Make(100, 10, g => { g.Clear(Color.FromArgb(70, 70, 70)); g.FillRectangle(new SolidBrush(Color.FromArgb(30, 30, 30)), 0, 0, 50, 10); });
+            Bitmap split = new Threshold().GetThreshold(RGB2Gray.Grayscale(dark), Imaging.BinaryzationType.Iterative);
+            Assert.Equal(0, Gray(split, 10, 5));
+            Assert.Equal(255, Gray(split, 60, 5));
             // A colour image is handed back untouched.
             Assert.Same(halves, new Threshold().GetThreshold(halves, Imaging.BinaryzationType.Custom));
         }
@@ -205,6 +210,11 @@ namespace Tests
             Bitmap canny = Edge.CannyEdge(RGB2Gray.Grayscale(square));
             Assert.Equal(255, Gray(canny, 25, 50));
             Assert.Equal(0, Gray(canny, 50, 50));
+            // The square's edges lie alike across a row and down a column.
+            for (int i = 0; i < 100; i++)
+            {
+                Assert.Equal(Gray(canny, i, 50), Gray(canny, 50, i));
+            }
             Assert.Null(Edge.CannyEdge(square));
             Bitmap grayEdge = Edge.GetgrayEdge(RGB2Gray.Grayscale(square));
             Assert.Equal(0, grayEdge.GetPixel(50, 50).G);
@@ -217,20 +227,30 @@ namespace Tests
         public void CalibrationMeasuresStripePitch()
         {
             var random = new Random(1);
-            var film = new Bitmap(300, 300, PixelFormat.Format24bppRgb);
-            for (int y = 0; y < 300; y++)
-                for (int x = 0; x < 300; x++)
-                {
-                    bool dark = Math.Abs(y - 150) <= 2 || (Math.Abs(y - 150) <= 40 && x % 20 < 10);
-                    int v = dark ? 30 + random.Next(20) : 200 + random.Next(40);
-                    film.SetPixel(x, y, Color.FromArgb(v, v, v));
-                }
+            Func<int, Bitmap> film = seam =>
+            {
+                var picture = new Bitmap(300, 300, PixelFormat.Format24bppRgb);
+                for (int y = 0; y < 300; y++)
+                    for (int x = 0; x < 300; x++)
+                    {
+                        bool dark = Math.Abs(y - seam) <= 2 || (Math.Abs(y - seam) <= 40 && x % 20 < 10);
+                        int v = dark ? 30 + random.Next(20) : 200 + random.Next(40);
+                        picture.SetPixel(x, y, Color.FromArgb(v, v, v));
+                    }
+                return picture;
+            };
             IAutoCalibration calibration = new Imaging.Calibration();
-            Assert.True(calibration.Proccese(RGB2Gray.Grayscale(film)));
+            Assert.True(calibration.Proccese(RGB2Gray.Grayscale(film(150))));
             Assert.Equal(1 / 20.0, calibration.Result, 6);
             Assert.True(calibration.Nodes.Count >= 3);
             Assert.Equal(20, calibration.Nodes[1].X - calibration.Nodes[0].X);
-            Assert.False(calibration.Proccese(film));
+            Assert.False(calibration.Proccese(film(150)));
+            // A second film on the same object finds its own seam.
+            Bitmap second = RGB2Gray.Grayscale(film(100));
+            Assert.True(calibration.Proccese(second));
+            IAutoCalibration fresh = new Imaging.Calibration();
+            fresh.Proccese(second);
+            Assert.Equal(fresh.Nodes, calibration.Nodes);
         }
 
         [Fact]
@@ -252,6 +272,8 @@ namespace Tests
             // A light column on a flat picture: 600 on it and 300 beside it on each side.
             var column = Make(101, 10, g => { g.Clear(Color.FromArgb(100, 100, 100)); g.FillRectangle(new SolidBrush(Color.FromArgb(200, 200, 200)), 50, 0, 1, 10); });
             Assert.Equal(400, definition.GetLAP(RGB2Gray.Grayscale(column)), 6);
+            // Half black, half 200: each pixel lies 100 from the mean.
+            Assert.Equal(100, definition.Getdefinition(RGB2Gray.Grayscale(Make(100, 10, g => { g.Clear(Color.FromArgb(200, 200, 200)); g.FillRectangle(Brushes.Black, 0, 0, 50, 10); }))), 6);
         }
 
         [Fact]
@@ -301,6 +323,23 @@ namespace Tests
             hough.GetLine(RGB2Gray.Grayscale(Make(100, 100, g => g.FillRectangle(Brushes.Black, 0, 40, 100, 20))));
             Assert.NotEmpty(hough.line1);
             Assert.All(hough.line1, p => Assert.InRange(p.Y, 35, 65));
+            // A row and a shorter column: the second line is the column.
+            var cross = new HoughLine();
+            cross.GetLine(RGB2Gray.Grayscale(Make(100, 100, g => { g.FillRectangle(Brushes.Black, 0, 30, 100, 1); g.FillRectangle(Brushes.Black, 70, 10, 1, 80); })));
+            Assert.All(cross.line1, p => Assert.Equal(30, p.Y));
+            Assert.All(cross.line2, p => Assert.Equal(70, p.X));
+        }
+
+        [Fact]
+        public void GrayResultsCarryAGrayPaletteAndAreUnlocked()
+        {
+            var picture = Make(10, 10, g => { });
+            Assert.Equal(Color.FromArgb(100, 100, 100), BaseFun.RotatIm(RGB2Gray.Grayscale(picture), 0.05, true).Palette.Entries[100]);
+            BitmapData data = picture.LockBits(new Rectangle(0, 0, 10, 10), ImageLockMode.ReadOnly, picture.PixelFormat);
+            Assert.Equal(Color.FromArgb(100, 100, 100), RGB2Gray.Grayscale(data).Palette.Entries[100]);
+            picture.UnlockBits(data);
+            Bitmap watershed = BaseFun.Watershed(RGB2Gray.Grayscale(picture));
+            watershed.UnlockBits(watershed.LockBits(new Rectangle(0, 0, 10, 10), ImageLockMode.ReadOnly, watershed.PixelFormat));
         }
     }
 }

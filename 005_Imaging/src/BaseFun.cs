@@ -80,6 +80,7 @@ namespace Imaging
                 image.PixelFormat);
 
             Bitmap bitmap = new Bitmap(newWidth, newHeight, PixelFormat.Format8bppIndexed);
+            bitmap.Palette = image.Palette;
 
             BitmapData destBmpData = bitmap.LockBits(
               new Rectangle(0, 0, newWidth, newHeight),
@@ -240,6 +241,7 @@ namespace Imaging
                 BitmapData mimi = im.LockBits(new Rectangle(0, 0, width, height),
                     System.Drawing.Imaging.ImageLockMode.ReadWrite,
                     im.PixelFormat);
+                im.UnlockBits(mimi);
 
                 return im;
             }

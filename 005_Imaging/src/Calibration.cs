@@ -124,6 +124,7 @@ namespace Imaging
                 return false;
             }
             nodelist = new List<Point>();
+            points = new List<Point>();
             int h = image.Height;
             int w = image.Width;
             
@@ -178,7 +179,7 @@ namespace Imaging
             int[] colpixsum = new int[result2Data.Width];
             int maxWidth = result2Data.Width;
             int maxHeight = result2Data.Height;//设置最大值
-            if (colMinHeight < 0 || colMaxHeight > result2.Height || colMinWidth < 0 || colMaxWidth > result2.Width)
+            if (colMinHeight < 0 || colMaxHeight >= result2.Height || colMinWidth < 0 || colMaxWidth >= result2.Width)
             {
                 return false;
             }
@@ -304,7 +305,7 @@ namespace Imaging
                 colpixsum = new int[result5Data.Width];
                 maxWidth = result5Data.Width;
                 maxHeight = result5Data.Height;
-                if (colMinHeight < 0 || colMaxHeight > result5.Height || colMinWidth < 0 || colMaxWidth > result5.Width)
+                if (colMinHeight < 0 || colMaxHeight >= result5.Height || colMinWidth < 0 || colMaxWidth >= result5.Width)
                 {
                     return false;
                 }

@@ -119,17 +119,17 @@ namespace Imaging
             }
             else if (real > 0)
             {
-                // Math.Atan2 already gives the full angle in (-pi, pi], so the other branches
-                // shift it by pi.
+                // For a negative real part the branches below shift Math.Atan's (-pi/2, pi/2)
+                // result by pi.
                 return Math.Atan2(imaginary, real);
             }
             else if (imaginary >= 0)
             {
-                return (Math.Atan2(imaginary, real) + Math.PI);
+                return (Math.Atan(imaginary / real) + Math.PI);
             }
             else
             {
-                return (Math.Atan2(imaginary, real) - Math.PI);
+                return (Math.Atan(imaginary / real) - Math.PI);
             }
         }
         /// <summary>

@@ -73,7 +73,7 @@ namespace Imaging
                 miu += i * prop[i];
             }
 
-            for (int i = 1; i < 256; i++)
+            for (int i = 0; i < 256; i++)
             {
                 sigma += (Math.Abs(i - miu) * prop[i]);
             }

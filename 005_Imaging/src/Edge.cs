@@ -249,12 +249,12 @@ namespace Imaging
             {
                 for (int j = 1; j < width; j++)
                 {
-                    double gradient_x = src[(i - 1) * width + j] + src[(i + 1) * width + j]
+                    double gradient_x = src[(i - 1) * width + j + 1] + src[(i + 1) * width + j + 1]
                             - src[(i - 1) * width + j - 1] - src[(i + 1) * width + j - 1]
                             + 2 * (src[i * width + j + 1] - src[i * width + j - 1]);
-                    double gradient_y = src[(i - 1) * width + j - 1] + src[(i + 1) * width + j + 1]
+                    double gradient_y = src[(i - 1) * width + j - 1] + src[(i - 1) * width + j + 1]
                             - src[(i + 1) * width + j - 1] - src[(i + 1) * width + j + 1]
-                            + 2 * (src[(i - 1) * width + j] - src[(i + 1) * width + j - 1]);
+                            + 2 * (src[(i - 1) * width + j] - src[(i + 1) * width + j]);
                     M[j, i] = (float)Math.Sqrt(gradient_x * gradient_x + gradient_y * gradient_y);
                     if (M[j, i] > maxM)
                     {

@@ -49,10 +49,9 @@ namespace Imaging
                     {
                         for (int i = 0; i < houghWidth; i++)
                         {
-                            // The cast truncates here, while the pixel collection below rounds. A
-                            // pixel may therefore vote into a slightly different distance cell
-                            // than the one it is matched against.
-                            int temp = (int)(Math.Cos(i * Math.PI / houghWidth) * x + Math.Sin(i * Math.PI / houghWidth) * y) + houghHeight;
+                            // Rounded, as in the pixel collection below, so a pixel votes into the
+                            // distance cell it is matched against.
+                            int temp = (int)Math.Round(Math.Cos(i * Math.PI / houghWidth) * x + Math.Sin(i * Math.PI / houghWidth) * y) + houghHeight;
                             if (temp >= 0 && temp < 2 * houghHeight)
                             {
                                 houghMap[i, temp]++;
@@ -76,9 +75,15 @@ namespace Imaging
                     }
                 }
             }
-            // Only the single peak cell is cleared, so the second line can be an adjacent cell of
-            // the same line.
-            houghMap[maxtheta, maxdistant + houghHeight] = 0;
+            // The peak and its neighbours within 5 degrees and 5 pixels are cleared, so the second
+            // line is not an adjacent cell of the same line.
+            for (int Hi = Math.Max(0, maxtheta - 5 * k); Hi <= Math.Min(houghWidth - 1, maxtheta + 5 * k); Hi++)
+            {
+                for (int Hj = Math.Max(0, maxdistant + houghHeight - 5); Hj <= Math.Min(2 * houghHeight - 1, maxdistant + houghHeight + 5); Hj++)
+                {
+                    houghMap[Hi, Hj] = 0;
+                }
+            }
             int max2 = 0;
             int maxdistant2 = 0;//距离
             int maxtheta2 = 0;//角度

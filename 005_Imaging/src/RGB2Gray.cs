@@ -93,8 +93,8 @@ namespace Imaging
 
 
         /// <summary>
-        /// The caller must pass locked 24bpp data and stays responsible for unlocking it. No gray
-        /// palette is set here, unlike the Bitmap overload.
+        /// The caller must pass locked 24bpp data and stays responsible for unlocking it. The
+        /// result gets the same gray palette as the Bitmap overload's.
         /// </summary>
         static public unsafe Bitmap Grayscale(BitmapData srcdata)
         {
@@ -136,7 +136,12 @@ namespace Imaging
 
                 }
                 newBitmap.UnlockBits(destdata);
-                
+                ColorPalette pal = newBitmap.Palette;
+                for (int i = 0; i < 256; i++)
+                {
+                    pal.Entries[i] = Color.FromArgb(i, i, i);
+                }
+                newBitmap.Palette = pal;
             }
             catch (Exception e)
             {

@@ -474,15 +474,14 @@ namespace Imaging
                             sum_pixel_a = sum_pixel_a + i * histogram[i]; //A
                             count_pixel_a = count_pixel_a + histogram[i];
                         }
-                        // If one side of thresh holds no pixels, this divides by zero and yields
-                        // NaN, which Convert.ToInt32 then throws on.
-                        sum_pixel_a = sum_pixel_a / count_pixel_a; //A class mean
+                        // A side of thresh that holds no pixels takes thresh as its mean.
+                        sum_pixel_a = count_pixel_a == 0 ? thresh : sum_pixel_a / count_pixel_a; //A class mean
                         for (int i = thresh; i < 256; i++)
                         {
                             sum_pixel_o = sum_pixel_o + i * histogram[i];  //O
                             count_pixel_o = count_pixel_o + histogram[i];
                         }
-                        sum_pixel_o = sum_pixel_o / count_pixel_o; //O class mean
+                        sum_pixel_o = count_pixel_o == 0 ? thresh : sum_pixel_o / count_pixel_o; //O class mean
 
                         // The new cut-off is the midpoint of the two class means, rounded by
                         // Convert's banker's rounding; iteration repeats until the value stops
