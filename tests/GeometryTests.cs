@@ -48,6 +48,10 @@ namespace Tests
             Assert.Equal(3, plumb.X, 3);
             Assert.Equal(0, plumb.Y, 3);
             Assert.Equal(5, Geometry.GetDistancePointToLine(new PointF(3, 5), new PointF(0, 0), new PointF(10, 0)), 3);
+            // Parallel lines have no crossing.
+            PointF crossing = PointF.Empty;
+            Assert.False(Geometry.GetIntersectionOf2Lines(new PointF(0, 0), new PointF(10, 0), new PointF(0, 5), new PointF(10, 5), ref crossing));
+            Assert.Equal(PointF.Empty, crossing);
         }
     }
 }

@@ -184,7 +184,7 @@ namespace GeometryLib
         }
         /// <summary>
         /// Returns the foot of the perpendicular from pt onto the line through lpt1 and lpt2,
-        /// snapped to whole units. r is the foot's fraction along the line from lpt1 to lpt2. For
+        /// not snapped to whole units. r is the foot's fraction along the line from lpt1 to lpt2. For
         /// lpt1 (0,0), lpt2 (10,0) and pt (3,5): r = 0.5 + (34 - 74) / 200 = 0.3, giving (3,0).
         /// </summary>
         public static PointF GetPlumbPoint(PointF pt, PointF lpt1, PointF lpt2)
@@ -200,8 +200,8 @@ namespace GeometryLib
 
             PointF ppt = new PointF();
             double r = 0.5 + (dtp1Squared - dtp2Squared) / (2 * dtSquared);
-            ppt.X = (int)(lpt1.X + r * (lpt2.X - lpt1.X) + 0.5);
-            ppt.Y = (int)(lpt1.Y + r * (lpt2.Y - lpt1.Y) + 0.5);
+            ppt.X = (float)(lpt1.X + r * (lpt2.X - lpt1.X));
+            ppt.Y = (float)(lpt1.Y + r * (lpt2.Y - lpt1.Y));
 
             return ppt;
         }
@@ -361,7 +361,11 @@ namespace GeometryLib
 
             // After elimination, row 0 holds only x and row 1 holds only y, so each coordinate is
             // its constant divided by its pivot. Both coordinates are rounded to whole units.
-            MathBase.Guass(pEquation, 2);
+            // Parallel or coincident lines leave no solution, and interPt is left as it was.
+            if (!MathBase.Guass(pEquation, 2))
+            {
+                return false;
+            }
 
             interPt.X = (float)MathBase.Range(pEquation[2] / pEquation[0]);
             interPt.Y = (float)MathBase.Range(pEquation[5] / pEquation[4]);
