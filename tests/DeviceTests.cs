@@ -147,6 +147,9 @@ namespace Tests
             int before = Brightness(NextFrame(hq));
             hq.setExposure(600);
             Assert.True(Brightness(NextFrame(hq)) > before);
+            // Gains set while it is stopped leave it stopped.
+            hq.setRgbChannel(10, 10, 10);
+            Assert.False(hq.IsSnap());
             hq.Close();
 
             var fcam = (FCAMCamera)Device("_FCAM_Camera_1");
@@ -242,6 +245,8 @@ namespace Tests
             Assert.Equal(1024, Settings(jai, "Width", 640)["Width"]);
             Assert.Equal(new Size(640, 768), NextFrame(jai).Size);
             jai.Close();
+            // Close let the camera go, so it cannot be opened again.
+            Assert.False(jai.Open());
         }
 
         [Fact]

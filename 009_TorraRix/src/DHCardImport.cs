@@ -92,7 +92,7 @@ namespace TorraRix
         public static extern CGSTATUS CGLoadCFGFile(int hcg, ref int filename);
 
         [DllImport("CGVideo.dll")]
-        public static extern String CGGetErrorString(CGSTATUS status);
+        public static extern IntPtr CGGetErrorString(CGSTATUS status);
 
         [DllImport("CGVideo.dll")]
         public static extern CGSTATUS CGCommand(int hcg, CG_COMMAND_CODE CommandCode, Int32 pContext, Int32 pLength);
@@ -158,7 +158,7 @@ namespace TorraRix
         {
             if ((status) != CGSTATUS.CG_OK)
             {
-                MessageBox.Show(DHCardImport.CGGetErrorString(status).ToString());
+                MessageBox.Show(Marshal.PtrToStringAnsi(DHCardImport.CGGetErrorString(status)));
             }
         }
 

@@ -338,8 +338,8 @@ namespace TorraRix
 					}
 				}
 				// Flag 0x21 marks memory already written by this code; without it, defaults are
-				// stored back to the device.
-				if (param.flag != 0x21)
+				// stored back to the device, unless the memory could not be read.
+				if (param.flag != 0x21 && status == HVSTATUS.STATUS_OK)
 				{
 					param.flag = 0x21;
 					param.expTime = 2000;

@@ -263,6 +263,7 @@ namespace TorraRix
                 public uint ulChannel;                // カメラ1394チャネル番号0-63, -1自動割り当て
                 public FCAM_1394SPEED TransSpeed;       // 1394転送速度
             };
+            public S1394Spec Spec;                    // 1394設定
         };
 
         [DllImport("Raw2Rgb.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
@@ -311,6 +312,8 @@ namespace TorraRix
             hCamera = FCAM_GetDevice(devID, FCAM_CAMERA_TYPE.CAMERA_1394);
             if (hCamera != IntPtr.Zero)
             {
+                // Any failed step below turns the result to false.
+                ret = true;
                 FCAM_GSP_TRANS transparame = new FCAM_GSP_TRANS();
                 IntPtr ptr = IntPtr.Zero;
                 try
@@ -344,8 +347,6 @@ namespace TorraRix
                 // delegate held in the field, not a temporary one.
                 if (FCAM_SetStreamCallBackRoutine(hCamera, frameCallback, IntPtr.Zero) != FCAM_SUCCESS)
                     ret = false;
-
-                ret = true;
             }
 
             return ret;

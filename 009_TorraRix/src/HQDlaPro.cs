@@ -192,14 +192,16 @@ namespace TorraRix
 		/// </summary>
 		public void setRgbChannel(byte r, byte g, byte b)
 		{
-			// Streaming is stopped around the change and restarted afterwards, even when it was
-			// not running before.
+			// Streaming is stopped around the change and restarted afterwards only if it was
+			// running before.
+			bool isSnap = bSnap;
 			this.StopSnap();
 			capInfo.Gain[0] = r;
 			capInfo.Gain[1] = g;
 			capInfo.Gain[2] = b;
 			HQDlaImport.SetCaptureInfo(handle, ref capInfo);
-			this.StartSnap();
+			if (isSnap)
+				this.StartSnap();
 
 		}
 

@@ -30,13 +30,14 @@ namespace TorraRix
                     VideoDevInfos[i].Index = i;
                     VideoDevInfos[i].Name = "_JAI_Camera_" + i.ToString();
                 }
-                // The factory is closed only when cameras were found; an empty list returns null
-                // without closing it.
                 _myFactory.Close();
                 return VideoDevInfos;
             }
             else
+            {
+                _myFactory.Close();
                 return null;
+            }
             #endregion
         }
 

@@ -32,8 +32,7 @@ namespace TorraRix
             myFactory = new Jai_FactoryDotNET.CFactory();
             myFactory.Open("");
             myFactory.UpdateCameraList(Jai_FactoryDotNET.CFactory.EDriverType.GevDriver);
-            // An out-of-range index leaves videoSource null, and Open will then throw on the null
-            // reference.
+            // An out-of-range index leaves videoSource null, and Open then returns false.
             if (index >= 0 && index < myFactory.CameraList.Count)
             {
                 videoSource = myFactory.CameraList[index];
@@ -45,6 +44,9 @@ namespace TorraRix
         /// </summary>
         public bool Open()
         {
+            // Null for an out-of-range index, and after Close, which also closes the factory.
+            if (videoSource == null)
+                return false;
             if (videoSource.IsOpen)
                 return true;
             if (videoSource.Open() == Jai_FactoryDotNET.Jai_FactoryWrapper.EFactoryError.Success)

@@ -23,7 +23,10 @@ typedef struct {
     void *pUserParam;
 } FCAM_COMMU_INFO;
 
-typedef struct { int TransMode; uint32_t ulTransFrameCnt, ulStreamBufferCnt, ulFrameCntOfOneBuffer, ulStreamBufferSize; int CameraType; } FCAM_GSP_TRANS;
+typedef struct {
+    int TransMode; uint32_t ulTransFrameCnt, ulStreamBufferCnt, ulFrameCntOfOneBuffer, ulStreamBufferSize; int CameraType;
+    struct { uint32_t ulChannel; int TransSpeed; } S1394Spec;
+} FCAM_GSP_TRANS;
 
 typedef struct {
     int FeatureType, bAvaliable, bPresentOn, AdjustMode, bValueValid, ValueType;

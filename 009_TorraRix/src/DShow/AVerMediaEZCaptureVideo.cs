@@ -130,9 +130,11 @@ namespace TorraRix.DShow
 		/// </summary>
 		private void video_NewFrame(object sender, SnapImageArgs e)
 		{
-			// Null when nobody has subscribed; frames are then dropped.
-			if (frameHandler != null)
-				frameHandler(this, e);
+			// Null when nobody has subscribed; frames are then dropped. The field is read once, so
+			// a handler removed meanwhile on another thread cannot leave it null here.
+			FrameEventHandler handler = frameHandler;
+			if (handler != null)
+				handler(this, e);
 		}
 	}
 }
