@@ -24,6 +24,10 @@ namespace Tests
             Assert.Equal(1.25f, calibration.ValueX);
             calibration.InValue = 20;
             Assert.Equal(0.5f, calibration.ValueX);
+            // Y follows a later measured value too.
+            calibration.AcValueY = 10;
+            calibration.InValue = 4;
+            Assert.Equal(2.5f, calibration.ValueY);
         }
 
         [Fact]

@@ -42,6 +42,8 @@ namespace XCalibration
 		{
 			this._name = name;
 			this._unit = unit;
+			this.valueX = value;
+			this.valueY = value;
 		}
 
 		/// <summary>
@@ -90,9 +92,9 @@ namespace XCalibration
 			set 
 			{
 				inValue = value;
-				// Only the X factor is recomputed here; ValueY keeps the ratio from the last
-				// AcValueY assignment.
+				// Both factors are recomputed against the new measured value.
 				valueX = actValueX / inValue;
+				valueY = actValueY / inValue;
 			}
 		}
 
