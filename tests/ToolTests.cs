@@ -33,7 +33,15 @@ namespace Tests
             Assert.Equal(new[] { "直径:70.71mm", "角度:270.00°", "面积:2945.24mm²", "周长:237.32mm" },
                 ToolDriver.Manual(typeof(XArcCommand)).Clicks(100, 100, 200, 100, 100, 200).Data());
             // The third point is the vertex.
-            Assert.Equal(new[] { "角度:45.00°" }, ToolDriver.Manual(typeof(XAngleCommand)).Clicks(100, 100, 200, 100, 100, 200).Data());
+            ToolDriver angle = ToolDriver.Manual(typeof(XAngleCommand)).Clicks(100, 100, 200, 100, 100, 200);
+            Assert.Equal(new[] { "角度:45.00°" }, angle.Data());
+            // Its arc sweeps between the arms, a quarter of the shorter arm from the vertex.
+            using (var canvas = new Bitmap(400, 400))
+            {
+                using (var g = Graphics.FromImage(canvas))
+                    angle.Results.Single().Result.Draw(g);
+                Assert.NotEqual(0, canvas.GetPixel(109, 177).A);
+            }
             Assert.Equal(new[] { "角度:45.00°" }, ToolDriver.Manual(typeof(X4PointsAngleCommand)).Clicks(100, 100, 200, 100, 100, 150, 200, 250).Data());
             Assert.Equal(new[] { "长度:50.00mm" }, ToolDriver.Manual(typeof(XParallelCommand)).Clicks(100, 100, 200, 100, 100, 200).Data());
             // The first point, then the line it is measured to.

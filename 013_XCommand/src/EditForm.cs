@@ -79,6 +79,7 @@ namespace XCommand
                 if (newFont != null)
                 {
                     toolFontStyle.Items.Add(newFont.FontFamily.Name);
+                    newFont.Dispose();
                 }
             }
             // Needs at least one listed family, or this index is out of range. Setting it fires

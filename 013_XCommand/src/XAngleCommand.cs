@@ -151,6 +151,8 @@ namespace XCommand
                   // divides by zero in float, which gives infinity and Atan returns ±90.
                   double ag = Math.Atan((double)((Points[2].Y - Points[0].Y) / (Points[2].X - Points[0].X))) / Math.PI * 180.0;
                   double ag1 = Math.Atan((double)((Points[2].Y - Points[1].Y) / (Points[2].X - Points[1].X))) / Math.PI * 180.0;
+                // The sweep is the angle between the two arms at the vertex.
+                this.angle = Geometry.GetAngleFrom3Points(Points[2], Points[0], Points[1]);
                 // disedge is zero when the vertex lands on one of the clicks. Then no arc is drawn
                 // and null is returned.
                 if (disedge > 0)
@@ -415,7 +417,10 @@ namespace XCommand
                      return arc;
                 }
                 else
+                {
+                    arcpen.Dispose();
                     return null;
+                }
             }
             catch (Exception e)
             {

@@ -178,6 +178,7 @@ namespace XCommand
                 GraphicsDetect.AfCircle[] ptsC = TorusFind.FindTorus(bmp, cp2, cp1, r2, interval[0], r1);
 
                 clip.Dispose();
+                bmp.Dispose();
                 NKShapeComposite shape = new NKShapeComposite();
                 shape.Description = "strAnnulus";
                 foreach (GraphicsDetect.AfCircle p in ptsC)

@@ -197,10 +197,9 @@ namespace XCommand
         {
             PointF leftTop = new PointF();
             double radius = Geometry.GetDistanceBtween2Points(orgLeftTop, curPt);
-            // Integer division happens before the widening to double, so an odd sum loses its
-            // half. For example, (0+5)/2 is 2, not 2.5.
-            double averageX = (orgLeftTop.X + curPt.X) / 2;
-            double averageY = (orgLeftTop.Y + curPt.Y) / 2;
+            // Divided as double, so an odd sum keeps its half. For example, (0+5)/2 is 2.5.
+            double averageX = (orgLeftTop.X + curPt.X) / 2.0;
+            double averageY = (orgLeftTop.Y + curPt.Y) / 2.0;
             leftTop.X = (float)(averageX - radius / 2);
             leftTop.Y = (float)(averageY - radius / 2);
             float diameter = (float)radius;
@@ -362,8 +361,8 @@ namespace XCommand
             PointF leftTop = new PointF();
             double radius = Geometry.GetDistanceBtween2Points(orgLeftTop, curPt);
          
-            double averageX = (orgLeftTop.X + curPt.X) / 2;
-            double averageY = (orgLeftTop.Y + curPt.Y) / 2;
+            double averageX = (orgLeftTop.X + curPt.X) / 2.0;
+            double averageY = (orgLeftTop.Y + curPt.Y) / 2.0;
             leftTop.X = (float)(averageX - radius / 2);
             leftTop.Y = (float)(averageY - radius / 2);
             float diameter = (float)radius;

@@ -198,16 +198,15 @@ namespace XCommand
         }
 
         /// <summary>
-        /// Rebuilds the three circles from Points, which hold the outer box's corners left by
-        /// makeCircleSet or a previous call. The guides therefore start from the outermost circle's
-        /// box.
+        /// Rebuilds the three circles around the middle circle's box. Points hold the outer box's
+        /// corners afterwards, as makeCircleSet leaves them.
         /// </summary>
         private void resetCircles()
         {
-            float x1 = (float)Points[0].X;
-            float y1 = (float)Points[0].Y;
-            float x2 = (float)Points[1].X;
-            float y2 = (float)Points[1].Y;
+            float x1 = circles[1].Rectangle.Left;
+            float y1 = circles[1].Rectangle.Top;
+            float x2 = circles[1].Rectangle.Right;
+            float y2 = circles[1].Rectangle.Bottom;
             Points[0] = new PointF(x1 + interval[0], y1 + interval[0]);
             Points[1] = new PointF(x2 - interval[0], y2 - interval[0]);
             circles[0].Rectangle = new RectangleF(Points[0], new SizeF(Points[1].X - Points[0].X,
