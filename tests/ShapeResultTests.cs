@@ -81,6 +81,54 @@ namespace Tests
         }
 
         [Fact]
+        public void CompositesGiveTheirChildrenTheirUnit()
+        {
+            var composite = new ShapeCompositeResult();
+            composite.Add(new NKCircle { Rectangle = new RectangleF(0, 0, 20, 20) });
+            composite.CaliUnit = HalfMm;
+            Assert.Equal("10.00mm", composite.getData()[0].DataDiscription);
+            // A mark among the children gives no data of its own.
+            var annulus = new NKShapeComposite();
+            annulus.Add(new NKCircle { Rectangle = new RectangleF(0, 0, 20, 20) });
+            annulus.Add(new NKCircleMark());
+            Assert.Equal(new[] { "直径:10.00mm", "面积:78.54mm²", "周长:31.42mm" }, Texts(annulus, HalfMm));
+        }
+
+        static Bitmap Drawn(Shape shape)
+        {
+            var bmp = new Bitmap(400, 400);
+            using (var g = Graphics.FromImage(bmp))
+                shape.Draw(g);
+            return bmp;
+        }
+
+        [Fact]
+        public void ArcRunsThroughItsMiddlePoint()
+        {
+            // Ends at 37 degrees above and below the centre (200,200), the middle point at 74 above.
+            var arc = new XArc();
+            arc.PointList[0] = new PointF(280, 140);
+            arc.PointList[1] = new PointF(280, 260);
+            arc.PointList[2] = new PointF(228, 104);
+            Bitmap bmp = Drawn(arc);
+            Assert.NotEqual(0, bmp.GetPixel(100, 200).A);
+            Assert.Equal(0, bmp.GetPixel(300, 200).A);
+        }
+
+        [Fact]
+        public void RulerDownUsesTheVerticalScale()
+        {
+            var tall = new XHVRuler { OrgPoint = new Point(50, 350) };
+            tall.SetUnit(new XCalibrationBase("v", CalibrationUint.mm, 0.5f, 1f));
+            var even = new XHVRuler { OrgPoint = new Point(50, 350) };
+            even.SetUnit(new XCalibrationBase("e", CalibrationUint.mm, 1f, 1f));
+            Bitmap a = Drawn(tall), b = Drawn(even);
+            for (int y = 0; y < 320; y++)
+                for (int x = 44; x < 57; x++)
+                    Assert.Equal(b.GetPixel(x, y), a.GetPixel(x, y));
+        }
+
+        [Fact]
         public void ShapeDrawsOntoBitmap()
         {
             using (var bmp = new Bitmap(50, 50))

@@ -89,8 +89,8 @@ namespace XShape
                 float edge1 = (float)System.Math.Sqrt((pts[2].X - pts[1].X) * (pts[2].X - pts[1].X) + (pts[2].Y - pts[1].Y) * (pts[2].Y - pts[1].Y));
                 float edge2 = (float)System.Math.Sqrt((pts[2].X - pts[0].X) * (pts[2].X - pts[0].X) + (pts[2].Y - pts[0].Y) * (pts[2].Y - pts[0].Y));
                 // Scaling by edge1/edge2 makes both lines the same length. If pts[0] equals
-                // pts[2], edge2 is 0 and the ratio is not finite.
-                float ratio = (edge1 / edge2);
+                // pts[2], edge2 is 0 and the second line is the point pts[2].
+                float ratio = edge2 == 0 ? 0 : (edge1 / edge2);
                 float end_x3, end_y3, end_x4, end_y4, end_x1, end_y1, end_x2, end_y2;
                 // The second line runs 2 times edge1 to each side of pts[2]. For example, with
                 // pts[2]=(0,0), pts[0]=(4,0) and pts[1]=(0,2), the ratio is 0.5 and the line runs

@@ -48,9 +48,8 @@ namespace XShape
             double Girth = Geometry.GetRectangleGirth(height, width);
 
             
-             // The label starts at the right edge; its Y is two fifths of the sum of top and
-             // bottom, not of the height.
-             PointF descStartPt = new PointF(Rectangle.Right, (Rectangle.Top + Rectangle.Bottom) * 2 / 5);
+             // The label starts at the right edge, two fifths of the height below the top.
+             PointF descStartPt = new PointF(Rectangle.Right, Rectangle.Top + Rectangle.Height * 2 / 5);
             
             StringBuilder strBuilder = new StringBuilder();
 

@@ -42,9 +42,8 @@ namespace XShape
                     // values share one calibration. This changes the child's unit permanently.
                     ss.SetUnit(GetUnit());
                     IResult s = shape as IResult;
-                    // A child whose getData returns null, such as a mark or image, would make
-                    // AddRange throw.
-                    dataList.AddRange(s.getData());
+                    // A child whose getData returns null, such as a mark or image, adds nothing.
+                    dataList.AddRange(s.getData() ?? new List<IResultData>());
                 }
             }
             return dataList;

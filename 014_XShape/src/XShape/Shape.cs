@@ -136,8 +136,8 @@ namespace XShape
     {
         string description;
         /// <summary>
-        /// This field is separate from the base calibration that GetUnit returns; setting CaliUnit
-        /// does not change what GetUnit reports.
+        /// Setting CaliUnit also sets the base calibration that GetUnit returns, so getData gives
+        /// the children this unit.
         /// </summary>
         ICalibration caliUnit = UnitCalibration.UnitCalibrationU;
 
@@ -179,6 +179,7 @@ namespace XShape
             set 
             {
                 caliUnit = value;
+                SetUnit(value);
                 // The new unit is pushed to children right away; children added later get it only
                 // when getData runs.
                 foreach (object obj in Shapes)

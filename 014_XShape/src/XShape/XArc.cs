@@ -134,8 +134,8 @@ namespace XShape
                 else
                 {
                     // Here the ends lie on opposite sides of the centre's Y. After the swap,
-                    // angle1 belongs to the upper end, and the middle point's side of the centre
-                    // picks the left or the right arc.
+                    // angle1 belongs to the upper end. The right arc holds the middle point when
+                    // its angle is within the end's angle on its own side of the centre.
                     if ((pointList[0].Y - centerPt.Y) * (pointList[1].Y - centerPt.Y) < 0)
                     {
                         //夹角在2象限和3象限
@@ -148,7 +148,8 @@ namespace XShape
                             angle2 = temp;
                         }
 
-                        if (pointList[2].X < centerPt.X)
+                        float angle3 = (int)GeometryLib.Geometry.GetAngleFrom3Points(centerPt, refPt, pointList[2]);
+                        if (angle3 > (pointList[2].Y < centerPt.Y ? angle1 : angle2))
                         {
                             startAngle = angle2;
                             rotateAngle = 360 - (angle1 + angle2);

@@ -36,8 +36,8 @@ namespace XShape
         {
             if (g != null)
             {
-                // Both axes take ValueX, so the vertical ruler uses the horizontal scale.
-                SetCalibrationValues(GetUnit().ValueX, GetUnit().ValueX);
+                // Each axis takes its own scale: ValueX across, ValueY down.
+                SetCalibrationValues(GetUnit().ValueX, GetUnit().ValueY);
                 drawHLine(g);
                 drawVLine(g);
                 drawValues(g);
