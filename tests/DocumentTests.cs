@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -95,6 +96,24 @@ namespace Tests
                 window.Key(Keys.Return);
                 Assert.True(File.Exists(path));
                 Assert.Equal(saved + 1, Directory.GetFiles(folder, "*.jpg").Length);
+                // A folder that takes no file: the error is shown and no picture is reported.
+                var setting = (System.Xml.XmlDocument)typeof(VariabelHelper.StaVariabelHelper).GetField("doc", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(VariabelHelper.StaVariabelHelper.Instance);
+                System.Xml.XmlNode folderSetting = setting.SelectSingleNode("setting/DefaultFolderPath");
+                string kept = folderSetting.InnerText;
+                folderSetting.InnerText = "/proc";
+                path = null;
+                bool shown = false;
+                ToolDriver.Answer<Form>(m => { shown = true; m.Close(); }, m => m.GetType().Name.Contains("MessageBox"));
+                try
+                {
+                    window.Key(Keys.Return);
+                }
+                finally
+                {
+                    folderSetting.InnerText = kept;
+                }
+                Assert.True(shown);
+                Assert.Null(path);
 
                 camera.Close();
                 Application.DoEvents();

@@ -140,26 +140,26 @@ namespace NKViewDoc
 			if( image != null )
 			{
 
-				// File name comes from the current time to the second, for example
-				// 2024-0315-142530.jpg, so two saves within one second use the same name.
-				path = System.IO.Path.Combine( VariabelHelper.StaVariabelHelper.Instance.DefaultFolderPath, DateTime.Now.ToString( "yyyy-MMdd-HHmmss" ) + ".jpg" );
+				// File name comes from the current time to the millisecond, for example
+				// 2024-0315-142530-125.jpg, so two quick saves keep both pictures.
+				path = System.IO.Path.Combine( VariabelHelper.StaVariabelHelper.Instance.DefaultFolderPath, DateTime.Now.ToString( "yyyy-MMdd-HHmmss-fff" ) + ".jpg" );
 				try
 				{
 					image.Save( path, System.Drawing.Imaging.ImageFormat.Jpeg );
+					// Reported only once the file is written.
+					CaptureImageDone( path );
 					// The second argument keeps the image on the clipboard after the program
 					// exits.
 					Clipboard.SetDataObject( image, true );
 				}
-				catch
+				catch( Exception ex )
 				{
+					MessageBox.Show( ex.Message );
 				}
 				finally
 				{
 					image.Dispose();
 				}
-				// Runs after the finally block, also when saving failed, with the path that was
-				// attempted.
-				CaptureImageDone( path );
 			}
 
 		}
