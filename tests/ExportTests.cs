@@ -66,6 +66,9 @@ namespace Tests
             Assert.StartsWith("[picture] ", lines[7]);
             Assert.EndsWith("at 0,120 size 450x360", lines[7]);
             Assert.Equal(0, ((Bitmap)report.Image).GetPixel(25, 30).ToArgb());
+            // With no one named, the company keeps its row.
+            report.People = null;
+            Assert.Equal("公司:光学厂", Exported(report)[1]);
         }
 
         [Fact]

@@ -310,13 +310,17 @@ namespace OfficeExport
             ws.Cells[row++, 2] = Title;
             if (Company != null)
             {
-                // Company shares its row with People and the row is advanced only after People, so
-                // when People is null the calibration line overwrites the Company cell.
+                // Company shares its row with People. The row is advanced after People, or after
+                // Company alone when People is null.
                 ws.Cells[row, 1] = StringManager.Instance.GetString("Company") + ":" + Company;
             }
             if (People != null)
             {
                 ws.Cells[row++, 3] = StringManager.Instance.GetString("People") + ":" + People;
+            }
+            else if (Company != null)
+            {
+                row++;
             }
             ws.Cells[row, 1] = string.Format(StringManager.Instance.GetString("strCaliData") + "：{0}{1}",
                     unit.ValueX, unit.Unit);
