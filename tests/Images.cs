@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using XShape;
 
 namespace Tests
 {
@@ -16,6 +17,15 @@ namespace Tests
                 draw(g);
             }
             return image;
+        }
+
+        /// <summary>The shape drawn on a transparent 400x400 canvas.</summary>
+        public static Bitmap Drawn(IShape shape)
+        {
+            var canvas = new Bitmap(400, 400);
+            using (var g = Graphics.FromImage(canvas))
+                shape.Draw(g);
+            return canvas;
         }
 
         public static int Gray(Bitmap image, int x, int y)

@@ -5,6 +5,7 @@ using XCalibration;
 using XResult;
 using XShape;
 using Xunit;
+using static Tests.Images;
 
 namespace Tests
 {
@@ -92,14 +93,6 @@ namespace Tests
             annulus.Add(new NKCircle { Rectangle = new RectangleF(0, 0, 20, 20) });
             annulus.Add(new NKCircleMark());
             Assert.Equal(new[] { "直径:10.00mm", "面积:78.54mm²", "周长:31.42mm" }, Texts(annulus, HalfMm));
-        }
-
-        static Bitmap Drawn(Shape shape)
-        {
-            var bmp = new Bitmap(400, 400);
-            using (var g = Graphics.FromImage(bmp))
-                shape.Draw(g);
-            return bmp;
         }
 
         [Fact]

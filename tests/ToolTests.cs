@@ -36,12 +36,8 @@ namespace Tests
             ToolDriver angle = ToolDriver.Manual(typeof(XAngleCommand)).Clicks(100, 100, 200, 100, 100, 200);
             Assert.Equal(new[] { "角度:45.00°" }, angle.Data());
             // Its arc sweeps between the arms, a quarter of the shorter arm from the vertex.
-            using (var canvas = new Bitmap(400, 400))
-            {
-                using (var g = Graphics.FromImage(canvas))
-                    angle.Results.Single().Result.Draw(g);
+            using (Bitmap canvas = Drawn(angle.Results.Single().Result))
                 Assert.NotEqual(0, canvas.GetPixel(109, 177).A);
-            }
             Assert.Equal(new[] { "角度:45.00°" }, ToolDriver.Manual(typeof(X4PointsAngleCommand)).Clicks(100, 100, 200, 100, 100, 150, 200, 250).Data());
             Assert.Equal(new[] { "长度:50.00mm" }, ToolDriver.Manual(typeof(XParallelCommand)).Clicks(100, 100, 200, 100, 100, 200).Data());
             // The first point, then the line it is measured to.
@@ -52,12 +48,8 @@ namespace Tests
         public void ArcThroughThreePointsOnALineDrawsAndGivesNothing()
         {
             ToolDriver arc = ToolDriver.Manual(typeof(XArcCommand)).Clicks(100, 300, 300, 300, 200, 300);
-            using (var canvas = new Bitmap(400, 400))
-            {
-                using (var g = Graphics.FromImage(canvas))
-                    arc.Results.Single().Result.Draw(g);
+            using (Bitmap canvas = Drawn(arc.Results.Single().Result))
                 Assert.DoesNotContain(Enumerable.Range(0, 400 * 400), i => canvas.GetPixel(i % 400, i / 400).A != 0);
-            }
             Assert.Empty(arc.Data());
         }
 
