@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Imaging;
-using AlgorithmLib;
 using AlgorithmLib.Function;
 using AlgorithmLib.Process;
 using AlgorithmLib.FindLineTEST;
@@ -83,13 +82,11 @@ namespace AlgorithmLib
                 return null;
             }
 
-            // The filter instance is a ContrastCorrection despite its name; value sets the
-            // contrast factor.
-            AForge.Imaging.Filters.ContrastCorrection brightnessCorrection = new
+            AForge.Imaging.Filters.ContrastCorrection contrastCorrection = new
               AForge.Imaging.Filters.ContrastCorrection();
-            brightnessCorrection.Factor = value;
+            contrastCorrection.Factor = value;
 
-            return brightnessCorrection.Apply(image);
+            return contrastCorrection.Apply(image);
         }
 
         /// <summary>
@@ -321,8 +318,7 @@ namespace AlgorithmLib
                 return null;
             }
             GraphicsDetect.CircleandEdgeDetect gc = new GraphicsDetect.CircleandEdgeDetect();
-            GraphicsDetect.CircleParam circle =new GraphicsDetect.CircleParam();
-            circle=gc.GetCircle(image,pt,oRadius,iRadius);
+            GraphicsDetect.CircleParam circle=gc.GetCircle(image,pt,oRadius,iRadius);
             Point cp1 = new Point();
             // The circle centre is truncated to integer pixels.
             cp1.X = (int)circle.pt.X;
