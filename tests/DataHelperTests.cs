@@ -46,7 +46,7 @@ namespace Tests
             }
             finally
             {
-                ColorHelper.CloseConnctor();
+                ColorHelper.CloseConnector();
                 Environment.CurrentDirectory = before;
             }
         }
@@ -60,7 +60,7 @@ namespace Tests
                 Assert.True(ColorHelper.InsertColor("1", "2", "3", "4"));
                 Assert.Equal(new[] { "1", "2", "3", "4" }, ColorHelper.GetColors());
                 Assert.True(ColorHelper.Update_ResultColor("30"));
-                Assert.True(ColorHelper.UpDate_CommColor("10"));
+                Assert.True(ColorHelper.Update_CommColor("10"));
                 Assert.Equal(new[] { "10", "2", "30", "4" }, ColorHelper.GetColors());
                 Assert.True(new ColorHelper().DeleteToEmpty());
                 Assert.Null(ColorHelper.GetColors());
@@ -75,7 +75,7 @@ namespace Tests
                 Assert.True(new ColorHelper().DeleteToEmpty());
                 Assert.True(ColorHelper.InsertColor("1", "2", "3", "4"));
                 Assert.NotNull(ColorHelper.GetColors());
-                ColorHelper.CloseConnctor();
+                ColorHelper.CloseConnector();
                 Assert.True(ColorHelper.Update_ResultColor("30"));
                 Assert.Equal("30", ColorHelper.GetColors()[2]);
             });

@@ -105,7 +105,7 @@ namespace DataHelper
         }
 
         //更新
-        public static bool UpDate_CommColor(string commColor)
+        public static bool Update_CommColor(string commColor)
         {
             try
             {
@@ -126,13 +126,13 @@ namespace DataHelper
             }
             return false;
         }
-        public static bool Update_CommTextColor(string CommTextColor)
+        public static bool Update_CommTextColor(string commTextColor)
         {
             try
             {
                 using (SQLiteCommand cmd = new SQLiteCommand(SQL_Update_CommTextColor, Connecter.GetConnect()))
                 {
-                    cmd.Parameters.Add(new SQLiteParameter(PARAM_CommTextColor, CommTextColor));
+                    cmd.Parameters.Add(new SQLiteParameter(PARAM_CommTextColor, commTextColor));
                     cmd.ExecuteNonQuery();
                     return true;
                 }
@@ -182,7 +182,7 @@ namespace DataHelper
         /// Closes the shared connection for all helpers; the next call through Connecter.GetConnect
         /// reopens it.
         /// </summary>
-        public static void CloseConnctor()
+        public static void CloseConnector()
         {
             Connecter.Close();
         }

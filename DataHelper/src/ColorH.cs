@@ -13,7 +13,7 @@ namespace DataHelper
     {
         public event EventHandler Updated;
 
-        private XmlDocument caldoc = new XmlDocument();
+        private XmlDocument doc = new XmlDocument();
 
 
         private string path = AppRunInfo.BaseDirectory + "color.xml";
@@ -43,14 +43,14 @@ namespace DataHelper
             // file to read.
             if (!File.Exists(path))
             {
-                XmlElement root = (XmlElement)caldoc.SelectSingleNode("colors");
+                XmlElement root = (XmlElement)doc.SelectSingleNode("colors");
                 if(root == null){
-                    root = caldoc.CreateElement("colors");
-                    caldoc.AppendChild(root);
-                    caldoc.Save(path);
+                    root = doc.CreateElement("colors");
+                    doc.AppendChild(root);
+                    doc.Save(path);
                 }
             }
-            caldoc.Load(path);
+            doc.Load(path);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace DataHelper
         /// </summary>
         ~ColorH()
         {
-            caldoc.Save(path);
+            doc.Save(path);
         }
 
         public Color CommColor
@@ -112,7 +112,7 @@ namespace DataHelper
         private Color GetColor(string name)
         {
             // If the file has no colors root, SelectSingleNode yields null and this line throws.
-            XmlNodeList nodes = caldoc.SelectSingleNode("colors").ChildNodes;
+            XmlNodeList nodes = doc.SelectSingleNode("colors").ChildNodes;
             foreach (XmlNode node in nodes)
             {
                 XmlElement ele = (XmlElement)node;
@@ -129,18 +129,18 @@ namespace DataHelper
             return Color.Black;
         }
 
-        private void Add(string nameC, Color color)
+        private void Add(string name, Color color)
         {
-            XmlElement root = (XmlElement)caldoc.SelectSingleNode("colors");
-            XmlElement ele = caldoc.CreateElement(nameC);
+            XmlElement root = (XmlElement)doc.SelectSingleNode("colors");
+            XmlElement ele = doc.CreateElement(name);
 
-            XmlAttribute elel = caldoc.CreateAttribute("Name");
-            elel.Value = nameC;
-            ele.Attributes.Append(elel);
+            XmlAttribute attribute = doc.CreateAttribute("Name");
+            attribute.Value = name;
+            ele.Attributes.Append(attribute);
 
-            elel = caldoc.CreateAttribute("Value");
-            elel.Value = color.ToArgb().ToString();
-            ele.Attributes.Append(elel);
+            attribute = doc.CreateAttribute("Value");
+            attribute.Value = color.ToArgb().ToString();
+            ele.Attributes.Append(attribute);
 
             root.AppendChild(ele);
         }
@@ -156,19 +156,19 @@ namespace DataHelper
         /// </summary>
         private void SetColor(string name, Color color)
         {
-            XmlNodeList nodes = caldoc.SelectSingleNode("colors").ChildNodes;
+            XmlNodeList nodes = doc.SelectSingleNode("colors").ChildNodes;
             foreach (XmlNode node in nodes)
             {
                 XmlElement ele = (XmlElement)node;
                 if (ele.GetAttribute("Name") == name)
                 {
                     ele.SetAttribute("Value", color.ToArgb().ToString());
-                    caldoc.Save(path);
+                    doc.Save(path);
                     return;
                 }
             }
             Add(name, color);
-            caldoc.Save(path);
+            doc.Save(path);
         }
         #endregion
     }

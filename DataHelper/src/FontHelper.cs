@@ -11,7 +11,7 @@ namespace DataHelper
     {
         public static readonly FontHelper Instance = new FontHelper();
 
-        private XmlDocument caldoc = new XmlDocument();
+        private XmlDocument doc = new XmlDocument();
 
         private string path = AppRunInfo.BaseDirectory + "font.xml";
 
@@ -37,7 +37,7 @@ namespace DataHelper
 
         private void SetFont(Font font)
         {
-            XmlNodeList nodes = caldoc.SelectSingleNode("font").ChildNodes;
+            XmlNodeList nodes = doc.SelectSingleNode("font").ChildNodes;
             // Positions are fixed: node 0 must be the family name and node 1 the size, as LoadFont
             // ensures.
             XmlElement ele = (XmlElement)nodes[0];
@@ -51,12 +51,12 @@ namespace DataHelper
             {
                 ele.SetAttribute("Value",font.Size.ToString());
             }
-            caldoc.Save(path);
+            doc.Save(path);
         }
 
         private Font GetFont()
         {
-            XmlNodeList nodes = caldoc.SelectSingleNode("font").ChildNodes;
+            XmlNodeList nodes = doc.SelectSingleNode("font").ChildNodes;
                         
             Font newFont =
                 new Font(
@@ -78,9 +78,9 @@ namespace DataHelper
             {
                 CreateFontXml();
             }
-            caldoc.Load(path);
+            doc.Load(path);
 
-            XmlNodeList nodes = caldoc.SelectSingleNode("font").ChildNodes;
+            XmlNodeList nodes = doc.SelectSingleNode("font").ChildNodes;
             // Only a file with exactly two nodes named familyName then emSize is accepted;
             // anything else is rebuilt with defaults.
             if (nodes == null || nodes.Count != 2 || ((XmlElement)nodes[0]).GetAttribute("Name") != familyName
@@ -89,11 +89,11 @@ namespace DataHelper
                 // The file is deleted before it is rebuilt, so any stored font setting is lost.
                 File.Delete(path);
                 // The loaded document is emptied first, so CreateFontXml adds the only font root.
-                caldoc.RemoveAll();
+                doc.RemoveAll();
                 CreateFontXml();
-                caldoc.Load(path);
+                doc.Load(path);
 
-                nodes = caldoc.SelectSingleNode("font").ChildNodes;
+                nodes = doc.SelectSingleNode("font").ChildNodes;
             }
         }
 
@@ -101,27 +101,27 @@ namespace DataHelper
         private void CreateFontXml()
         {
             // Builds the default file: the 宋体 family at size 12.
-            XmlElement ele = caldoc.CreateElement("font");
-            caldoc.AppendChild(ele);
+            XmlElement ele = doc.CreateElement("font");
+            doc.AppendChild(ele);
 
             Add(familyName, "宋体");
             Add(emSize, "12");
 
-            caldoc.Save(path);
+            doc.Save(path);
         }
 
-        private void Add(string nameC,string value)
+        private void Add(string name,string value)
         {
-            XmlElement root = (XmlElement)caldoc.SelectSingleNode("font");
-            XmlElement ele = caldoc.CreateElement(nameC);
+            XmlElement root = (XmlElement)doc.SelectSingleNode("font");
+            XmlElement ele = doc.CreateElement(name);
 
-            XmlAttribute elel = caldoc.CreateAttribute("Name");
-            elel.Value = nameC;
-            ele.Attributes.Append(elel);
+            XmlAttribute attribute = doc.CreateAttribute("Name");
+            attribute.Value = name;
+            ele.Attributes.Append(attribute);
 
-            elel = caldoc.CreateAttribute("Value");
-            elel.Value = value;
-            ele.Attributes.Append(elel);
+            attribute = doc.CreateAttribute("Value");
+            attribute.Value = value;
+            ele.Attributes.Append(attribute);
 
             root.AppendChild(ele);
         }
@@ -130,7 +130,7 @@ namespace DataHelper
         /// </summary>
         ~FontHelper()
         {
-            caldoc.Save(path);
+            doc.Save(path);
         }
     }
 }
