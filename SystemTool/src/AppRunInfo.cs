@@ -25,10 +25,10 @@ namespace SystemTool
         {
             // Under Mono the process's main module is the runtime itself (mono-sgen), so the
             // program's folder is taken from the application domain.
-            DirectoryInfo m_setupDir = new DirectoryInfo(System.AppDomain.CurrentDomain.BaseDirectory);
+            DirectoryInfo setupDir = new DirectoryInfo(System.AppDomain.CurrentDomain.BaseDirectory);
             // The trailing backslash lets callers append a file name directly, as in BaseDirectory
             // + "config.xml".
-            return m_setupDir.FullName.TrimEnd('/', '\\') + "\\";
+            return setupDir.FullName.TrimEnd('/', '\\') + "\\";
         }
     }
 }
