@@ -172,12 +172,12 @@ namespace Tests
             Assert.Equal("直线工具", manual.Commands[1].Name);
             var auto = XCommandCreator.CreateAutoCommandToolManager();
             Assert.Equal(new[] { "自动距离工具", "自动圆工具", "自动边缘工具", "自动圆环工具", "颗粒计数" }, auto.Commands.Select(c => c.Name));
-            ToolStrip strip = UITool.UICRreator.CreateTooBar(auto);
+            ToolStrip strip = UITool.UICreator.CreateToolBar(auto);
             Assert.Equal(5, strip.Items.Count);
             Assert.Same(auto.Commands[2], strip.Items[2].Tag);
             Assert.Same(strip.Items[2], auto.Commands[2].Tag);
             Assert.NotNull(strip.Items[0].Image);
-            Assert.Null(UITool.UICRreator.CreateTooBar(new EmptyManager()));
+            Assert.Null(UITool.UICreator.CreateToolBar(new EmptyManager()));
         }
 
         class EmptyManager : ICommandToolManager

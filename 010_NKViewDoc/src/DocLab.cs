@@ -281,7 +281,7 @@ namespace NKViewDoc
         public void AddTool(ICommandToolManager commandToolManager)
         {
             commandToolManagers.Add(commandToolManager);
-            ToolStrip t = UICRreator.CreateTooBar(commandToolManager);
+            ToolStrip t = UICreator.CreateToolBar(commandToolManager);
             // Every button on a tool bar built from a manager is routed to the shared click
             // handler, which finds its tool through Tag.
             foreach (ToolStripButton b in t.Items)

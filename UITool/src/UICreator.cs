@@ -2,14 +2,14 @@ using XCommand;
 
 namespace UITool
 {
-    public class UICRreator
+    public class UICreator
     {
         /// <summary>
         /// 创建工具栏
         /// </summary>
         /// <param name="commandToolManager">工具管理器</param>
         /// <returns>工具栏</returns>
-        public static System.Windows.Forms.ToolStrip CreateTooBar(ICommandToolManager commandToolManager)
+        public static System.Windows.Forms.ToolStrip CreateToolBar(ICommandToolManager commandToolManager)
         {
             // Returns null rather than an empty toolbar when there are no commands, so callers
             // must check for null before adding the result to a form.
