@@ -240,16 +240,16 @@ namespace Tests
                 return picture;
             };
             IAutoCalibration calibration = new Imaging.Calibration();
-            Assert.True(calibration.Proccese(RGB2Gray.Grayscale(film(150))));
+            Assert.True(calibration.Process(RGB2Gray.Grayscale(film(150))));
             Assert.Equal(1 / 20.0, calibration.Result, 6);
             Assert.True(calibration.Nodes.Count >= 3);
             Assert.Equal(20, calibration.Nodes[1].X - calibration.Nodes[0].X);
-            Assert.False(calibration.Proccese(film(150)));
+            Assert.False(calibration.Process(film(150)));
             // A second film on the same object finds its own seam.
             Bitmap second = RGB2Gray.Grayscale(film(100));
-            Assert.True(calibration.Proccese(second));
+            Assert.True(calibration.Process(second));
             IAutoCalibration fresh = new Imaging.Calibration();
-            fresh.Proccese(second);
+            fresh.Process(second);
             Assert.Equal(fresh.Nodes, calibration.Nodes);
         }
 

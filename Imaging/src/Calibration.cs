@@ -19,7 +19,6 @@ namespace Imaging
         private double[,] cossin;     
         public Calibration()
         {
-            List<Point> points = new List<Point>();
             this.result = 0;
             this.angle = 0;
             // Row 0 holds cosines and row 1 holds sines of i*PI/360, so each of the 360 columns is
@@ -27,8 +26,8 @@ namespace Imaging
             cossin = new double[2, 360];
             for (int i = 0; i < 360; i++)
             {
-                cossin[0, i] = (double)Math.Cos(i * Math.PI / 360);
-                cossin[1, i] = (double)Math.Sin(i * Math.PI / 360);
+                cossin[0, i] = Math.Cos(i * Math.PI / 360);
+                cossin[1, i] = Math.Sin(i * Math.PI / 360);
             }
         }
         public List<Point> Nodes
@@ -117,7 +116,7 @@ namespace Imaging
         /// band leaves the rotated image, or when no more than three weld points are seen. Result
         /// is the reciprocal of the mean pitch in pixels.
         /// </summary>
-        public unsafe bool Proccese(Bitmap image)//图像处理
+        public unsafe bool Process(Bitmap image)//图像处理
         {
             if (image.PixelFormat != PixelFormat.Format8bppIndexed)
             {

@@ -14,6 +14,6 @@ namespace Imaging
         /// <summary>
         /// Processes the image and returns whether it succeeded.
         /// </summary>
-        bool Proccese(Bitmap image);    // 转换图像
+        bool Process(Bitmap image);    // 转换图像
     }
 }

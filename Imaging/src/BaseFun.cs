@@ -3,7 +3,6 @@ namespace Imaging
     using System;
     using System.Drawing;
     using System.Drawing.Imaging;
-    using System.Linq.Expressions;
     
     /// <summary>
     /// Static helpers for 8-bit indexed images. The image methods return null for any other pixel

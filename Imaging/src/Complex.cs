@@ -14,7 +14,7 @@ namespace Imaging
             } 
             set 
             {
-                real = (double)value; 
+                real = value; 
             }
         }
         public double Imaginary
@@ -25,7 +25,7 @@ namespace Imaging
             }
             set
             {
-                imaginary = (double)value;
+                imaginary = value;
             }
         }
         // Create a default complex number object
