@@ -11,7 +11,7 @@ namespace Tests
         [Fact]
         public void DistanceAndAngleFromPoints()
         {
-            Assert.Equal(5.0, Geometry.GetDistanceBtween2Points(new PointF(0, 0), new PointF(3, 4)), 6);
+            Assert.Equal(5.0, Geometry.GetDistanceBetween2Points(new PointF(0, 0), new PointF(3, 4)), 6);
             double angle = Geometry.GetAngleFrom3Points(new PointF(0, 0), new PointF(10, 0), new PointF(0, 10));
             Assert.Equal(90.0, angle, 3);
         }

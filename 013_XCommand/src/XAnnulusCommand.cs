@@ -319,7 +319,7 @@ namespace XCommand
         private void GetParames(Point center1, Point center2, double r1, double r2,
             ref double centersDis, ref double maxDis, ref double minDis)
         {
-            centersDis = Geometry.GetDistanceBtween2Points(center1, center2);
+            centersDis = Geometry.GetDistanceBetween2Points(center1, center2);
             double bigOrSmall = Math.Max(r1, r2);
             double smallOrBig = Math.Min(r1, r2);
             // For concentric circles the wall is uniform, so both values equal the radius

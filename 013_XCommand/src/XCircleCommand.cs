@@ -196,7 +196,7 @@ namespace XCommand
         private void adjustRange(Point curPt)
         {
             PointF leftTop = new PointF();
-            double radius = Geometry.GetDistanceBtween2Points(orgLeftTop, curPt);
+            double radius = Geometry.GetDistanceBetween2Points(orgLeftTop, curPt);
             // Divided as double, so an odd sum keeps its half. For example, (0+5)/2 is 2.5.
             double averageX = (orgLeftTop.X + curPt.X) / 2.0;
             double averageY = (orgLeftTop.Y + curPt.Y) / 2.0;
@@ -359,7 +359,7 @@ namespace XCommand
         private void adjustRange(Point curPt)
         {
             PointF leftTop = new PointF();
-            double radius = Geometry.GetDistanceBtween2Points(orgLeftTop, curPt);
+            double radius = Geometry.GetDistanceBetween2Points(orgLeftTop, curPt);
          
             double averageX = (orgLeftTop.X + curPt.X) / 2.0;
             double averageY = (orgLeftTop.Y + curPt.Y) / 2.0;

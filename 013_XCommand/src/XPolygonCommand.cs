@@ -147,9 +147,9 @@ namespace XCommand
             double i = 0.0;
             for (int k = 0; k < crossPoints.Count - 1; k++)//三角形/四边形/多边形
             {
-                i += Geometry.GetDistanceBtween2Points(crossPoints[k].Point, crossPoints[k + 1].Point);
+                i += Geometry.GetDistanceBetween2Points(crossPoints[k].Point, crossPoints[k + 1].Point);
             }
-            i += Geometry.GetDistanceBtween2Points(crossPoints[0].Point, crossPoints[crossPoints.Count - 1].Point);
+            i += Geometry.GetDistanceBetween2Points(crossPoints[0].Point, crossPoints[crossPoints.Count - 1].Point);
             return i;
         }
 

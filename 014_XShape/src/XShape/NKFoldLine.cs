@@ -40,7 +40,7 @@ namespace XShape
             double gert = 0;
             for (int i = 0; i < pointList.Count - 1; i++)
             {
-                gert += Geometry.GetDistanceBtween2Points(pointList[i], pointList[i + 1]);
+                gert += Geometry.GetDistanceBetween2Points(pointList[i], pointList[i + 1]);
             }
 
             return gert;

@@ -76,10 +76,10 @@ namespace XShape
             double gert=0;
             for (int i = 0; i < pointList.Count-1; i++)
             {
-                gert += Geometry.GetDistanceBtween2Points(pointList[i], pointList[i + 1]);
+                gert += Geometry.GetDistanceBetween2Points(pointList[i], pointList[i + 1]);
             }
             // Adds the closing edge; an empty point list throws here at pointList[0].
-            gert += Geometry.GetDistanceBtween2Points(pointList[0],pointList[pointList.Count-1]);
+            gert += Geometry.GetDistanceBetween2Points(pointList[0],pointList[pointList.Count-1]);
             return gert;
         }
         #endregion

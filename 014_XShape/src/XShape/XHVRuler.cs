@@ -116,8 +116,8 @@ namespace XShape
         {
             // The lengths are passed on but the tick methods do not use them; they work from the
             // clip bounds instead.
-            double h_len = Geometry.GetDistanceBtween2Points(hStartPoint, hEndPoint);
-            double v_len = Geometry.GetDistanceBtween2Points(vStartPoint, vEndPoint);
+            double h_len = Geometry.GetDistanceBetween2Points(hStartPoint, hEndPoint);
+            double v_len = Geometry.GetDistanceBetween2Points(vStartPoint, vEndPoint);
             drawHTickmark(g, h_len);
             drawVTickmark(g, v_len);
         }

@@ -128,7 +128,7 @@ namespace XShape
 
         public float GetDistance()
          {
-             return (float)Geometry.GetDistanceBtween2Points(StartPoint, EndPoint);
+             return (float)Geometry.GetDistanceBetween2Points(StartPoint, EndPoint);
          }
 
     }

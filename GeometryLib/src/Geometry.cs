@@ -16,7 +16,7 @@ namespace GeometryLib
         /// </summary>
         public static bool IsTooShort(PointF pt1, PointF pt2)
         {
-            return GetDistanceBtween2Points(pt1, pt2) < 2;
+            return GetDistanceBetween2Points(pt1, pt2) < 2;
         }
         public static bool IsTooShort(Point pt1, Point pt2)
         {
@@ -38,14 +38,14 @@ namespace GeometryLib
             return r < 2;
         }
 
-        public static double GetDistanceBtween2Points(PointF pt1, PointF pt2)
+        public static double GetDistanceBetween2Points(PointF pt1, PointF pt2)
         {
             double distance = Math.Sqrt((pt1.X - pt2.X) * (pt1.X - pt2.X) + (pt1.Y - pt2.Y) * (pt1.Y - pt2.Y));
             return distance;
         }
-        public static double GetDistanceBtween2Points(Point pt1, Point pt2)
+        public static double GetDistanceBetween2Points(Point pt1, Point pt2)
         {
-            return GetDistanceBtween2Points(PointToPointF(pt1), PointToPointF(pt2));
+            return GetDistanceBetween2Points(PointToPointF(pt1), PointToPointF(pt2));
         }
         public static double GetRectangleArea(double length, double width)
         {
@@ -78,7 +78,7 @@ namespace GeometryLib
             }
 
             //radius
-            radius = Geometry.GetDistanceBtween2Points(centerPoint, point1);
+            radius = Geometry.GetDistanceBetween2Points(centerPoint, point1);
             //area
             area = (angle / 360) * Math.PI * radius * radius;
             //circumference
@@ -175,7 +175,7 @@ namespace GeometryLib
             }
 
             PointF plumbPt = GetPlumbPoint(pt, lpt1, lpt2);
-            distance = Geometry.GetDistanceBtween2Points(pt, plumbPt);
+            distance = Geometry.GetDistanceBetween2Points(pt, plumbPt);
             return distance;
         }
         public static double GetDistancePointToLine(Point pt, Point lpt1, Point lpt2)
@@ -288,7 +288,7 @@ namespace GeometryLib
 
             centerPt.X = (int)(centerX + 0.5);
             centerPt.Y = (int)(centerY + 0.5);
-            radius = GetDistanceBtween2Points(centerPt, pt1);
+            radius = GetDistanceBetween2Points(centerPt, pt1);
 
             return true;
         }
@@ -362,13 +362,13 @@ namespace GeometryLib
             // After elimination, row 0 holds only x and row 1 holds only y, so each coordinate is
             // its constant divided by its pivot. Both coordinates are rounded to whole units.
             // Parallel or coincident lines leave no solution, and interPt is left as it was.
-            if (!MathBase.Guass(pEquation, 2))
+            if (!MathBase.Gauss(pEquation, 2))
             {
                 return false;
             }
 
-            interPt.X = (float)MathBase.Range(pEquation[2] / pEquation[0]);
-            interPt.Y = (float)MathBase.Range(pEquation[5] / pEquation[4]);
+            interPt.X = MathBase.Round(pEquation[2] / pEquation[0]);
+            interPt.Y = MathBase.Round(pEquation[5] / pEquation[4]);
 
             return true;
         }
@@ -417,9 +417,9 @@ namespace GeometryLib
                 return true;
             }
 
-            double s1_2 = GetDistanceBtween2Points(pt1, pt2);
-            double s2_3 = GetDistanceBtween2Points(pt2, pt3);
-            double s1_3 = GetDistanceBtween2Points(pt1, pt3);
+            double s1_2 = GetDistanceBetween2Points(pt1, pt2);
+            double s2_3 = GetDistanceBetween2Points(pt2, pt3);
+            double s1_3 = GetDistanceBetween2Points(pt1, pt3);
 
             // The points are treated as collinear when one distance equals the sum of the other
             // two, within 0.01.
@@ -451,7 +451,7 @@ namespace GeometryLib
                 pLine[4] = -1;
                 pLine[5] = -pt2.X;
 
-                MathBase.Guass(pLine, 2);
+                MathBase.Gauss(pLine, 2);
 
                 dB = pLine[2] / pLine[0];
                 dC = pLine[5] / pLine[4];
@@ -467,7 +467,7 @@ namespace GeometryLib
             pLine[4] = -1;
             pLine[5] = -pt2.Y;
 
-            MathBase.Guass(pLine, 2);
+            MathBase.Gauss(pLine, 2);
 
             dA = pLine[2] / pLine[0];
             dC = pLine[5] / pLine[4];
@@ -482,17 +482,17 @@ namespace GeometryLib
         {
             if (Math.Abs(dA - 1) < 1e-7)
             {
-                point1.Y = (float)-10.0;
-                point1.X = (float)MathBase.Range((dC - point1.Y * dB) / dA);
-                point2.Y = (float)10250.0;
-                point2.X = (float)MathBase.Range((dC - point2.Y * dB) / dA);
+                point1.Y = -10f;
+                point1.X = MathBase.Round((dC - point1.Y * dB) / dA);
+                point2.Y = 10250f;
+                point2.X = MathBase.Round((dC - point2.Y * dB) / dA);
                 return;
             }
 
-            point1.X = (float)-10.0;
-            point1.Y = (float)MathBase.Range((dC - point1.X * dA) / dB);
-            point2.X = (float)12810.0;
-            point2.Y = (float)MathBase.Range((dC - point2.X * dA) / dB);
+            point1.X = -10f;
+            point1.Y = MathBase.Round((dC - point1.X * dA) / dB);
+            point2.X = 12810f;
+            point2.Y = MathBase.Round((dC - point2.X * dA) / dB);
         }
     }
 
@@ -501,7 +501,7 @@ namespace GeometryLib
         /// <summary>
         /// Rounds half away from zero: 2.5 gives 3 and -2.5 gives -3.
         /// </summary>
-        public static int Range(double d)
+        public static int Round(double d)
         {
             int ret = d >= 0 ? (int)(d + 0.5) : (int)(d - 0.5);
             return ret;
@@ -513,7 +513,7 @@ namespace GeometryLib
         /// constant, so x0 = pMatrix[n] / pMatrix[0]. Returns false when no row has a usable
         /// leading value or the last diagonal is near zero.
         /// </summary>
-        public static bool Guass(double[] pMatrix, long n)
+        public static bool Gauss(double[] pMatrix, long n)
         {
             // A single equation needs no elimination, so it is left untouched.
             if (n == 1)
@@ -576,7 +576,7 @@ namespace GeometryLib
                 }
             }
 
-            if (!Guass(pSubMatrix, n - 1))
+            if (!Gauss(pSubMatrix, n - 1))
             {
                 return false;
             }
