@@ -12,10 +12,9 @@ namespace TorraRix
 		public VideoDevInfo[] GetVideoDevsInfo()
 		{
 			int nDevCount = 0;
-			HVSTATUS res = new HVSTATUS();
-			res = DHHVImport.HVGetDeviceTotal(ref nDevCount);
+			HVSTATUS res = DHHVImport.HVGetDeviceTotal(ref nDevCount);
 			// A failed count or zero devices both return null, never an empty array.
-			if ((int)res == 0 && nDevCount != 0)
+			if (res == HVSTATUS.STATUS_OK && nDevCount != 0)
 			{
 				VideoDevInfo[] VideoInfolst = new VideoDevInfo[nDevCount];
 				for (int i = 0; i < nDevCount; i++)
@@ -35,7 +34,7 @@ namespace TorraRix
 
 		public IVideoDev GetVideoDev(VideoDevInfo vdi)
 		{
-			if ((object)vdi.dic == (object)this)
+			if (vdi.dic == this)
 			{				
 				// The listed index is zero-based but the device is opened with index plus one.
 				return new DH_HVDevice(vdi.Index + 1);

@@ -45,13 +45,13 @@ namespace TorraRix
         //3个内容:分辨率大小，名称，所有的以hvcc对应不同型号的分辨率
         private static Dictionary<HVCameraClass, Dictionary<HV_RESOLUTION, ImWidth>> hvCameraResolutions = new Dictionary<HVCameraClass, Dictionary<HV_RESOLUTION, ImWidth>>();
 
-        private static DHCameraResolution dhcamra = new DHCameraResolution(); //静态单例
+        private static DHCameraResolution instance = new DHCameraResolution(); //静态单例
         
         /// <summary>
         /// Returns null for an unknown mode, but an unlisted class throws from the dictionary
         /// indexer rather than returning null.
         /// </summary>
-        public static ImWidth ImageWidth(HVCameraClass hvcc,HV_RESOLUTION resolution)  
+        public static ImWidth ImageSize(HVCameraClass hvcc,HV_RESOLUTION resolution)  
         {
             // RES_MODE3 exists only for Camera3; other classes return null for it.
             if (hvCameraResolutions[hvcc] != null && hvCameraResolutions[hvcc].ContainsKey(resolution))

@@ -32,9 +32,9 @@ namespace TorraRix
 		public HQDlaPro()
 		{
 			//分辨率
-			IntiResolution();
+			InitResolution();
 			//采集器
-			IntiCaptureInfo();
+			InitCaptureInfo();
 			//控制界面
 			propertyForm = new PropertyForm(this);
 			//分辨率
@@ -49,9 +49,9 @@ namespace TorraRix
 		public HQDlaPro(int _index)
 		{
 			//分辨率
-			IntiResolution();
+			InitResolution();
 			//采集器
-			IntiCaptureInfo();
+			InitCaptureInfo();
 			//控制界面
 			propertyForm = new PropertyForm(this);
 			// Stored but not passed to BeginDevice, which Open always calls with an empty name.
@@ -274,7 +274,7 @@ namespace TorraRix
 			get { return resolution; }
 		}
 
-		private void IntiResolution()
+		private void InitResolution()
 		{
 			resolution[0].Width = 320;
 			resolution[0].Height = 240;
@@ -292,7 +292,7 @@ namespace TorraRix
 
 		#region 采集信息
 		//采集信息
-		private void IntiCaptureInfo()
+		private void InitCaptureInfo()
 		{
 			//图像缓冲区
 			destBuffer = Marshal.AllocHGlobal(MAXWIDTH * MAXHEIGHT * 3);

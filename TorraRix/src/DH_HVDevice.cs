@@ -21,7 +21,7 @@ namespace TorraRix
 		/// <summary>
 		/// Bytes per pixel in the converted RGB buffer.
 		/// </summary>
-		const int BITS = 3; //位数
+		const int BYTES_PER_PIXEL = 3;
 
 		//主要参数
 		private int WIDTH, HEIGHT; //图像大小
@@ -33,7 +33,7 @@ namespace TorraRix
 		/// <summary>
 		/// Guards the buffers and size so a resolution change and a frame conversion never overlap.
 		/// </summary>
-		object obj = new object(); //同步锁
+		object sync = new object(); //同步锁
 
 		//句柄初始设备设置
 		IntPtr pRawBuffer = IntPtr.Zero; // RawBuffer句柄
@@ -57,7 +57,7 @@ namespace TorraRix
 		/// <summary>
 		/// Kept in a field so the delegate handed to native code stays alive while capture runs.
 		/// </summary>
-		ContinueCallback ContinueLaber;//采图回调保持活动不被回收
+		ContinueCallback snapCallback;//采图回调保持活动不被回收
 
 		//设备型号参数
 		HVCameraClass hvcc; //型号类别
@@ -85,7 +85,7 @@ namespace TorraRix
 				green[i] = (byte)i;
 				blue[i] = (byte)i;
 			}
-			ContinueLaber = new ContinueCallback(OnContinueLaber);//赋值回调函数
+			snapCallback = new ContinueCallback(OnSnapCallback);//赋值回调函数
 			this.index = index;
 		}
 		public bool Open() //打开
@@ -170,7 +170,7 @@ namespace TorraRix
 				//循环启动
 				if (!bRunning)
 				{
-					status = DHHVImport.HVOpenSnap(pHandle, ContinueLaber, IntPtr.Zero);//循环采图回调绑定
+					status = DHHVImport.HVOpenSnap(pHandle, snapCallback, IntPtr.Zero);//循环采图回调绑定
 					if (status != HVSTATUS.STATUS_OK)
 					{
 						return;
@@ -221,14 +221,14 @@ namespace TorraRix
 			{
 				return;
 			}
-			ImWidth im = DHCameraResolution.ImageWidth(hvcc, resolution);
+			ImWidth im = DHCameraResolution.ImageSize(hvcc, resolution);
 			if (im == null)
 			{
 				return;
 			}
 			// Resizing the buffers under the lock keeps a running conversion from reading a
 			// mismatched size.
-			lock (obj)
+			lock (sync)
 			{
 				WIDTH = im.Width;
 				HEIGHT = im.Height;
@@ -237,7 +237,7 @@ namespace TorraRix
 				//当前值的转换缓存
 				btRawBuffer = new byte[WIDTH * HEIGHT];
 				// Example: 1280 x 1024 gives 1,310,720 raw bytes and 3,932,160 RGB bytes.
-				btBuffer = new byte[WIDTH * HEIGHT * BITS];
+				btBuffer = new byte[WIDTH * HEIGHT * BYTES_PER_PIXEL];
 
 
 				//线程关闭
@@ -283,7 +283,7 @@ namespace TorraRix
 
 		//选用的设备型号主类
 		[Browsable(false)]		
-		public bool Type		//摄像头型号
+		public bool HasResMode3		//摄像头型号
 		{
 			get
 			{
@@ -330,7 +330,7 @@ namespace TorraRix
 				}
 
 				// Classes without RES_MODE3 fall back to RES_MODE1 when memory holds it.
-				if (!this.Type)
+				if (!this.HasResMode3)
 				{
 					if (param.resolution == (int)HV_RESOLUTION.RES_MODE3)
 					{
@@ -398,13 +398,13 @@ namespace TorraRix
 			set
 			{
                 // Sizes matching neither RES_MODE0 nor RES_MODE1 select RES_MODE2.
-                ImWidth im = DHCameraResolution.ImageWidth(hvcc, HV_RESOLUTION.RES_MODE0);
+                ImWidth im = DHCameraResolution.ImageSize(hvcc, HV_RESOLUTION.RES_MODE0);
                 if (value == im.Size)
                 {     
                     SetResolution(HV_RESOLUTION.RES_MODE0);
                     return;
                 }
-                im = DHCameraResolution.ImageWidth(hvcc, HV_RESOLUTION.RES_MODE1);
+                im = DHCameraResolution.ImageSize(hvcc, HV_RESOLUTION.RES_MODE1);
                 if (value == im.Size)
                 {
                     SetResolution(HV_RESOLUTION.RES_MODE1);
@@ -418,9 +418,9 @@ namespace TorraRix
 		{
 			get
 			{
-				ImWidth im1 = DHCameraResolution.ImageWidth(hvcc, HV_RESOLUTION.RES_MODE0);
-				ImWidth im2 = DHCameraResolution.ImageWidth(hvcc, HV_RESOLUTION.RES_MODE1);
-				ImWidth im3 = DHCameraResolution.ImageWidth(hvcc, HV_RESOLUTION.RES_MODE2);
+				ImWidth im1 = DHCameraResolution.ImageSize(hvcc, HV_RESOLUTION.RES_MODE0);
+				ImWidth im2 = DHCameraResolution.ImageSize(hvcc, HV_RESOLUTION.RES_MODE1);
+				ImWidth im3 = DHCameraResolution.ImageSize(hvcc, HV_RESOLUTION.RES_MODE2);
 				Size[] ss = { im1.Size,im2.Size,im3.Size };
 				return ss;
 			}
@@ -528,7 +528,7 @@ namespace TorraRix
 
 			return true;
 		}
-		void OnContinueLaber(ref HV_SNAP_INFO snapInfo)//回调函数
+		void OnSnapCallback(ref HV_SNAP_INFO snapInfo)//回调函数
 		{
 			// Runs on the capture callback; any conversion failure delivers a null bitmap to
 			// listeners.
@@ -543,7 +543,7 @@ namespace TorraRix
 			Bitmap bmp = null;
 			BitmapData bmpData = null;
 
-			lock (obj)
+			lock (sync)
 			{
 				try
 				{

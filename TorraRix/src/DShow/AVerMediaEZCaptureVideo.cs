@@ -46,11 +46,11 @@ namespace TorraRix.DShow
 		/// </summary>
 		public bool Open()
 		{
-			bool B=dShowVideoDev.Open();
+			bool opened=dShowVideoDev.Open();
 			// The size is set after Open and regardless of its result, so it is applied even when
 			// opening failed.
 			dShowVideoDev.DesiredFrameSize=new Size(768,576);
-			return B;
+			return opened;
 		}
 
 		/// <summary>
