@@ -18,7 +18,7 @@ namespace MainDockPanel
             InitializeComponent();
             this.dockPanel.Theme = new PlainTheme(this.dockPanel.Theme.Extender);
             // One menu item per kind of document, each opening its document.
-            foreach (IDocumentOpen documentOpen in DocCreator.CreaterDocumentManager().GetDoucments())
+            foreach (IDocumentOpen documentOpen in DocCreator.CreateDocumentManager().GetDocuments())
             {
                 IDocumentOpen open = documentOpen;
                 openMenuItem.DropDownItems.Add(open.DocumentType(), null, (s, e) => OpenDocument(open));

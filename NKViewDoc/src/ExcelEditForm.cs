@@ -43,7 +43,7 @@ namespace NKViewDoc
                 return ee;
             }
         }
-        private void okbutton_Click_1(object sender, EventArgs e)
+        private void okbutton_Click(object sender, EventArgs e)
         {
             try
             {

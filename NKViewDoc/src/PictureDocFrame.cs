@@ -23,7 +23,7 @@ namespace NKViewDoc
 
         public override IDocumentInfo GetDocInfo()
         {
-            return new PictrueDocumentInfo(this);
+            return new PictureDocumentInfo(this);
         }
     }
 }

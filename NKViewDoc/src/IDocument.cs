@@ -52,8 +52,8 @@ namespace NKViewDoc
     /// </summary>
     public interface IDocumentManager
     {
-        List<IDocumentOpen> GetDoucments();
+        List<IDocumentOpen> GetDocuments();
     }
 
-    public delegate void stringEvenHandler(object sender, stringEventArgs e);
+    public delegate void stringEventHandler(object sender, stringEventArgs e);
 }

@@ -52,15 +52,15 @@ namespace NKViewDoc
 
         private IContainer components;
         private ToolStripButton zoomIntoolStripButton;
-        private ToolStripButton zoomOuttoolStripButton2;
+        private ToolStripButton zoomOuttoolStripButton;
         private ToolStripSeparator toolStripSeparator1;
         protected ToolStrip calibratortoolStrip;
         private View view1;
         private ToolStripButton calibratortoolStripButton;
         private ToolStripSeparator toolStripSeparator4;
         private ToolStripButton wordtoolStripButton;
-        private ToolStripButton toolStripButton1;
-        private ToolStripButton toolStripButton2;
+        private ToolStripButton exceltoolStripButton;
+        private ToolStripButton picturetoolStripButton;
 
         [Browsable(false)]
         public List<CalibrationData> CalibrationDatas
@@ -233,11 +233,11 @@ namespace NKViewDoc
 
         protected XRuler ruler;
 
-        protected bool bvedio;
+        protected bool bVideo;
 
-        public bool BVEDIO
+        public bool BVIDEO
         {
-            get { return bvedio; }
+            get { return bVideo; }
         }
         protected string saveImagePath;
 
@@ -298,7 +298,7 @@ namespace NKViewDoc
         protected List<ICommandToolManager> commandToolManagers = new List<ICommandToolManager>();
         #region 事件定义
 
-        public event stringEvenHandler CaptureImageEvent;
+        public event stringEventHandler CaptureImageEvent;
 
         protected void CaptureImageDone(string _path)
         {
@@ -309,13 +309,13 @@ namespace NKViewDoc
         }
         #endregion
 
-        public event EventHandler BeVedioEvent;
+        public event EventHandler VideoStateEvent;
 
-        protected void BeVedioDo()
+        protected void VideoStateDo()
         {
-            if (BeVedioEvent != null)
+            if (VideoStateEvent != null)
             {
-                BeVedioEvent(this, null);
+                VideoStateEvent(this, null);
             }
 
         }
@@ -457,7 +457,7 @@ namespace NKViewDoc
         /// example, entries 10/5 and 12/4 give (2 + 3) / 2 = 2.5. With no entries, float 0/0 yields
         /// NaN.
         /// </summary>
-        private float GetAverg()
+        private float GetAverage()
         {
             float sum = 0;
             for (int i = 0; i < _calibrationDatas.Count; i++)
@@ -516,10 +516,10 @@ namespace NKViewDoc
             wordExport.Image.Dispose();
         }
 
-        private void toolStripButton1_Click_1(object sender, EventArgs e)
+        private void exceltoolStripButton_Click(object sender, EventArgs e)
         {
-            ExcelExport wordExport = new ExcelExport();
-            wordExport.Unit = Calibration;
+            ExcelExport excelExport = new ExcelExport();
+            excelExport.Unit = Calibration;
 
             ArrayList resultList = new ArrayList();
 
@@ -527,22 +527,22 @@ namespace NKViewDoc
             {
                 // Same snapshot as the Word export: a 32bpp clone, then the background drawn onto
                 // it.
-                wordExport.Image = AForge.Imaging.Image.Clone((Bitmap)CurImage, PixelFormat.Format32bppArgb);
+                excelExport.Image = AForge.Imaging.Image.Clone((Bitmap)CurImage, PixelFormat.Format32bppArgb);
             }
 
-            using (Graphics g = Graphics.FromImage(wordExport.Image))
+            using (Graphics g = Graphics.FromImage(excelExport.Image))
             {
                 view1.BKShape.Draw(g);
             }
 
 
             resultList.AddRange(ShapeResults);
-            wordExport.Results = resultList;
+            excelExport.Results = resultList;
 
-            using (ExcelEditForm ref1 = new ExcelEditForm())
+            using (ExcelEditForm eef = new ExcelEditForm())
             {
-                ref1.ExcelExport = wordExport;
-                ref1.ShowDialog(this);
+                eef.ExcelExport = excelExport;
+                eef.ShowDialog(this);
             }
         }
 
@@ -551,7 +551,7 @@ namespace NKViewDoc
 
         }
 
-        private void toolStripButton2_Click(object sender, EventArgs e)
+        private void picturetoolStripButton_Click(object sender, EventArgs e)
         {
             System.Drawing.Image bmp = null;
 
@@ -624,10 +624,10 @@ namespace NKViewDoc
         public virtual void ResetLanguge()
         {
             wordtoolStripButton.Text = StringManager.Instance.GetString("strWordE");
-            toolStripButton1.Text = StringManager.Instance.GetString("strExcelE");
-            toolStripButton2.Text = StringManager.Instance.GetString("strPicE");
+            exceltoolStripButton.Text = StringManager.Instance.GetString("strExcelE");
+            picturetoolStripButton.Text = StringManager.Instance.GetString("strPicE");
             zoomIntoolStripButton.Text = StringManager.Instance.GetString("strZoomIn");
-            zoomOuttoolStripButton2.Text = StringManager.Instance.GetString("strZoomOut");
+            zoomOuttoolStripButton.Text = StringManager.Instance.GetString("strZoomOut");
             DoUpdated();
         }
 
@@ -655,12 +655,12 @@ namespace NKViewDoc
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DocFrame));
             this.calibratortoolStrip = new System.Windows.Forms.ToolStrip();
             this.calibratortoolStripButton = new System.Windows.Forms.ToolStripButton();
-            this.toolStripButton1 = new System.Windows.Forms.ToolStripButton();
+            this.exceltoolStripButton = new System.Windows.Forms.ToolStripButton();
             this.wordtoolStripButton = new System.Windows.Forms.ToolStripButton();
-            this.toolStripButton2 = new System.Windows.Forms.ToolStripButton();
+            this.picturetoolStripButton = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator4 = new System.Windows.Forms.ToolStripSeparator();
             this.zoomIntoolStripButton = new System.Windows.Forms.ToolStripButton();
-            this.zoomOuttoolStripButton2 = new System.Windows.Forms.ToolStripButton();
+            this.zoomOuttoolStripButton = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.view1 = new View();
             this.calibratortoolStrip.SuspendLayout();
@@ -672,12 +672,12 @@ namespace NKViewDoc
             this.calibratortoolStrip.ImageScalingSize = new System.Drawing.Size(20, 20);
             this.calibratortoolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.calibratortoolStripButton,
-            this.toolStripButton1,
+            this.exceltoolStripButton,
             this.wordtoolStripButton,
-            this.toolStripButton2,
+            this.picturetoolStripButton,
             this.toolStripSeparator4,
             this.zoomIntoolStripButton,
-            this.zoomOuttoolStripButton2,
+            this.zoomOuttoolStripButton,
             this.toolStripSeparator1});
             this.calibratortoolStrip.Location = new System.Drawing.Point(0, 0);
             this.calibratortoolStrip.Name = "calibratortoolStrip";
@@ -697,15 +697,15 @@ namespace NKViewDoc
             this.calibratortoolStripButton.Visible = false;
             this.calibratortoolStripButton.Click += new System.EventHandler(this.calibratortoolStripButton_Click);
             // 
-            // toolStripButton1
+            // exceltoolStripButton
             // 
-            this.toolStripButton1.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolStripButton1.Image = NKViewDoc.Properties.Resources._6;
-            this.toolStripButton1.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButton1.Name = "toolStripButton1";
-            this.toolStripButton1.Size = new System.Drawing.Size(24, 24);
-            this.toolStripButton1.Text = "电子表格导出";
-            this.toolStripButton1.Click += new System.EventHandler(this.toolStripButton1_Click_1);
+            this.exceltoolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.exceltoolStripButton.Image = NKViewDoc.Properties.Resources._6;
+            this.exceltoolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.exceltoolStripButton.Name = "exceltoolStripButton";
+            this.exceltoolStripButton.Size = new System.Drawing.Size(24, 24);
+            this.exceltoolStripButton.Text = "电子表格导出";
+            this.exceltoolStripButton.Click += new System.EventHandler(this.exceltoolStripButton_Click);
             // 
             // wordtoolStripButton
             // 
@@ -717,15 +717,15 @@ namespace NKViewDoc
             this.wordtoolStripButton.Text = "word导出";
             this.wordtoolStripButton.Click += new System.EventHandler(this.wordtoolStripButton_Click);
             // 
-            // toolStripButton2
+            // picturetoolStripButton
             // 
-            this.toolStripButton2.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolStripButton2.Image = ((System.Drawing.Image)(resources.GetObject("toolStripButton2.Image")));
-            this.toolStripButton2.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButton2.Name = "toolStripButton2";
-            this.toolStripButton2.Size = new System.Drawing.Size(24, 24);
-            this.toolStripButton2.Text = "图片导出";
-            this.toolStripButton2.Click += new System.EventHandler(this.toolStripButton2_Click);
+            this.picturetoolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.picturetoolStripButton.Image = ((System.Drawing.Image)(resources.GetObject("picturetoolStripButton.Image")));
+            this.picturetoolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.picturetoolStripButton.Name = "picturetoolStripButton";
+            this.picturetoolStripButton.Size = new System.Drawing.Size(24, 24);
+            this.picturetoolStripButton.Text = "图片导出";
+            this.picturetoolStripButton.Click += new System.EventHandler(this.picturetoolStripButton_Click);
             // 
             // toolStripSeparator4
             // 
@@ -742,15 +742,15 @@ namespace NKViewDoc
             this.zoomIntoolStripButton.Text = "放大";
             this.zoomIntoolStripButton.Click += new System.EventHandler(this.zoomtoolStripButton_Click);
             // 
-            // zoomOuttoolStripButton2
+            // zoomOuttoolStripButton
             // 
-            this.zoomOuttoolStripButton2.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.zoomOuttoolStripButton2.Image = NKViewDoc.Properties.Resources._16;
-            this.zoomOuttoolStripButton2.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.zoomOuttoolStripButton2.Name = "zoomOuttoolStripButton2";
-            this.zoomOuttoolStripButton2.Size = new System.Drawing.Size(24, 24);
-            this.zoomOuttoolStripButton2.Text = "缩小";
-            this.zoomOuttoolStripButton2.Click += new System.EventHandler(this.zoomtoolStripButton_Click);
+            this.zoomOuttoolStripButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.zoomOuttoolStripButton.Image = NKViewDoc.Properties.Resources._16;
+            this.zoomOuttoolStripButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.zoomOuttoolStripButton.Name = "zoomOuttoolStripButton";
+            this.zoomOuttoolStripButton.Size = new System.Drawing.Size(24, 24);
+            this.zoomOuttoolStripButton.Text = "缩小";
+            this.zoomOuttoolStripButton.Click += new System.EventHandler(this.zoomtoolStripButton_Click);
             // 
             // toolStripSeparator1
             // 
@@ -831,7 +831,7 @@ namespace NKViewDoc
         /// <summary>
         /// Returns null for an unlisted type or when the user cancels.
         /// </summary>
-        public static DocFrame CreaterDoc(DocumentType doctype)
+        public static DocFrame CreateDoc(DocumentType doctype)
         {
             switch (doctype)
             {
@@ -847,7 +847,7 @@ namespace NKViewDoc
             return null;
         }
 
-        public static IDocumentManager CreaterDocumentManager()
+        public static IDocumentManager CreateDocumentManager()
         {
             return new DocumentManager();
         }
@@ -898,7 +898,7 @@ namespace NKViewDoc
 
  
 
-        public List<IDocumentOpen> GetDoucments()
+        public List<IDocumentOpen> GetDocuments()
         {
             return this.documents;
         }
@@ -1016,11 +1016,11 @@ namespace NKViewDoc
     /// <summary>
     /// 文档对象信息类型
     /// </summary>
-    class PictrueDocumentInfo : DocumentInfo
+    class PictureDocumentInfo : DocumentInfo
     {
         private PictureDocFrame _doc;
 
-        public PictrueDocumentInfo(PictureDocFrame doc)
+        public PictureDocumentInfo(PictureDocFrame doc)
             : base(doc)
         {
             _doc = doc;

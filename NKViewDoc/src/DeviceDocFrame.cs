@@ -25,9 +25,9 @@ namespace NKViewDoc
 
 			ToolBar.Items.Add( videoPropertiesToolStripButton );
 
-			// bvedio records whether capture is running and chooses both the button image and the
+			// bVideo records whether capture is running and chooses both the button image and the
 			// text shown by ResetLanguge.
-			bvedio = true;
+			bVideo = true;
 		}
 		public override void KeyDown( KeyEventArgs e )
 		{
@@ -37,7 +37,7 @@ namespace NKViewDoc
 				_vd.StopSnap();
 				this.startToolStripButton.Image = NKViewDoc.Properties.Resources._7;
 				startToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strStartCapture" );
-				bvedio = false;
+				bVideo = false;
 			}
 			else if( e.KeyCode == Keys.Return )
 			{
@@ -174,21 +174,21 @@ namespace NKViewDoc
         /// </summary>
         private void startToolStripButton_Click( object sender, EventArgs e )
         {
-			if( !bvedio )
+			if( !bVideo )
 			{
 				_vd.StartSnap();
 				this.startToolStripButton.Image = NKViewDoc.Properties.Resources._9;
 				startToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strStopCapture" );
-				bvedio = true;
+				bVideo = true;
 			}
 			else
 			{
 				_vd.StopSnap();
 				this.startToolStripButton.Image = NKViewDoc.Properties.Resources._7;
 				startToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strStartCapture" );
-				bvedio = false;
+				bVideo = false;
 			}
-		    BeVedioDo();
+		    VideoStateDo();
         }
         #endregion
 
@@ -210,33 +210,33 @@ namespace NKViewDoc
         {
             base.ResetLanguge();
 			this.Text = MultiLanguge.StringManager.Instance.GetString( "strVideoD" );
-			startToolStripButton.Text = bvedio ? MultiLanguge.StringManager.Instance.GetString( "strStopCapture" ) : MultiLanguge.StringManager.Instance.GetString( "strStartCapture" );
+			startToolStripButton.Text = bVideo ? MultiLanguge.StringManager.Instance.GetString( "strStopCapture" ) : MultiLanguge.StringManager.Instance.GetString( "strStartCapture" );
 			videoPropertiesToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strVideoProperty" );
 			captureToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strCapturePic" );
         }
 		public override void Stop()
 		{
 			// Stop and Start do nothing to the device when it is already in the asked state, but
-			// BeVedioDo is still called.
-			if( bvedio )
+			// VideoStateDo is still called.
+			if( bVideo )
 			{
 				_vd.StopSnap();
 				this.startToolStripButton.Image = NKViewDoc.Properties.Resources._7;
 				startToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strStartCapture" );
-				bvedio = false;
+				bVideo = false;
 			}
-			BeVedioDo();
+			VideoStateDo();
 		}
 		public override void Start()
 		{
-			if( !bvedio )
+			if( !bVideo )
 			{
 				_vd.StartSnap();
 				this.startToolStripButton.Image = NKViewDoc.Properties.Resources._9;
 				startToolStripButton.Text = MultiLanguge.StringManager.Instance.GetString( "strStopCapture" );
-				bvedio = true;
+				bVideo = true;
 			}
-			BeVedioDo();
+			VideoStateDo();
 		}
     }
 }

@@ -79,7 +79,7 @@ namespace NKViewDoc
 			this.okbutton.TabIndex = 10;
 			this.okbutton.Text = "导出";
 			this.okbutton.UseVisualStyleBackColor = true;
-			this.okbutton.Click += new System.EventHandler(this.okbutton_Click_1);
+			this.okbutton.Click += new System.EventHandler(this.okbutton_Click);
 			// 
 			// propertyGrid1
 			// 
