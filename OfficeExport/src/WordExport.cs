@@ -47,7 +47,7 @@ namespace OfficeExport
 
         #endregion
 
-        #region prperties
+        #region properties
 
         /// <summary>
         /// 报告显示图片
@@ -181,7 +181,7 @@ namespace OfficeExport
         /// <param name="filePath">导出的文件路径。</param>
         protected virtual void Save(string filePath)
         {
-            Export2(filePath);
+            ExportWord(filePath);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace OfficeExport
         /// the result table, then the image, in that order, because each step writes into the last
         /// paragraph and then adds a new one.
         /// </summary>
-        private void Export2(string filePath)
+        private void ExportWord(string filePath)
         {
             object missing = System.Reflection.Missing.Value;
             Word.Application app = new Word.ApplicationClass();
@@ -329,7 +329,7 @@ namespace OfficeExport
             #region table
             ws.Cells[row, 1] = StringManager.Instance.GetString("strNumber");
             ws.Cells[row, 2] = StringManager.Instance.GetString("strContent");
-            ws.Cells[row, 3] = StringManager.Instance.GetString("strMeaData"); ;
+            ws.Cells[row, 3] = StringManager.Instance.GetString("strMeaData");
             //填充数据
             int num = 1;
             StringBuilder sb;
