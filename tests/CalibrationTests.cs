@@ -9,10 +9,10 @@ namespace Tests
         [Fact]
         public void UnitConversion()
         {
-            Assert.Equal(10f, UintCover.Cover(CalibrationUint.cm, CalibrationUint.mm));
-            Assert.Equal(1000f, UintCover.Cover(CalibrationUint.mm, CalibrationUint.μm));
-            Assert.Equal(0.0254f, UintCover.Cover(CalibrationUint.mil, CalibrationUint.mm));
-            Assert.Equal(1f, UintCover.Cover(CalibrationUint.nm, CalibrationUint.nm));
+            Assert.Equal(10f, UnitConverter.Convert(CalibrationUint.cm, CalibrationUint.mm));
+            Assert.Equal(1000f, UnitConverter.Convert(CalibrationUint.mm, CalibrationUint.μm));
+            Assert.Equal(0.0254f, UnitConverter.Convert(CalibrationUint.mil, CalibrationUint.mm));
+            Assert.Equal(1f, UnitConverter.Convert(CalibrationUint.nm, CalibrationUint.nm));
         }
 
         [Fact]
@@ -25,7 +25,7 @@ namespace Tests
             calibration.InValue = 20;
             Assert.Equal(0.5f, calibration.ValueX);
             // Y follows a later measured value too.
-            calibration.AcValueY = 10;
+            calibration.ActValueY = 10;
             calibration.InValue = 4;
             Assert.Equal(2.5f, calibration.ValueY);
         }

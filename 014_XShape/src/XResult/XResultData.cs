@@ -86,7 +86,7 @@ namespace XResult
         {
             // Calibrated length of one pixel: scale ValueX times the factor from the calibration's
             // base unit to the display unit CurUnit.
-            return unit.ValueX * UintCover.Cover(unit.Unit, unit.CurUnit);
+            return unit.ValueX * UnitConverter.Convert(unit.Unit, unit.CurUnit);
         }
     }
 

@@ -69,7 +69,7 @@ namespace XCalibration
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[DisplayName("实际值Y")]
 		[Browsable(false)]
-		public float AcValueY
+		public float ActValueY
 		{
 			get { return actValueY; }
 			set 

@@ -6,12 +6,12 @@ namespace XCalibration
 	/// <summary>
 	/// 对标单位:包括毫米、厘米、微米、纳米、密耳
 	/// </summary>
-	public class UintCover
+	public class UnitConverter
 	{
 		/// <summary>
 		/// 对标单位类的静态对象
 		/// </summary>
-		private static UintCover cover = new UintCover();
+		private static UnitConverter instance = new UnitConverter();
 
 		/// <summary>
 		/// 单位之间的系数，如厘米与毫米的关系是1.0-10.0,等等
@@ -21,7 +21,7 @@ namespace XCalibration
 		/// <summary>
 		/// 构造函数
 		/// </summary>
-		protected UintCover()
+		protected UnitConverter()
 		{
 			// Keys are (from, to) unit pairs and the value is the multiplier from the first unit
 			// to the second, so a length of 2 cm becomes 2 × 10 = 20 mm under (cm, mm).
@@ -120,13 +120,13 @@ namespace XCalibration
 		/// <param name="unit1">被对标单位</param>
 		/// <param name="unit2">对标单位</param>
 		/// <returns>返回对标后的数值</returns>
-		public static float Cover(CalibrationUint unit1, CalibrationUint unit2)
+		public static float Convert(CalibrationUint unit1, CalibrationUint unit2)
 		{
 			// A pair absent from the table yields 1, meaning no scaling, instead of throwing.
-			if (cover.units.ContainsKey(new KeyValuePair<CalibrationUint, CalibrationUint>(
+			if (instance.units.ContainsKey(new KeyValuePair<CalibrationUint, CalibrationUint>(
 				unit1, unit2)))
 			{
-				return cover.units[new KeyValuePair<CalibrationUint, CalibrationUint>(
+				return instance.units[new KeyValuePair<CalibrationUint, CalibrationUint>(
 					unit1,
 					unit2)];
 			}
