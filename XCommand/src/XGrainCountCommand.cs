@@ -86,20 +86,20 @@ namespace XCommand
                     Points[1] = new PointF(border.Rectangle.Right, border.Rectangle.Bottom);
                     // Truncating the sizes drops fractions, e.g. a 10.7 by 5.2 frame gives 10 by 5
                     // pixels.
-                    Rectangle recrangle = new Rectangle(Point.Ceiling(Points[0]), new Size((int)Math.Abs(Points[0].X - Points[1].X), (int)Math.Abs(Points[0].Y - Points[1].Y)));
+                    Rectangle rectangle = new Rectangle(Point.Ceiling(Points[0]), new Size((int)Math.Abs(Points[0].X - Points[1].X), (int)Math.Abs(Points[0].Y - Points[1].Y)));
                     int count = 0;
 
-                    List<Rectangle> listCountRectangle = AlgorithmLib.Algorithm.GrainCounter((Bitmap)sourceImage, recrangle, ref count, minGrainArea,colorFlag);                    
+                    List<Rectangle> listCountRectangle = AlgorithmLib.Algorithm.GrainCounter((Bitmap)sourceImage, rectangle, ref count, minGrainArea,colorFlag);                    
 
                     // When no grains are found, no Processed event is raised.
                     if (count > 0)
                     {                        
 						// The result label is anchored at the top-right corner of the counted
 						// area.
-						Point pt = new Point(recrangle.Right, recrangle.Top);
+						Point pt = new Point(rectangle.Right, rectangle.Top);
 
                         XShape.GGrainCountResult GrainCountResult = new XShape.GGrainCountResult(count, listCountRectangle, pt);
-                        GrainCountResult.Rectangle = recrangle;
+                        GrainCountResult.Rectangle = rectangle;
 						GrainCountResult.PenColor = ResultColor;
 						GrainCountResult.BrushColor = ResultTextColor;//Set ResultTextColor here.
 

@@ -166,7 +166,7 @@ namespace XCommand
                     // The branch is chosen from which click lies further right, the signs and
                     // order of ag and ag1, and where the vertex X falls against the two click X
                     // values. Together these pick the start angle so the arc sweeps between the
-                    // two arms. aa keeps that start angle for process().
+                    // two arms. arcStartAngle keeps that start angle for process().
                     if (this.Points[0].X > this.Points[1].X)
                     {
 
@@ -179,17 +179,17 @@ namespace XCommand
                             if (this.Points[2].X < mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.angle);
-                                aa = (float)(ag1 + 360);
+                                arcStartAngle = (float)(ag1 + 360);
                             }
                             else if (this.Points[2].X >= mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.angle);
-                               aa = (float)(ag);
+                               arcStartAngle = (float)(ag);
                             }
                             else 
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
                         }
                         else if (ag >= 0 && ag1 > ag)
@@ -197,17 +197,17 @@ namespace XCommand
                             if (this.Points[2].X < mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.angle);
-                                aa = (float)(ag);
+                                arcStartAngle = (float)(ag);
                             }
                             else if (this.Points[2].X >= mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1+180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                            
                         }
@@ -216,17 +216,17 @@ namespace XCommand
                          if (this.Points[2].X <= mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.angle);
-                                aa = (float)(ag1);
+                                arcStartAngle = (float)(ag1);
                             }
                             else if(this.Points[2].X >mi1 && this.Points[2].X<mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.angle);
-                                aa = (float)(ag);
+                                arcStartAngle = (float)(ag);
                             }
                          else
                          {
                              grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.angle);
-                             aa = (float)(ag1 + 180);
+                             arcStartAngle = (float)(ag1 + 180);
                          }
                         }
 
@@ -236,17 +236,17 @@ namespace XCommand
                             if (this.Points[2].X < mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.angle);
-                                aa = (float)(ag + 360);
+                                arcStartAngle = (float)(ag + 360);
                             }
                             else if (this.Points[2].X >= mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag+180), (float)this.angle);
-                                aa = (float)(ag+180);
+                                arcStartAngle = (float)(ag+180);
                             }
 
                         }
@@ -255,17 +255,17 @@ namespace XCommand
                             if (this.Points[2].X < mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1+360), (float)this.angle);
-                                aa = (float)(ag1+360);
+                                arcStartAngle = (float)(ag1+360);
                             }
                             else if (this.Points[2].X >= mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.angle);
-                                aa = (float)(ag + 360);
+                                arcStartAngle = (float)(ag + 360);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1+180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
 
                         }
@@ -274,17 +274,17 @@ namespace XCommand
                             if (this.Points[2].X <= mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.angle);
-                                aa = (float)(ag + 360);
+                                arcStartAngle = (float)(ag + 360);
                             }
                             else if (this.Points[2].X > mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1+180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                             
                         }
@@ -297,17 +297,17 @@ namespace XCommand
                             if (this.Points[2].X < mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.angle);
-                                aa = (float)(ag + 360);
+                                arcStartAngle = (float)(ag + 360);
                             }
                             else if (this.Points[2].X >= mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.angle);
-                                aa = (float)(ag1);
+                                arcStartAngle = (float)(ag1);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                         }
                         else if (ag1 >= 0 && ag > ag1)
@@ -315,17 +315,17 @@ namespace XCommand
                             if (this.Points[2].X <= mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.angle);
-                                aa = (float)(ag1);
+                                arcStartAngle = (float)(ag1);
                             }
                             else if (this.Points[2].X > mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag+180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1+180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
                             
                         }
@@ -334,17 +334,17 @@ namespace XCommand
                             if (this.Points[2].X <= mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.angle);
-                                aa = (float)(ag);
+                                arcStartAngle = (float)(ag);
                             }
                             else if (this.Points[2].X > mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.angle);
-                                aa = (float)(ag1);
+                                arcStartAngle = (float)(ag1);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                         }
 
@@ -353,17 +353,17 @@ namespace XCommand
                             if (this.Points[2].X < mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.angle);
-                                aa = (float)(ag1 + 360);
+                                arcStartAngle = (float)(ag1 + 360);
                             }
                             else if (this.Points[2].X >= mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1+180), (float)this.angle);
-                                aa = (float)(ag1+180);
+                                arcStartAngle = (float)(ag1+180);
                             }
 
                         }
@@ -372,17 +372,17 @@ namespace XCommand
                             if (this.Points[2].X <= mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.angle);
-                                aa = (float)(ag + 360);
+                                arcStartAngle = (float)(ag + 360);
                             }
                             else if (this.Points[2].X > mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect,(float)( ag1+360), (float)this.angle);
-                                aa = (float)(ag1 + 360);
+                                arcStartAngle = (float)(ag1 + 360);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                             
                         }
@@ -391,17 +391,17 @@ namespace XCommand
                             if (this.Points[2].X <= mi1)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.angle);
-                                aa = (float)(ag1 + 360);
+                                arcStartAngle = (float)(ag1 + 360);
                             }
                             else if (this.Points[2].X > mi1 && this.Points[2].X < mi2)
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag+180), (float)this.angle);
-                                aa = (float)(ag + 180);
+                                arcStartAngle = (float)(ag + 180);
                             }
                             else
                             {
                                 grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.angle);
-                                aa = (float)(ag1 + 180);
+                                arcStartAngle = (float)(ag1 + 180);
                             }
                             
                         }
@@ -435,7 +435,7 @@ namespace XCommand
 		/// </summary>
 		protected override void process()
 		{
-            // The result angle is built from the clicked points. The arc reuses rect and aa, which
+            // The result angle is built from the clicked points. The arc reuses rect and arcStartAngle, which
             // the last preview Draw left, so the committed arc matches the one shown last.
             XAngle arc = new NKAngle(this.Points[0], this.Points[1], this.Points[2]);
             
@@ -446,7 +446,7 @@ namespace XCommand
             gwarc.PenColor = ResultColor;
            Pen arcpen=new Pen(ResultColor,3);
            gwarc.Rectangle = this.rect;
-           gwarc.StartAngle = aa;
+           gwarc.StartAngle = arcStartAngle;
            gwarc.EndAngle = (float)this.angle;
            ShapeCompositeResult comr = new ShapeCompositeResult();
            
@@ -479,7 +479,7 @@ namespace XCommand
         private int step = 0;
         RectangleF rect;
         double angle = 0;
-        float aa = 0;
+        float arcStartAngle = 0;
         XCrossPoint[] crossPoints = new XCrossPoint[3];
         PointF[] Points = new PointF[3];
 
@@ -752,17 +752,17 @@ namespace XCommand
                 l2.EndPoint = pl1; 
 				l2.Draw(grap);
                 MakeArc(grap);
-                PointF jd = PointF.Empty;
+                PointF vertex = PointF.Empty;
                 // The angle label goes at the intersection of the two extended lines.
-                Geometry.GetIntersectionOf2Lines(l1.StartPoint, l1.EndPoint, l2.StartPoint, l2.EndPoint, ref jd);
+                Geometry.GetIntersectionOf2Lines(l1.StartPoint, l1.EndPoint, l2.StartPoint, l2.EndPoint, ref vertex);
                 // The label is drawn only when the intersection has positive X and Y, so a
                 // crossing at or left of/above the origin shows no text.
-                if (jd.X > 0 && jd.Y > 0)
+                if (vertex.X > 0 && vertex.Y > 0)
                 {
                     Font drawFont1 = new System.Drawing.Font("宋体", 12);
                     Brush drawBrush1 = new System.Drawing.SolidBrush(ComTextColor);
                     string str1 = StringManager.Instance.GetString("strAngle") + ang.ToString("F2") + "°";
-                    grap.DrawString(str1, drawFont1, drawBrush1, jd);
+                    grap.DrawString(str1, drawFont1, drawBrush1, vertex);
                     drawFont1.Dispose();
                     drawBrush1.Dispose();
 
@@ -778,22 +778,21 @@ namespace XCommand
 
                 Pen arcpen = new Pen(ComColor,3);
 
-                PointF jd = PointF.Empty;
-                // jd is where the two lines cross. It is the vertex of the measured angle even
-                // when the user never clicked near it.
-                Geometry.GetIntersectionOf2Lines(this.Points[0], this.Points[1], this.Points[2], this.Points[3], ref jd);
+                PointF vertex = PointF.Empty;
+                // The vertex is where the two lines cross, even when the user never clicked near
+                // it.
+                Geometry.GetIntersectionOf2Lines(this.Points[0], this.Points[1], this.Points[2], this.Points[3], ref vertex);
 
-                XAngle Ag = new XAngle(this.Points[0], this.Points[2], jd);
-                // ang is the angle at jd between the rays towards the first and third clicks.
-                ang = Geometry.GetAngleFrom3Points(jd, this.Points[0], this.Points[2]);
-                // A zero angle leaves rect and aa unchanged and draws no arc.
+                // ang is the angle at vertex between the rays towards the first and third clicks.
+                ang = Geometry.GetAngleFrom3Points(vertex, this.Points[0], this.Points[2]);
+                // A zero angle leaves rect and arcStartAngle unchanged and draws no arc.
                 if (ang != 0)
                 {
-                    double ag = Math.Atan((double)((jd.Y - this.Points[0].Y) / (jd.X - this.Points[0].X))) / Math.PI * 180.0;
-                     double ag1 = Math.Atan((double)((jd.Y - this.Points[2].Y) / (jd.X - this.Points[2].X))) / Math.PI * 180.0;
-                     // The arc radius equals the distance from jd to the fourth click, so
+                    double ag = Math.Atan((double)((vertex.Y - this.Points[0].Y) / (vertex.X - this.Points[0].X))) / Math.PI * 180.0;
+                     double ag1 = Math.Atan((double)((vertex.Y - this.Points[2].Y) / (vertex.X - this.Points[2].X))) / Math.PI * 180.0;
+                     // The arc radius equals the distance from vertex to the fourth click, so
                      // widthpadding is the diameter of a circle through that click.
-                     float widthpadding = 2 * (float)Math.Sqrt((jd.X - Points[3].X) * (jd.X - Points[3].X) + (jd.Y - Points[3].Y) * (jd.Y - Points[3].Y));
+                     float widthpadding = 2 * (float)Math.Sqrt((vertex.X - Points[3].X) * (vertex.X - Points[3].X) + (vertex.Y - Points[3].Y) * (vertex.Y - Points[3].Y));
                      float heightpadding =widthpadding;
                     // A vertical second line makes Atan return exactly ±90. The 0.2 degree nudge
                     // keeps ag1 strictly inside the range, away from the boundary values the
@@ -811,55 +810,55 @@ namespace XCommand
 
                     if (widthpadding > 0)
                     {
-                        rect = new RectangleF((float)(jd.X - widthpadding / 2), (float)(jd.Y - heightpadding / 2), widthpadding, heightpadding);
-                        // The branches depend on whether the angle is acute, on which side of jd
+                        rect = new RectangleF((float)(vertex.X - widthpadding / 2), (float)(vertex.Y - heightpadding / 2), widthpadding, heightpadding);
+                        // The branches depend on whether the angle is acute, on which side of vertex
                         // the fourth click lies, and on the signs and gap of ag and ag1. Together
                         // these choose which of the four angles formed by the crossing lines is
-                        // arced. aa keeps the chosen start for process().
+                        // arced. arcStartAngle keeps the chosen start for process().
                         if (ang <= 90)
                         {
-                            if (jd.X < this.Points[3].X)
+                            if (vertex.X < this.Points[3].X)
                             {
 
                                 if (ag1 >= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.ang);
-                                    aa = (float)(ag1);
+                                    arcStartAngle = (float)(ag1);
                                 }
                                 else if (ag >= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.ang);
-                                    aa = (float)( ag);
+                                    arcStartAngle = (float)( ag);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.ang);
-                                    aa = (float)(ag1+ 360);
+                                    arcStartAngle = (float)(ag1+ 360);
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.ang);
-                                    aa = (float)(ag1 );
+                                    arcStartAngle = (float)(ag1 );
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.ang);
-                                    aa = (float)(ag + 360);
+                                    arcStartAngle = (float)(ag + 360);
                                 }
                                 else if (ag <= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.ang);
-                                    aa = (float)(ag1 +360);
+                                    arcStartAngle = (float)(ag1 +360);
                                 }
                                 else if (ag1 <= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.ang);
-                                    aa = (float)(ag + 360);
+                                    arcStartAngle = (float)(ag + 360);
                                 }
 
 
@@ -871,42 +870,42 @@ namespace XCommand
                                 if (ag1 >= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
                                 else if (ag >= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.ang);
-                                    aa = (float)(ag);
+                                    arcStartAngle = (float)(ag);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag <= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
                                 else if (ag1 <= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
 
 
@@ -914,47 +913,47 @@ namespace XCommand
                         }
                         else
                         {
-                            if (jd.X < Points[3].X)
+                            if (vertex.X < Points[3].X)
                             {
                                 if (ag1 >= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag >= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.ang);
-                                    aa = (float)(ag1);
+                                    arcStartAngle = (float)(ag1);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.ang);
-                                    aa = (float)(ag1+ 360);
+                                    arcStartAngle = (float)(ag1+ 360);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.ang);
-                                    aa = (float)(ag + 360);
+                                    arcStartAngle = (float)(ag + 360);
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1), (float)this.ang);
-                                    aa = (float)(ag1);
+                                    arcStartAngle = (float)(ag1);
                                 }
                                 else if (ag <= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag1 <= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 360), (float)this.ang);
-                                    aa = (float)(ag1 + 360);
+                                    arcStartAngle = (float)(ag1 + 360);
                                 }
                             }
                             else
@@ -962,42 +961,42 @@ namespace XCommand
                                 if (ag1 >= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.ang);
-                                    aa = (float)(ag );
+                                    arcStartAngle = (float)(ag );
                                 }
                                 else if (ag >= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1+ 180);
+                                    arcStartAngle = (float)(ag1+ 180);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
                                 else if (ag >= 0 && ag1 < 0 && ag - ag1 < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag), (float)this.ang);
-                                    aa = (float)(ag );
+                                    arcStartAngle = (float)(ag );
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag >= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 180), (float)this.ang);
-                                    aa = (float)(ag + 180);
+                                    arcStartAngle = (float)(ag + 180);
                                 }
                                 else if (ag1 >= 0 && ag < 0 && ag1 - ag < 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
                                 else if (ag <= 0 && ag > ag1 && ag - ag1 <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag + 360), (float)this.ang);
-                                    aa = (float)(ag + 360);
+                                    arcStartAngle = (float)(ag + 360);
                                 }
                                 else if (ag1 <= 0 && ag1 > ag && ag1 - ag <= 90)
                                 {
                                     grap.DrawArc(arcpen, this.rect, (float)(ag1 + 180), (float)this.ang);
-                                    aa = (float)(ag1 + 180);
+                                    arcStartAngle = (float)(ag1 + 180);
                                 }
 
                             }
@@ -1034,10 +1033,10 @@ namespace XCommand
             agnum.PenColor = ResultColor;
             agnum.BrushColor = ResultTextColor;
             GWLine pline = new GWLine();
-            PointF jd = PointF.Empty;
-            Geometry.GetIntersectionOf2Lines(this.Points[0], this.Points[1], this.Points[2], this.Points[3], ref jd);
+            PointF vertex = PointF.Empty;
+            Geometry.GetIntersectionOf2Lines(this.Points[0], this.Points[1], this.Points[2], this.Points[3], ref vertex);
             // The polyline runs first click, fourth click, then the intersection.
-            pline.points[2] = jd;
+            pline.points[2] = vertex;
             pline.points[0] = this.Points[0];
             pline.points[1] = this.Points[3];
             
@@ -1045,7 +1044,7 @@ namespace XCommand
             pline.BrushColor = ResultTextColor;
            GWArc arc = new GWArc();
            arc.Rectangle = rect;
-           arc.StartAngle = aa ;
+           arc.StartAngle = arcStartAngle ;
            // EndAngle is given the sweep size ang, not an absolute end angle. This matches the
            // DrawArc sweep used in the preview.
            arc.EndAngle = (float)this.ang;
@@ -1086,7 +1085,7 @@ namespace XCommand
 
 		private int step = 0;
         RectangleF rect;
-        float aa = 0;
+        float arcStartAngle = 0;
         double ang = 0;
 		XShape.Shape[] crossPoints = new XShape.XCrossPoint[4];
 		PointF[] Points = new PointF[4];

@@ -199,7 +199,7 @@ namespace XCommand
                     double centersDis = 0.0;
                     double maxDis = 0.0;
                     double minDis = 0.0;
-                    GetParames(ptsC[0].cp, ptsC[1].cp, ptsC[0].rad, ptsC[1].rad, ref centersDis,
+                    GetParams(ptsC[0].cp, ptsC[1].cp, ptsC[0].rad, ptsC[1].rad, ref centersDis,
                         ref maxDis, ref minDis);
 
                     GWAnnus annus = new GWAnnus(centersDis, maxDis, minDis, new Point(
@@ -316,7 +316,7 @@ namespace XCommand
         /// thinnest wall: radius difference plus or minus the offset. For example, r 50 and 40 with
         /// offset 3 gives maxDis 13 and minDis 7.
         /// </summary>
-        private void GetParames(Point center1, Point center2, double r1, double r2,
+        private void GetParams(Point center1, Point center2, double r1, double r2,
             ref double centersDis, ref double maxDis, ref double minDis)
         {
             centersDis = Geometry.GetDistanceBetween2Points(center1, center2);
