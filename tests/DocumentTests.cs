@@ -19,7 +19,7 @@ namespace Tests
     {
         static string[] Data(object result)
         {
-            return ((IResult)result).getData().Select(d => d.Discription + ":" + d.DataDiscription).ToArray();
+            return ((IResult)result).getData().Select(d => d.Description + ":" + d.DataDescription).ToArray();
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace Tests
         static string[] Texts(IResult result, ICalibration unit)
         {
             ((ICalibrated)result).SetUnit(unit);
-            return result.getData().Select(d => d.Discription + ":" + d.DataDiscription).ToArray();
+            return result.getData().Select(d => d.Description + ":" + d.DataDescription).ToArray();
         }
 
         [Fact]
@@ -87,7 +87,7 @@ namespace Tests
             var composite = new ShapeCompositeResult();
             composite.Add(new NKCircle { Rectangle = new RectangleF(0, 0, 20, 20) });
             composite.CaliUnit = HalfMm;
-            Assert.Equal("10.00mm", composite.getData()[0].DataDiscription);
+            Assert.Equal("10.00mm", composite.getData()[0].DataDescription);
             // A mark among the children gives no data of its own.
             var annulus = new NKShapeComposite();
             annulus.Add(new NKCircle { Rectangle = new RectangleF(0, 0, 20, 20) });

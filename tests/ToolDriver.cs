@@ -68,7 +68,7 @@ namespace Tests
         {
             IShape shape = Results.Single().Result;
             ((ICalibrated)shape).SetUnit(HalfMm);
-            return ((IResult)shape).getData().Select(d => d.Discription + ":" + d.DataDiscription).ToArray();
+            return ((IResult)shape).getData().Select(d => d.Description + ":" + d.DataDescription).ToArray();
         }
 
         /// <summary>Answers the next dialog of type T shown while a tool waits on it.</summary>

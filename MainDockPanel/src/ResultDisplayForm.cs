@@ -40,7 +40,7 @@ namespace MainDockPanel
                         {
                             data.Append(", ");
                         }
-                        data.Append(item.Discription + ": " + item.DataDiscription);
+                        data.Append(item.Description + ": " + item.DataDescription);
                     }
                     resultList.Items.Add(new System.Windows.Forms.ListViewItem(new[] { (++number).ToString(), result.getDescription(), data.ToString() }));
                 }

@@ -249,9 +249,9 @@ namespace OfficeExport
                 {
                     foreach (IResultData li in l)
                     {
-                        sb.Append(li.Discription);
+                        sb.Append(li.Description);
                         sb.Append(":");
-                        sb.Append(li.DataDiscription);
+                        sb.Append(li.DataDescription);
                         sb.Append(", ");
                     }
                 }
@@ -341,9 +341,9 @@ namespace OfficeExport
                 {
                     foreach (IResultData li in l)
                     {
-                        sb.Append(li.Discription);
+                        sb.Append(li.Description);
                         sb.Append(":");
-                        sb.Append(li.DataDiscription);
+                        sb.Append(li.DataDescription);
                         sb.Append(", ");
                     }
                 }

@@ -447,7 +447,7 @@ namespace XCommand
            Pen arcpen=new Pen(ResultColor,3);
            gwarc.Rectangle = this.rect;
            gwarc.StartAngle = arcStartAngle;
-           gwarc.EndAngle = (float)this.angle;
+           gwarc.SweepAngle = (float)this.angle;
            ShapeCompositeResult comr = new ShapeCompositeResult();
            
            comr.Description = "strAngle";
@@ -1045,9 +1045,7 @@ namespace XCommand
            GWArc arc = new GWArc();
            arc.Rectangle = rect;
            arc.StartAngle = arcStartAngle ;
-           // EndAngle is given the sweep size ang, not an absolute end angle. This matches the
-           // DrawArc sweep used in the preview.
-           arc.EndAngle = (float)this.ang;
+           arc.SweepAngle = (float)this.ang;
            
            arc.PenColor = ResultColor; arc.BrushColor = ResultTextColor;
            ShapeCompositeResult comr = new ShapeCompositeResult();

@@ -388,9 +388,9 @@ namespace XShape
             StringBuilder builder = new StringBuilder();
             foreach (IResultData data in getData())
             {
-                builder.Append(data.Discription);
+                builder.Append(data.Description);
                 builder.Append(":");
-                builder.Append(data.DataDiscription);
+                builder.Append(data.DataDescription);
                 builder.Append("\n");
             }
             g.DrawString(builder.ToString() , font, brush, point );

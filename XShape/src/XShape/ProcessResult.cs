@@ -46,12 +46,12 @@ namespace XResult
     /// </summary>
     public class ResultData
     {
-        string discription;
+        string description;
         object data;
         object unit;
-        public ResultData(string discription, object data) { this.discription = discription; this.data = data; }
-        public ResultData(string discription, object data, object unit) { this.discription = discription; this.data = data;this.unit = unit; }
-        public string Discription { get { return discription; } }
+        public ResultData(string description, object data) { this.description = description; this.data = data; }
+        public ResultData(string description, object data, object unit) { this.description = description; this.data = data;this.unit = unit; }
+        public string Description { get { return description; } }
         public object Data { get { return data; } }
         public object Unit { get { return unit;} }
     }

@@ -24,7 +24,7 @@ namespace XShape
             List<IResultData> dataList = new List<IResultData>();
             // The text is labelled with the strLineDis string, the same key the distance shape
             // uses.
-            dataList.Add(new DiscriptionResultData(StringManager.Instance.GetString("strLineDis"), Text));
+            dataList.Add(new DescriptionResultData(StringManager.Instance.GetString("strLineDis"), Text));
             return dataList;
         }
         private ICalibration caliUnit = UnitCalibration.UnitCalibrationU;

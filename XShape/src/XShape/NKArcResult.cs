@@ -68,9 +68,9 @@ namespace XShape
             
             foreach (IResultData data in getData())
             {
-                strBuilder.Append(data.Discription);
+                strBuilder.Append(data.Description);
                 strBuilder.Append(":");
-                strBuilder.Append(data.DataDiscription);
+                strBuilder.Append(data.DataDescription);
                 strBuilder.Append("\n");
             }
 

@@ -36,9 +36,9 @@ namespace XShape
             StringBuilder strBuilder = new StringBuilder();
             foreach (IResultData data in getData())
             {
-                strBuilder.Append(data.Discription);
+                strBuilder.Append(data.Description);
                 strBuilder.Append(":");
-                strBuilder.Append(data.DataDiscription);
+                strBuilder.Append(data.DataDescription);
                 strBuilder.Append("\n");
             }
             // The using block releases the brush even if DrawString throws.

@@ -8,7 +8,7 @@ namespace XShape
     {
         private RectangleF _rectangle ;
         private float _startAngle ;
-        private float _endAngle ;
+        private float _sweepAngle ;
         /// <summary>
         /// The rectangle bounds the full ellipse of the arc.
         /// </summary>
@@ -22,18 +22,15 @@ namespace XShape
             set { _startAngle = value; }
             get { return _startAngle; }
         }
-        /// <summary>
-        /// This value goes to DrawArc as the sweep angle, not as an absolute end angle.
-        /// </summary>
-        public float EndAngle
+        public float SweepAngle
         {
-            set { _endAngle = value; }
-            get { return _endAngle; }
+            set { _sweepAngle = value; }
+            get { return _sweepAngle; }
         }
 
         public override void Empty()
         {                                                                                                                                                                                                             
-            _endAngle   = 0;
+            _sweepAngle   = 0;
             _startAngle = 0;
             _rectangle  = RectangleF.Empty;
         }
@@ -41,14 +38,14 @@ namespace XShape
         {
             // It counts as empty only when the rectangle is empty and the sweep equals the start,
             // so a non-empty rectangle always draws.
-            return Rectangle.IsEmpty && StartAngle == EndAngle; 
+            return Rectangle.IsEmpty && StartAngle == SweepAngle; 
         }
 
         protected override void DrawShape(Graphics g)
         {
             using (Pen pen = new Pen(PenColor, 1.5f))
             {
-                g.DrawArc(pen, _rectangle, _startAngle, _endAngle);               
+                g.DrawArc(pen, _rectangle, _startAngle, _sweepAngle);               
             }
         }
     }

@@ -12,7 +12,7 @@ namespace XShape
     {
         private const  int tickSize = 7;
         private const int tickminSize = 4;
-        private  const float juli=10;//每个刻度的间隔10mm
+        private  const float tickInterval=10;//每个刻度的间隔10mm
         private float xDistPerPix = 1;
         private Point orgpt = new Point(100, 100);
         private Point hEndPoint = new Point();
@@ -94,9 +94,9 @@ namespace XShape
             string fmtStr = "F0";
             for (Int32 i = 0; i <= 10; i++)
             {
-                // Each step is juli calibrated units, converted to pixels and truncated to whole
+                // Each step is tickInterval calibrated units, converted to pixels and truncated to whole
                 // pixels.
-                pos = (int)((i * juli) / xDistPerPix) + startpt.X;//第N个刻度              
+                pos = (int)((i * tickInterval) / xDistPerPix) + startpt.X;//第N个刻度              
                  calvalue = i * 10;
                  // Only 0, 50 and 100 get labels and long ticks; the other steps get short ticks.
                  if (i % 5 == 0)

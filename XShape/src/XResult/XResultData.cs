@@ -11,11 +11,11 @@ namespace XResult
         /// <summary>
         /// 数据描述
         /// </summary>
-        string Discription { get; }
+        string Description { get; }
         /// <summary>
         /// 数据描述
         /// </summary>
-        string DataDiscription { get; }
+        string DataDescription { get; }
 
     }
 
@@ -28,27 +28,27 @@ namespace XResult
         /// <summary>
         /// 描述
         /// </summary>
-        string discription;
+        string description;
 
         /// <summary>
         /// 数据描述
         /// </summary>
-        public string Discription
+        public string Description
         {
-            get { return discription; }
-            set { discription = value; }
+            get { return description; }
+            set { description = value; }
         }
 
         /// <summary>
         /// 数据描述
         /// </summary>
-        public string DataDiscription { get { return getDataDiscription(); } }
+        public string DataDescription { get { return getDataDescription(); } }
 
         /// <summary>
         /// 数据描述抽象函数
         /// </summary>
         /// <returns></returns>
-        public virtual string getDataDiscription()
+        public virtual string getDataDescription()
         {
             return "";
         }
@@ -102,7 +102,7 @@ namespace XResult
 
         public AreaResultData(float area, ICalibration unit) : base(unit)
         {
-            Discription =   MultiLanguge.StringManager.Instance.GetString("strArea");
+            Description =   MultiLanguge.StringManager.Instance.GetString("strArea");
             this.area = area;
         }
 
@@ -110,7 +110,7 @@ namespace XResult
         /// 数据描述
         /// </summary>
         /// <returns></returns>
-        public override string getDataDiscription()
+        public override string getDataDescription()
         {
            
             // Area scales with the square of the per-pixel length, e.g. 1000 px² at 0.5 µm/px
@@ -131,7 +131,7 @@ namespace XResult
 
         public DensityResultData(int count, float area, ICalibration unit) : base(unit)
         {
-            Discription = MultiLanguge.StringManager.Instance.GetString("strGrainDensity");
+            Description = MultiLanguge.StringManager.Instance.GetString("strGrainDensity");
             this.area = area;
             this.count = count;
         }
@@ -140,14 +140,14 @@ namespace XResult
         /// 数据描述
         /// </summary>
         /// <returns></returns>
-        public override string getDataDiscription()
+        public override string getDataDescription()
         {
             // Area is converted on each call, so a change to the calibration's CurUnit shows up
             // the next time the text is read.
-            float are = (float)(area * Math.Pow(GetUnitValue(), 2));
+            float unitArea = (float)(area * Math.Pow(GetUnitValue(), 2));
              // Float division: a zero area gives Infinity or NaN, not an exception; the density
              // field is only written here.
-             density = count / are;
+             density = count / unitArea;
             // Rate unit is per area, e.g. 50 grains over 250 µm² gives "0.20/µm²".
             return density.ToString("F2") + "/" + Unit.CurUnit + "²";
         }
@@ -158,10 +158,10 @@ namespace XResult
 
         public float value;
 
-        public UserValueResultData(string discription,float value,ICalibration unit) : base(unit)
+        public UserValueResultData(string description,float value,ICalibration unit) : base(unit)
         {
 
-            this.Discription = discription;
+            this.Description = description;
             this.value = value;
         }
 
@@ -169,7 +169,7 @@ namespace XResult
         /// Linear value in pixels times the per-pixel length, e.g. 40 px at 0.5 µm/px gives
         /// "20.00µm".
         /// </summary>
-        public override string getDataDiscription()
+        public override string getDataDescription()
         {
             return (value * GetUnitValue()).ToString("F2")+ Unit.CurUnit;
         }
@@ -199,14 +199,14 @@ namespace XResult
         public AngleResultData(float angle)
         {
             this.angle = angle;
-            Discription = MultiLanguge.StringManager.Instance.GetString("strAngle");
+            Description = MultiLanguge.StringManager.Instance.GetString("strAngle");
         }
 
         /// <summary>
         /// 数据描述
         /// </summary>
         /// <returns></returns>
-        public override string getDataDiscription()
+        public override string getDataDescription()
         {
             return angle.ToString("F2") + "°";
         }
@@ -240,18 +240,18 @@ namespace XResult
     /// <summary>
     /// Pre-formatted text value, shown exactly as passed, with no unit conversion.
     /// </summary>
-    public class DiscriptionResultData : ResultDataBase
+    public class DescriptionResultData : ResultDataBase
     {
-        string dataDiscription;
-        public DiscriptionResultData(string discription, string dataDiscription)
+        string dataDescription;
+        public DescriptionResultData(string description, string dataDescription)
         {
-            Discription = discription;
-            this.dataDiscription = dataDiscription;
+            Description = description;
+            this.dataDescription = dataDescription;
         }
 
-        public override string getDataDiscription()
+        public override string getDataDescription()
         {
-            return dataDiscription;
+            return dataDescription;
         }
     }
 }

@@ -63,9 +63,9 @@ namespace XShape
             // reported data.
             foreach (var item in getData())
             {
-                str.Append(item.Discription);
+                str.Append(item.Description);
                 str.Append(":");
-                str.Append(item.DataDiscription);
+                str.Append(item.DataDescription);
                 str.Append("\n");
             }
             g.DrawString(str.ToString(), f, b, drawStartpt);
@@ -82,7 +82,7 @@ namespace XShape
         {
             List<IResultData> datas = new List<IResultData>();
             
-            datas.Add(new DiscriptionResultData(MultiLanguge.StringManager.Instance.GetString("strGrainNum"), count.ToString()));
+            datas.Add(new DescriptionResultData(MultiLanguge.StringManager.Instance.GetString("strGrainNum"), count.ToString()));
             // Region area is passed in pixels (Width*Height); DensityResultData converts it to
             // calibrated units, e.g. 200x100 px gives 20000.
             datas.Add(new DensityResultData(count,(float)(Rectangle.Width*Rectangle.Height), GetUnit()));

@@ -37,13 +37,13 @@ namespace XShape
         /// </summary>
         private double getGirth()
         {
-            double gert = 0;
+            double girth = 0;
             for (int i = 0; i < pointList.Count - 1; i++)
             {
-                gert += Geometry.GetDistanceBetween2Points(pointList[i], pointList[i + 1]);
+                girth += Geometry.GetDistanceBetween2Points(pointList[i], pointList[i + 1]);
             }
 
-            return gert;
+            return girth;
         }
         #endregion
     }

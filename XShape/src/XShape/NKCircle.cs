@@ -17,7 +17,7 @@ namespace XShape
     {
         #region IResult 成员
         private ICalibration caliUnit = UnitCalibration.UnitCalibrationU;
-        private bool isDrawDesciption=true;
+        private bool isDrawDescription=true;
         public string getDescription()
         {
             return  StringManager.Instance.GetString("strCircle");
@@ -49,13 +49,13 @@ namespace XShape
         /// </summary>
         public bool IsDrawDesciption
         {
-            set { isDrawDesciption = value; }
+            set { isDrawDescription = value; }
         }
         protected override void DrawShape(Graphics g)
         {
             base.DrawShape(g);
 
-            if (isDrawDesciption)
+            if (isDrawDescription)
             {
                 Font font = TextFont;
                 Brush brush = new SolidBrush(BrushColor);
@@ -67,9 +67,9 @@ namespace XShape
                 StringBuilder strBuilder = new StringBuilder();
                 foreach (IResultData data in getData())
                 {
-                    strBuilder.Append(data.Discription);
+                    strBuilder.Append(data.Description);
                     strBuilder.Append(":");
-                    strBuilder.Append(data.DataDiscription);
+                    strBuilder.Append(data.DataDescription);
                     strBuilder.Append("\n");
                 }
 

@@ -40,9 +40,9 @@ namespace XShape
             StringBuilder strBuilder = new StringBuilder();
             foreach (IResultData data in getData())
             {
-                strBuilder.Append(data.Discription);
+                strBuilder.Append(data.Description);
                 strBuilder.Append(":");
-                strBuilder.Append(data.DataDiscription);
+                strBuilder.Append(data.DataDescription);
                 strBuilder.Append("\n");
             }
             // The label is anchored at the midpoint of the segment, so it moves with both end

@@ -140,31 +140,31 @@ namespace XShape
                 return;
             }
             //确定间隔标记的长度
-            Int32 flag = -11;
-            Int32 chu = 0;
+            Int32 exponent = -11;
+            Int32 quotient = 0;
             Int32 i;
             // Finds the smallest power of ten for which the truncated quotient is 1 to 9, i.e. the
-            // leading decade: 1.0 gives flag 0, and 0.35 gives flag -1.
+            // leading decade: 1.0 gives exponent 0, and 0.35 gives exponent -1.
             for (i = -10; i <= 10; i++)
             {
-                chu = (int)(calicalValue / Math.Pow(10, i));
-                if (chu <= 9 && chu > 0)
+                quotient = (int)(calicalValue / Math.Pow(10, i));
+                if (quotient <= 9 && quotient > 0)
                 {
-                    flag = i;
+                    exponent = i;
                     break;
                 }
             }
-            if (flag < -10)
+            if (exponent < -10)
             {
                 return;
             }
             float unit = 1;
             float len_e = 1;
-            // Tries steps of 1 to 9 times 10^flag until the step spans 50 to under 100 pixels; if
-            // none does, the last one, 9 times 10^flag, is kept.
+            // Tries steps of 1 to 9 times 10^exponent until the step spans 50 to under 100 pixels; if
+            // none does, the last one, 9 times 10^exponent, is kept.
             for (i = 1; i < 10; i++)
             {
-                unit = (float)(Math.Pow(10, flag) * i);
+                unit = (float)(Math.Pow(10, exponent) * i);
                 len_e = unit / xDistPerPix;
                 if (len_e >= spanPix && len_e < spanPix * 2)
                 {
@@ -182,9 +182,9 @@ namespace XShape
             float calvalue=0f;
             string fmtStr;
             // Negative decades get as many decimals as the power, so 10^-2 steps print as F2.
-            if (flag < 0)
+            if (exponent < 0)
             {
-                fmtStr = string.Format("F{0}", -flag);
+                fmtStr = string.Format("F{0}", -exponent);
             }
             else
             {
@@ -231,19 +231,19 @@ namespace XShape
                 return;
             }
             //确定间隔标记的长度
-            Int32 flag = -11;
-            Int32 chu = 0;
+            Int32 exponent = -11;
+            Int32 quotient = 0;
             Int32 i;
             for (i = -10; i <= 10; i++)
             {
-                chu = (int)(calicalValue / Math.Pow(10, i));
-                if (chu <= 9 && chu > 0)
+                quotient = (int)(calicalValue / Math.Pow(10, i));
+                if (quotient <= 9 && quotient > 0)
                 {
-                    flag = i;
+                    exponent = i;
                     break;
                 }
             }
-            if (flag < -10)
+            if (exponent < -10)
             {
                 return;
             }
@@ -251,7 +251,7 @@ namespace XShape
             float len_e = 1;
             for (i = 1; i < 10; i++)
             {
-                unit = (float)(Math.Pow(10, flag) * i);
+                unit = (float)(Math.Pow(10, exponent) * i);
                 len_e = unit / yDistPerPix;
                 if (len_e >= spanPix && len_e < spanPix * 2)
                 {
@@ -267,9 +267,9 @@ namespace XShape
             float pos = 0;
             float calvalue=0f;
             string fmtStr;
-            if (flag < 0)
+            if (exponent < 0)
             {
-                fmtStr = string.Format("F{0}", -flag);
+                fmtStr = string.Format("F{0}", -exponent);
             }
             else
             {

@@ -24,9 +24,9 @@ namespace XShape
 
             foreach (IResultData data in getData())
             {
-                strBuilder.Append(data.Discription);
+                strBuilder.Append(data.Description);
                 strBuilder.Append(":");
-                strBuilder.Append(data.DataDiscription);
+                strBuilder.Append(data.DataDescription);
                 strBuilder.Append("\n");
             }
 
@@ -73,14 +73,14 @@ namespace XShape
         /// </summary>
         private double getGirth()
         {
-            double gert=0;
+            double girth=0;
             for (int i = 0; i < pointList.Count-1; i++)
             {
-                gert += Geometry.GetDistanceBetween2Points(pointList[i], pointList[i + 1]);
+                girth += Geometry.GetDistanceBetween2Points(pointList[i], pointList[i + 1]);
             }
             // Adds the closing edge; an empty point list throws here at pointList[0].
-            gert += Geometry.GetDistanceBetween2Points(pointList[0],pointList[pointList.Count-1]);
-            return gert;
+            girth += Geometry.GetDistanceBetween2Points(pointList[0],pointList[pointList.Count-1]);
+            return girth;
         }
         #endregion
     }
