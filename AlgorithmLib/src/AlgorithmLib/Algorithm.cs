@@ -325,7 +325,7 @@ namespace AlgorithmLib
             cp1.Y = (int)circle.pt.Y;
             AFCircle tc = new AFCircle();
             tc.cp = cp1;
-            tc.rad = circle.rr;
+            tc.rad = circle.rad;
             return tc;
         }
 

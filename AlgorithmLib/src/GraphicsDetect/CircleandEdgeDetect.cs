@@ -101,7 +101,7 @@ namespace GraphicsDetect
                     // the centre onto the input image.
                     cc.pt.X = tempParam.pt.X + Left;//坐标映射，（算法内根据抠出来的图片坐标关系不一样）
                     cc.pt.Y = tempParam.pt.Y + Top;
-                    cc.rr = tempParam.rr;
+                    cc.rad = tempParam.rad;
                     tempImage2.UnlockBits(bmpData);
                     tempImage1.Dispose();
                     tempImage2.Dispose();
@@ -110,7 +110,7 @@ namespace GraphicsDetect
                 else
                 {
                     cc.pt = new PointF(0, 0);
-                    cc.rr = 0;
+                    cc.rad = 0;
                     return cc;
                 }
 
@@ -118,7 +118,7 @@ namespace GraphicsDetect
             catch
             {
                 cc.pt = new PointF(0, 0);
-                cc.rr = 0;
+                cc.rad = 0;
                 return cc;
             }
         }
@@ -151,8 +151,8 @@ namespace GraphicsDetect
             int starty = (int)(currParam.pt.Y - 10);
             int countx = 20;
             int countr = 40;
-            int maxr = (int)(currParam.rr + 20);
-            int minr = (int)(currParam.rr - 20);
+            int maxr = (int)(currParam.rad + 20);
+            int minr = (int)(currParam.rad - 20);
             // With 20 by 20 centres and 40 radius bins this is 16000 votes. Only radius offsets 1
             // to 39 can be hit, because both range bounds are excluded.
             int nsizevote = countx * countx * countr;
@@ -498,13 +498,13 @@ namespace GraphicsDetect
                 pcMidyy * fyMid + fyMid * pcMidxx - pcMidyyy - pcMidxxy) * (fxMid * fyMid - pcMidxy)) / circleD);
             tempParam.pt.Y = (float)(((pcMidyy * fyMid + fyMid * pcMidxx - pcMidyyy - pcMidxxy) * (fxMid * fxMid - pcMidxx) - (
                 pcMidxx * fxMid + fxMid * pcMidyy - pcMidxxx - pcMidxyy) * (fxMid * fyMid - pcMidxy)) / circleD);
-            tempParam.rr = Math.Sqrt(tempParam.pt.X*tempParam.pt.X - 2*fxMid*tempParam.pt.X +
+            tempParam.rad = Math.Sqrt(tempParam.pt.X*tempParam.pt.X - 2*fxMid*tempParam.pt.X +
                            tempParam.pt.Y*tempParam.pt.Y-2*fyMid*tempParam.pt.Y+pcMidxx+pcMidyy);
             // The centre and radius are scaled back by the same factor, so callers see pixel
             // units.
             tempParam.pt.X = tempParam.pt.X * (float)iResampF;
             tempParam.pt.Y = tempParam.pt.Y * (float)iResampF;
-            tempParam.rr = tempParam.rr * iResampF;
+            tempParam.rad = tempParam.rad * iResampF;
             return tempParam;
         }
     }

@@ -13,9 +13,6 @@ namespace GraphicsDetect
     public struct CircleParam   //定义圆参数
     {
         public PointF pt;  //圆心
-        /// <summary>
-        /// Stores the radius squared, not the radius.
-        /// </summary>
-        public double rr;   //半径的平方
+        public double rad;  //半径
     }
 }

@@ -27,15 +27,15 @@ namespace AlgorithmLib.Find_Circle_and_Line
 
             double deltaY = m_line[0].y - m_line[1].y;
             double deltaX = m_line[0].x - m_line[1].x;
-            double deltaCX = circle.pt.Y - m_line[0].y;
-            double deltaCY = circle.pt.X - m_line[0].x;
+            double deltaCY = circle.pt.Y - m_line[0].y;
+            double deltaCX = circle.pt.X - m_line[0].x;
 
             // Signed projection of the centre offset onto the line direction; M1 below is then the
             // perpendicular distance from the line by Pythagoras.
-            double tempModul = (deltaY * deltaCX + deltaX * deltaCY) / Math.Sqrt(deltaY * deltaY + deltaX * deltaX);
+            double tempModul = (deltaY * deltaCY + deltaX * deltaCX) / Math.Sqrt(deltaY * deltaY + deltaX * deltaX);
             double lineLength;
             double M1;
-            M1 = deltaCX * deltaCX + deltaCY * deltaCY - tempModul * tempModul;
+            M1 = deltaCY * deltaCY + deltaCX * deltaCX - tempModul * tempModul;
             M1 = Math.Sqrt(M1);
             lineLength = Math.Sqrt(deltaY * deltaY + deltaX * deltaX);
             deltaY = deltaY / lineLength;
@@ -44,8 +44,8 @@ namespace AlgorithmLib.Find_Circle_and_Line
             m_lineResult[0].x = m_line[0].x + tempModul * deltaX;
             // Moves from the foot toward the centre by (M1 - radius) / M1 of the distance,
             // stopping at the circle edge; M1 = 0 divides by zero.
-            m_lineResult[1].y = m_lineResult[0].y + (circle.pt.Y - m_lineResult[0].y) * (M1 - circle.rr) / M1;
-            m_lineResult[1].x = m_lineResult[0].x + (circle.pt.X - m_lineResult[0].x) * (M1 - circle.rr) / M1;
+            m_lineResult[1].y = m_lineResult[0].y + (circle.pt.Y - m_lineResult[0].y) * (M1 - circle.rad) / M1;
+            m_lineResult[1].x = m_lineResult[0].x + (circle.pt.X - m_lineResult[0].x) * (M1 - circle.rad) / M1;
         }
 
         public List<AGPoint> GetLine()

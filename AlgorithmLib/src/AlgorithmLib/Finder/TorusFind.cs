@@ -29,24 +29,24 @@ namespace AlgorithmLib.Finder
                 avg[0] = AVG_Circ.GetCircle(image, pt1, ir - interval, ir + interval);
                 // A result at the origin with radius 0 counts as "no ring found", so that slot is
                 // left unfilled.
-                if (avg[0].pt != new Point(0,0) || avg[0].rr!= 0)
+                if (avg[0].pt != new Point(0,0) || avg[0].rad!= 0)
                 {
                     // Radii of 2 or less are rejected and not stored.
-                    if (avg[0].rr > 2)
+                    if (avg[0].rad > 2)
                     {
                         circle[0].cp = new Point((int)avg[0].pt.X, (int)avg[0].pt.Y);
-                        circle[0].rad = avg[0].rr;
+                        circle[0].rad = avg[0].rad;
                     }
                 }
                 avg[1] = AVG_Circ.GetCircle(image, pt2, or - interval, or + interval);
-                if (avg[1].pt != new Point(0, 0) || avg[1].rr != 0)
+                if (avg[1].pt != new Point(0, 0) || avg[1].rad != 0)
                 {
                     // The outer ring is stored only if its radius exceeds the inner one. When the
                     // inner search failed, that radius is 0.
-                    if (avg[1].rr > avg[0].rr)
+                    if (avg[1].rad > avg[0].rad)
                     {
                         circle[1].cp = new Point((int)avg[1].pt.X, (int)avg[1].pt.Y);
-                        circle[1].rad = avg[1].rr;
+                        circle[1].rad = avg[1].rad;
                     }
                 }
                 return circle;
