@@ -237,10 +237,10 @@ namespace Imaging
                 
                 Bitmap im = new Bitmap(width, height, PixelFormat.Format8bppIndexed);
 
-                BitmapData mimi = im.LockBits(new Rectangle(0, 0, width, height),
+                BitmapData imData = im.LockBits(new Rectangle(0, 0, width, height),
                     System.Drawing.Imaging.ImageLockMode.ReadWrite,
                     im.PixelFormat);
-                im.UnlockBits(mimi);
+                im.UnlockBits(imData);
 
                 return im;
             }

@@ -56,8 +56,8 @@ namespace Imaging
             Threshold process=new Threshold();
             newimage=process.GetThreshold(newimage);
             BitmapData srcData = newimage.LockBits(new Rectangle(0, 0, this.w, this.h),ImageLockMode.ReadWrite, newimage.PixelFormat);
-            System.IntPtr sten = srcData.Scan0;
-            byte* ptr=(byte*)sten.ToPointer();
+            System.IntPtr scan0 = srcData.Scan0;
+            byte* ptr=(byte*)scan0.ToPointer();
             for (int i = 0; i < this.h; i++)
             {
                 for (int j = 0; j < this.w; j++)

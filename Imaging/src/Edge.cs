@@ -306,8 +306,8 @@ namespace Imaging
             }//计算梯度和梯度方向角
             
             float ratio = 0;
-            float overTheration = 0;
-            int overThenum = 0;
+            float overThresholdSum = 0;
+            int overThresholdCount = 0;
             // The high threshold is the mean of the nonzero magnitudes, scaled so maxM maps to
             // 255, and the low one is 40% of it. Example: mean 50 with maxM 200 gives 63 and 25.
             // The initial 100 and 20 are always replaced.
@@ -317,12 +317,12 @@ namespace Imaging
                 {
                     if (M[j, i] != 0)
                     {
-                        overThenum++;
-                        overTheration += M[j, i];
+                        overThresholdCount++;
+                        overThresholdSum += M[j, i];
                     }
                 }
             }
-            ratio = overTheration / overThenum;
+            ratio = overThresholdSum / overThresholdCount;
             ratio = ratio / maxM * 255;
             topThreshold = (byte)ratio;
             lowThreshold = (byte)(0.4 * topThreshold);

@@ -523,7 +523,7 @@ namespace Imaging
                 case BinaryzationType.OneDEntropy:
                     double blackEntropy = 0d;    //背景エントロピー
                     double pValue = 0d;   //ある画素値の割合
-                    double toatlBlackSum = 0d; //背景合計
+                    double totalBlackSum = 0d; //背景合計
                     double tempValue = 0d;
                     double albaS = 0d;
                     double maxTempValue = 0d;
@@ -538,14 +538,14 @@ namespace Imaging
                     {
                         pValue = normalizedHisto[i];                    
                       
-                        toatlBlackSum += pValue;                    
+                        totalBlackSum += pValue;                    
                         if (pValue >= 1e-17)
                         {
                             blackEntropy += -pValue * Math.Log10(pValue);                           
                             // Uses log10 of P(1-P) plus the entropy of each class normalised by
                             // its weight. At the last occupied level 1 - P reaches 0, which gives
                             // -infinity or NaN, and neither can win the comparison.
-                            tempValue = Math.Log10(toatlBlackSum * (1 - toatlBlackSum)) + (blackEntropy / toatlBlackSum) +((albaS - blackEntropy) / (1 - toatlBlackSum));
+                            tempValue = Math.Log10(totalBlackSum * (1 - totalBlackSum)) + (blackEntropy / totalBlackSum) +((albaS - blackEntropy) / (1 - totalBlackSum));
                             // The maximum starts at 0, so when no level scores above zero the
                             // threshold stays 0.
                             if (tempValue > maxTempValue)

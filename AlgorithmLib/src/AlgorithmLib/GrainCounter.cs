@@ -131,7 +131,7 @@ namespace AlgorithmLib
         /// </summary>
         private static unsafe Bitmap Adaptive(Bitmap image, int length, int t1, int highest, bool checkdark, int t2)
         {
-            int[] sum = InteralImage(image);
+            int[] sum = IntegralImage(image);
             // For a width of 40, L = max(5, min(10, 20)) = 10, so the window reaches 5 pixels each
             // side.
             int L = Math.Max(5, Math.Min(image.Width / 4, length));
@@ -238,7 +238,7 @@ namespace AlgorithmLib
         /// Summed-area table: entry (i, j) holds the sum of all pixels in rows 0..i and columns
         /// 0..j. Values are int, so a very large bright image can overflow.
         /// </summary>
-        private static unsafe int[] InteralImage(Bitmap image)
+        private static unsafe int[] IntegralImage(Bitmap image)
         {
             int[] sumimage = new int[image.Width * image.Height];
             BitmapData imageData = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadWrite, image.PixelFormat);
