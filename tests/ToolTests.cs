@@ -22,7 +22,7 @@ namespace Tests
                 ToolDriver.Manual(typeof(XEllipseCommand)).Drag(100, 100, 160, 180).Data());
             Assert.Equal("直径:50.00mm", ToolDriver.Manual(typeof(XCircleCommand)).Drag(100, 100, 160, 180).Data()[0]);
             // Two circles: each dragged across its diameter, then the distance of their centres.
-            string[] circles = ToolDriver.Manual(typeof(DistanceBeteewCircles)).Drag(100, 100, 120, 100).Drag(200, 100, 230, 100).Data();
+            string[] circles = ToolDriver.Manual(typeof(DistanceBetweenCircles)).Drag(100, 100, 120, 100).Drag(200, 100, 230, 100).Data();
             Assert.Equal(new[] { "长度:52.50mm", "直径:10.00mm" }, circles.Take(2));
             Assert.Equal("直径:15.00mm", circles[4]);
         }

@@ -28,7 +28,7 @@ namespace XCommand
             commands.Add(new XAngleCommand());
             commands.Add(new XParallelCommand());
             commands.Add(new XPLDistanceCommand());
-            commands.Add(new DistanceBeteewCircles());
+            commands.Add(new DistanceBetweenCircles());
             commands.Add(new XRectMarkCommand());
             commands.Add(new XCircleMarkCommand());
             commands.Add(new XTextCommand());

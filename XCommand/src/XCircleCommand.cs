@@ -216,7 +216,7 @@ namespace XCommand
         #endregion
     }
 
-    public class DistanceBeteewCircles : XCommandBase
+    public class DistanceBetweenCircles : XCommandBase
     {
         public override void OnMouseDown(MouseButtons mbtn, Point pt)
         {
