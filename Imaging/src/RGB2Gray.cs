@@ -65,19 +65,7 @@ namespace Imaging
                     }
 
                     #region 灰度图转换为索引像素灰度图
-                    ColorPalette pal;
-                    // A palette cannot be built directly, so it is copied from a temporary 8bpp
-                    // bitmap, filled with a gray ramp, and then assigned back, because Palette
-                    // returns a copy.
-                    using (Bitmap b = new Bitmap(1, 1, PixelFormat.Format8bppIndexed))
-                    {
-                        pal = b.Palette;
-                    }
-                    for (int i = 0; i < 256; i++)
-                    {
-                        pal.Entries[i] = Color.FromArgb(i, i, i);
-                    }
-                    newBitmap.Palette = pal;
+                    SetGrayPalette(newBitmap);
                     #endregion
                  }
                 // unlock source bitmap data
@@ -136,17 +124,26 @@ namespace Imaging
 
                 }
                 newBitmap.UnlockBits(destdata);
-                ColorPalette pal = newBitmap.Palette;
-                for (int i = 0; i < 256; i++)
-                {
-                    pal.Entries[i] = Color.FromArgb(i, i, i);
-                }
-                newBitmap.Palette = pal;
+                SetGrayPalette(newBitmap);
             }
             catch (Exception e)
             {
             }
             return newBitmap;
+        }
+
+        /// <summary>
+        /// Gives an 8bpp bitmap a gray ramp palette, entry i being gray level i. Palette returns a
+        /// copy, so the filled copy is assigned back.
+        /// </summary>
+        static void SetGrayPalette(Bitmap bitmap)
+        {
+            ColorPalette pal = bitmap.Palette;
+            for (int i = 0; i < 256; i++)
+            {
+                pal.Entries[i] = Color.FromArgb(i, i, i);
+            }
+            bitmap.Palette = pal;
         }
     }
 }
