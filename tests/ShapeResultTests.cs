@@ -109,15 +109,16 @@ namespace Tests
         }
 
         [Fact]
-        public void RulerDownUsesTheVerticalScale()
+        public void RulerFromPanelCalibrationScalesBothAxes()
         {
-            var tall = new XHVRuler { OrgPoint = new Point(50, 350) };
-            tall.SetUnit(new XCalibrationBase("v", CalibrationUint.mm, 0.5f, 1f));
+            // As the calibration panel sets it: 100 measured, then 2 actual.
+            var panel = new XHVRuler { OrgPoint = new Point(50, 350) };
+            panel.SetUnit(new XCalibrationA("p", CalibrationUint.mm, 1) { InValue = 100, ActValueX = 2 });
             var even = new XHVRuler { OrgPoint = new Point(50, 350) };
-            even.SetUnit(new XCalibrationBase("e", CalibrationUint.mm, 1f, 1f));
-            Bitmap a = Drawn(tall), b = Drawn(even);
-            for (int y = 0; y < 320; y++)
-                for (int x = 44; x < 57; x++)
+            even.SetUnit(new XCalibrationBase("e", CalibrationUint.mm, 0.02f, 0.02f));
+            Bitmap a = Drawn(panel), b = Drawn(even);
+            for (int y = 0; y < 400; y++)
+                for (int x = 0; x < 400; x++)
                     Assert.Equal(b.GetPixel(x, y), a.GetPixel(x, y));
         }
 

@@ -36,8 +36,8 @@ namespace XShape
         {
             if (g != null)
             {
-                // Each axis takes its own scale: ValueX across, ValueY down.
-                SetCalibrationValues(GetUnit().ValueX, GetUnit().ValueY);
+                // Both axes take ValueX, so the vertical ruler uses the horizontal scale.
+                SetCalibrationValues(GetUnit().ValueX, GetUnit().ValueX);
                 drawHLine(g);
                 drawVLine(g);
                 drawValues(g);
